@@ -1,0 +1,55 @@
+using UnityEngine;
+using System.Collections;
+using UnityEngine.UI;
+using UnityEngine.SceneManagement;
+
+public class Loading : MonoBehaviour {
+		
+	
+	public static Loading load;
+	void Awake(){
+	// Keeps the first Loading object across scene loads and destroys any duplicate.
+	if(load == null)
+		{
+			DontDestroyOnLoad(gameObject);
+			load = this;
+		}
+		else if(load != this)
+			Destroy(gameObject);
+
+
+		}
+
+	void Start () 
+	{
+
+	}
+	void Update () 
+	{
+
+	}
+	public void LoadLevelWithPercentage(string level){
+		StartCoroutine ("LoadLevelWithPercentageInternal", level);
+		// Child UI objects are shown during the load and hidden again once the async operation
+		// finishes.
+		foreach (Transform t in transform) 
+		{
+			t.gameObject.SetActive (true);
+		}
+	}
+	IEnumerator LoadLevelWithPercentageInternal(string levelName)
+	{
+		AsyncOperation async = Application.LoadLevelAsync (levelName);
+		// Set only once before the yield, so it shows the starting progress and is not updated
+		// while loading.
+		loadingPercent.text = (async.progress * 100).ToString ();
+		yield return async;
+		Debug.Log ("Loading complete");
+		foreach (Transform t in transform) 
+		{
+			t.gameObject.SetActive (false);
+		}
+	}
+
+	public Text loadingPercent;
+}

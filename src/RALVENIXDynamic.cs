@@ -1,0 +1,414 @@
+using System.Collections;
+using UnityEngine;
+using SimpleJSON;
+using System.Collections.Generic;
+using Prime31;
+using System;
+
+/// <summary>
+/// Downloads remote tuning data once per app run and overwrites the defaults in
+/// RALVENIXGameConstants. The singleton keeps it from repeating after scene changes.
+/// </summary>
+public class RALVENIXDynamic : MonoBehaviour
+{
+
+    static RALVENIXDynamic instance;
+
+    void Awake()
+    {
+
+        if (instance == null)
+        {
+            DontDestroyOnLoad(this.gameObject);
+            instance = this;
+        }
+        else if (instance != this)
+        {
+            Destroy(this.gameObject);
+        }
+    }
+
+    void Start()
+    {
+        StartCoroutine(LoadDynamicData());
+    }
+
+    IEnumerator LoadDynamicData()
+    {
+        // Waits until Unity's cache system reports ready before issuing the request.
+        while (!Caching.ready)
+        {
+            yield return null;
+        }
+
+        // When offline, nothing is requested and every constant keeps its built-in default.
+        if (Application.internetReachability != NetworkReachability.NotReachable)
+        {
+            WWW req = new WWW(RALVENIXGameConstants.dynamicDataLink);
+            yield return req;
+
+            if (req.error == null)
+            {
+                // MiniJSON yields Hashtables. The cast throws if the top level is not a JSON
+                // object.
+                var parsedData = (Hashtable)MiniJSON.jsonDecode(req.text);
+                Hashtable metDat = parsedData["result"] as Hashtable;
+
+                if (metDat != null)
+                {
+                    // Each local starts as the current constant, but TryParse overwrites its out
+                    // argument even on failure. A value is therefore only written back when the
+                    // parse succeeds.
+                    var InterstitialAdTimer = RALVENIXGameConstants.InterstitialTimer;
+
+                    var CoinPack1 = RALVENIXGameConstants.CoinPack_1;
+                    var CoinPack2 = RALVENIXGameConstants.CoinPack_2;
+                    var CoinPack3 = RALVENIXGameConstants.CoinPack_3;
+                    var CoinPack4 = RALVENIXGameConstants.CoinPack_4;
+                    var ColorUnlockBalance = RALVENIXGameConstants.colorsliderunlock_coins;
+                    var AdditionalGiveAway = RALVENIXGameConstants.AdditionalGiveAwayCoins;
+                    var ReawrdVideoCoins = RALVENIXGameConstants.RewardVideo_Coins;
+
+                    var UnlockFreeDriveCoinsW = RALVENIXGameConstants.UnlockFreeDrive_Coins_W;
+                    var UnlockFreeDriveLevelW = RALVENIXGameConstants.UnlockFreeDrive_Level_W;
+
+                    var UnlockFreeDriveCoinsNY = RALVENIXGameConstants.UnlockFreeDrive_Coins_NY;
+                    var UnlockFreeDriveLeveNY = RALVENIXGameConstants.UnlockFreeDrive_Level_NY;
+
+                    var IsInGameBannerOn = RALVENIXGameConstants.IsInGameBannerOn;
+
+                    var RevivalCoins1 = RALVENIXGameConstants.Revive_Coins_1;
+                    var RevivalCoins2 = RALVENIXGameConstants.Revive_Coins_2;
+                    var RevivalCoins3 = RALVENIXGameConstants.Revive_Coins_3;
+                    var RevivalCoins4 = RALVENIXGameConstants.Revive_Coins_4;
+                    var RevivalCoins5 = RALVENIXGameConstants.Revive_Coins_5;
+
+                    var FreeDriveCoinCollection = RALVENIXGameConstants.FreeDrive_Coin_Collection;
+                    var FreeDriveDestructTime = RALVENIXGameConstants.FreeDrive_Destruct_Time;
+                    var FreeDriveCoinSpawn = RALVENIXGameConstants.FreeDrive_Coin_Spawn;
+
+                    var AssetCarCount = RALVENIXGameConstants.AssetBundleDownloadCarCount;
+                    var GlobalReTryCount = RALVENIXGameConstants.GlobalRetryCount;
+
+                    var LatestVersion = RALVENIXGameConstants.LatestAppVersion;
+
+                    // Only interim_timer is null-checked. Inside extras, ToString() is called
+                    // directly, so any missing key throws and ends the coroutine, skipping every
+                    // later setting.
+                    if (metDat["interstitial_timer"] != null)
+                    {
+                        var tryParse = int.TryParse(metDat["interstitial_timer"].ToString().Trim(), out InterstitialAdTimer);
+                        if (tryParse)
+                        {
+                            RALVENIXGameConstants.InterstitialTimer = InterstitialAdTimer;
+                        }
+                    }
+
+                    var extras = metDat["extras"] as Hashtable;
+
+                    if (extras != null)
+                    {
+                        var tryParse2 = int.TryParse(extras["coin_pack_1"].ToString().Trim(), out CoinPack1);
+                        if (tryParse2)
+                        {
+                            RALVENIXGameConstants.CoinPack_1 = CoinPack1;
+                        }
+
+                        var tryParse3 = int.TryParse(extras["coin_pack_2"].ToString().Trim(), out CoinPack2);
+                        if (tryParse3)
+                        {
+                            RALVENIXGameConstants.CoinPack_2 = CoinPack2;
+                        }
+
+                        var tryParse4 = int.TryParse(extras["coin_pack_3"].ToString().Trim(), out CoinPack3);
+                        if (tryParse4)
+                        {
+                            RALVENIXGameConstants.CoinPack_3 = CoinPack3;
+                        }
+
+                        var tryParse5 = int.TryParse(extras["coin_pack_4"].ToString().Trim(), out CoinPack4);
+                        if (tryParse5)
+                        {
+                            RALVENIXGameConstants.CoinPack_4 = CoinPack4;
+                        }
+
+                        // float.TryParse uses the current culture here, so the decimal separator
+                        // depends on the device locale.
+                        var tryParse6 = float.TryParse(extras["latest_version"].ToString().Trim(), out LatestVersion);
+
+                        if (tryParse6)
+                        {
+                            RALVENIXGameConstants.LatestAppVersion = LatestVersion;
+                        }
+
+                        var tryParse7 = int.TryParse(extras["colorsliderunlock_coins"].ToString().Trim(), out ColorUnlockBalance);
+
+                        if (tryParse7)
+                        {
+                            RALVENIXGameConstants.colorsliderunlock_coins = ColorUnlockBalance;
+                        }
+
+                        var tryParse8 = int.TryParse(extras["DefaultCoins_balance"].ToString().Trim(), out AdditionalGiveAway);
+
+                        // The giveaway only ever rises. Coins are credited just when the saved
+                        // balance is zero or less. Example: balance 0, server value 500 above the
+                        // current 100 gives a new balance of 500.
+                        if (tryParse8 && RALVENIXGameConstants.AdditionalGiveAwayCoins < AdditionalGiveAway)
+                        {
+                            RALVENIXGameConstants.AdditionalGiveAwayCoins = AdditionalGiveAway;
+                            if (PlayerPrefs.GetInt(RALVENIXGameConstants.KEY_COINBALANCE) <= 0)
+                            {
+                                // Written through P31Prefs but read back through PlayerPrefs. Save
+                                // is called so the credit persists immediately.
+                                Prime31.P31Prefs.SetInt(RALVENIXGameConstants.KEY_COINBALANCE, PlayerPrefs.GetInt(RALVENIXGameConstants.KEY_COINBALANCE) + RALVENIXGameConstants.AdditionalGiveAwayCoins);
+                                GAHelper.LogEvent("Tolal Coins Earned ", "Color-earned", RALVENIXGameConstants.AdditionalGiveAwayCoins.ToString(), 1);
+
+                                PlayerPrefs.Save();
+                            }
+                        }
+
+                        var tryParse12 = int.TryParse(extras["RewardVideo_coins"].ToString().Trim(), out ReawrdVideoCoins);
+
+                        if (tryParse12)
+                        {
+                            RALVENIXGameConstants.RewardVideo_Coins = ReawrdVideoCoins;
+                        }
+
+                        var tryParse13 = int.TryParse(extras["unlock_free_drive_coins_w"].ToString().Trim(), out UnlockFreeDriveCoinsW);
+
+                        if (tryParse13)
+                        {
+                            RALVENIXGameConstants.UnlockFreeDrive_Coins_W = UnlockFreeDriveCoinsW;
+                        }
+
+                        var tryParse14 = int.TryParse(extras["unlock_free_drive_at_level_w"].ToString().Trim(), out UnlockFreeDriveLevelW);
+
+                        if (tryParse14)
+                        {
+                            RALVENIXGameConstants.UnlockFreeDrive_Level_W = UnlockFreeDriveLevelW;
+                        }
+
+                        var tryParse15 = int.TryParse(extras["unlock_free_drive_coins_ny"].ToString().Trim(), out UnlockFreeDriveCoinsNY);
+
+                        if (tryParse15)
+                        {
+                            RALVENIXGameConstants.UnlockFreeDrive_Coins_NY = UnlockFreeDriveCoinsNY;
+                        }
+
+                        var tryParse16 = int.TryParse(extras["unlock_free_drive_at_level_ny"].ToString().Trim(), out UnlockFreeDriveLeveNY);
+
+                        if (tryParse16)
+                        {
+                            RALVENIXGameConstants.UnlockFreeDrive_Level_NY = UnlockFreeDriveLeveNY;
+                        }
+
+                        var tryParse17 = int.TryParse(extras["InGameBanner"].ToString().Trim(), out IsInGameBannerOn);
+
+                        if (tryParse17)
+                        {
+                            RALVENIXGameConstants.IsInGameBannerOn = IsInGameBannerOn;
+                        }
+
+                        var tryParse18 = int.TryParse(extras["revive_coins_1"].ToString().Trim(), out RevivalCoins1);
+
+                        if (tryParse18)
+                        {
+                            RALVENIXGameConstants.Revive_Coins_1 = RevivalCoins1;
+                        }
+
+                        var tryParse19 = int.TryParse(extras["revive_coins_2"].ToString().Trim(), out RevivalCoins2);
+
+                        if (tryParse19)
+                        {
+                            RALVENIXGameConstants.Revive_Coins_2 = RevivalCoins2;
+                        }
+
+                        var tryParse20 = int.TryParse(extras["revive_coins_3"].ToString().Trim(), out RevivalCoins3);
+
+                        if (tryParse20)
+                        {
+                            RALVENIXGameConstants.Revive_Coins_3 = RevivalCoins3;
+                        }
+
+                        var tryParse21 = int.TryParse(extras["revive_coins_4"].ToString().Trim(), out RevivalCoins4);
+
+                        if (tryParse21)
+                        {
+                            RALVENIXGameConstants.Revive_Coins_4 = RevivalCoins4;
+                        }
+
+                        var tryParse22 = int.TryParse(extras["revive_coins_5"].ToString().Trim(), out RevivalCoins5);
+
+                        if (tryParse22)
+                        {
+                            RALVENIXGameConstants.Revive_Coins_5 = RevivalCoins5;
+                        }
+
+                        var tryParse23 = int.TryParse(extras["freedrive_coin_collection"].ToString().Trim(), out FreeDriveCoinCollection);
+
+                        if (tryParse23)
+                        {
+                            RALVENIXGameConstants.FreeDrive_Coin_Collection = FreeDriveCoinCollection;
+                        }
+
+                        var tryParse24 = int.TryParse(extras["freedrive_destruct_time"].ToString().Trim(), out FreeDriveDestructTime);
+
+                        if (tryParse24)
+                        {
+                            RALVENIXGameConstants.FreeDrive_Destruct_Time = FreeDriveDestructTime;
+                        }
+
+                        var tryParse25 = int.TryParse(extras["free_drive_coin_spawn"].ToString().Trim(), out FreeDriveCoinSpawn);
+
+                        if (tryParse25)
+                        {
+                            RALVENIXGameConstants.FreeDrive_Coin_Spawn = FreeDriveCoinSpawn;
+                        }
+
+                        // ToString() never returns null here, so the check only guards against
+                        // nothing and the URL is always assigned when the key exists.
+                        var drivingPresidentDynamicDataURL = extras["driving_president_dynamic_level_data_url"].ToString();
+                        if (drivingPresidentDynamicDataURL != null)
+                        {
+                            Debug.Log("drivingPresidentDynamicDataURL " + drivingPresidentDynamicDataURL);
+                            RALVENIXGameConstants.DrivingPresidentDynamicLevelDataURL = drivingPresidentDynamicDataURL;
+                        }
+
+                        if (extras["grace_message"] != null)
+                        {
+                            var gracePlaysMessage = extras["grace_message"].ToString();
+                            if (gracePlaysMessage != null)
+                            {
+                                RALVENIXGameConstants.Grace_plays_message = gracePlaysMessage;
+                            }
+                        }
+
+                        if (extras["grace_plays"] != null)
+                        {
+                            // int.Parse throws on a non-numeric value, unlike the TryParse calls
+                            // around it.
+                            var gracePlays = int.Parse(extras["grace_plays"].ToString());
+                            RALVENIXGameConstants.Grace_plays = gracePlays;
+                        }
+
+                        var store_order_obj = extras["store_order"] as Hashtable;
+                        if (store_order_obj != null)
+                        {
+                            var _store_order = 0;
+                            // Exactly six store keys are read. A failed parse stores 0, because
+                            // TryParse resets _store_order, so a bad entry becomes position 0
+                            // rather than being skipped.
+                            for (int i = 0; i < 6; i++)
+                            {
+                                var tryParse26 = int.TryParse(store_order_obj[RALVENIXGameConstants.originalStoreOrder[i]].ToString().Trim(), out _store_order);
+                                PlayerPrefs.SetInt(RALVENIXGameConstants.originalStoreOrder[i], _store_order);
+                            }
+                        }
+					
+					    // The old saved interim order is dropped every time the data loads,
+					    // whether or not a new order arrives.
+					    PlayerPrefs.DeleteKey("IntermScreenStoreUpsellOrder");
+                        var interim_store_upsell_obj = extras["interim_store_order"] as Hashtable;
+                        if (interim_store_upsell_obj != null)
+                        {
+                            // Inverts a key-to-position map into a position-ordered array.
+                            // Example: {"a":1,"b":0} gives ["b","a"]. Positions must be distinct
+                            // values from 0 to 5, or slots stay null or the index goes out of
+                            // range.
+                            string[] orderArray = new string[6];
+                            for (int i = 0; i < 6; i++)
+                            {
+                                var order = int.Parse(interim_store_upsell_obj[RALVENIXGameConstants.IntermScreenStoreUpsellOrder[i]].ToString().Trim());
+							    orderArray[order] = RALVENIXGameConstants.IntermScreenStoreUpsellOrder[i];
+                            }
+						
+						    // Replaces the key array that the loop read from. On a later run the
+						    // lookups would use the reordered keys.
+						    RALVENIXGameConstants.IntermScreenStoreUpsellOrder = orderArray;
+						
+						    for (int i = 0; i < 6; i++)
+						    {
+							    print("Store upsell order - " + RALVENIXGameConstants.IntermScreenStoreUpsellOrder[i]);
+						    }
+                        }
+                    
+                        // TryParse sets priceRange to 0 on failure, so the 2000 default never
+                        // survives an unparsable value. It is assigned unconditionally.
+                        int priceRange = 2000;
+                        int.TryParse(extras["interim_price_range"].ToString().Trim(), out priceRange);
+                        RALVENIXGameConstants.InterimScreenCarPriceRange = priceRange;
+                   
+                        var tryParse27 = int.TryParse(extras["AssetBundleDownloadCarCount"].ToString().Trim(), out AssetCarCount);
+
+                        if (tryParse27)
+                        {
+                            RALVENIXGameConstants.AssetBundleDownloadCarCount = AssetCarCount;
+                        }
+
+                        var tryParse28 = int.TryParse(extras[ "unlock_on_retries"].ToString().Trim(), out GlobalReTryCount);
+
+                        if (tryParse28)
+                        {
+                            RALVENIXGameConstants.GlobalRetryCount = GlobalReTryCount;
+                        }
+                    }
+
+                    var prizes = metDat["prizes"] as Hashtable;
+
+                    if (prizes != null)
+                    {
+                        var dailyRewards = prizes["dailyrewards"] as Hashtable;
+                        // The array length follows the local defaults, so server days beyond that
+                        // count are ignored. Missing day keys throw in ToString rather than
+                        // leaving a null entry.
+                        string[] _dailyRewards = new string[RALVENIXGameConstants.dailyRewards.Length];
+                        for (int i = 0; i < RALVENIXGameConstants.dailyRewards.Length; i++)
+                        {
+                            string reward;
+                            reward = dailyRewards["day" + (i + 1)].ToString();
+                            if (reward != null)
+                            {
+                                _dailyRewards[i] = reward;
+                            }
+                        }
+                        PlayerPrefsX.SetStringArray("DailyRewards", _dailyRewards);
+
+                        var dailyRewardsAlternate = prizes["dailyrewards_alternate"] as Hashtable;
+                        string[] _dailyRewardsAlternate = new string[RALVENIXGameConstants.dailyRewards_alternate.Length];
+                        for (int i = 0; i < RALVENIXGameConstants.dailyRewards_alternate.Length; i++)
+                        {
+                            string reward_alternate;
+                            reward_alternate = dailyRewardsAlternate["day" + (i + 1)].ToString();
+                            if (reward_alternate != null)
+                            {
+                                _dailyRewardsAlternate[i] = reward_alternate;
+                            }
+                        }
+                        PlayerPrefsX.SetStringArray("DailyRewardsAlternate", _dailyRewardsAlternate);
+
+
+                    }
+
+                    // This block is parsed a second time with SimpleJSON to read a JSON array,
+                    // which the Hashtable access above does not handle. It runs even if the prizes
+                    // block was absent.
+                    JSONNode node = JSON.Parse(req.text);
+                    JSONNode storeOrder = node["result"]["extras"]["interim_screen_upsell_order"];
+
+                    for (int i = 0; i < RALVENIXGameConstants.InterimScreenUpsellOrder.Length; i++)
+                    {
+                        // Entries missing from the server array cast to null. The constant array
+                        // keeps its own length.
+                        RALVENIXGameConstants.InterimScreenUpsellOrder[i] = (string)storeOrder[i];
+                        Debug.Log("Stoor order " + (string)storeOrder[i]);
+                    }
+                    RALVENIXGameConstants.GetInterimScreenUpsellOrder = RALVENIXGameConstants.InterimScreenUpsellOrder;
+                }
+            }
+            else
+            {
+                Debug.Log(req.error);
+            }
+        }
+    }
+}

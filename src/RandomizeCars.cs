@@ -1,0 +1,19 @@
+using UnityEngine;
+
+
+/// <summary>
+/// Holds a camera position reference only; it has no behaviour of its own.
+/// </summary>
+public class RandomizeCars : MonoBehaviour {
+
+	public Transform camPos;
+
+	void Start () {
+
+	}
+	
+	// Update is called once per frame
+	void Update () {
+	
+	}
+}
