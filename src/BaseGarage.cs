@@ -1,4 +1,3 @@
-using DateUtils;
 using SimpleDiskUtils;
 using SimpleJSON;
 using System;
@@ -2469,7 +2468,7 @@ public class BaseGarage : MonoBehaviour
 				}
 				GAHelper.LogEvent("Tolal Credits Used ", "Coins", RALVENIXGameConstants.TotalCreditsUsed.ToString(), 1);
 				GAHelper.LogEvent("Spend Coins", "Car - " + spentType, RALVENIXGameConstants.TotalCreditsUsed.ToString());
-				if (RALVENIXGameConstants.gameModePF == GameModePF.LEVELS)
+				if (RALVENIXGameConstants.gameModePF == GameModePF.CITY_DRIVING)
 				{
 					GAHelper.LogEvent("Coins spent levelwise", "DP: " + RALVENIXGameConstants.lastUnlockedLevel + " Garage " + spentType, RALVENIXGameConstants.TotalCreditsUsed.ToString());
 				}
@@ -2490,7 +2489,7 @@ public class BaseGarage : MonoBehaviour
 					GameServicesHelper.UnlockAchievements(RALVENIXGameConstants.ACH_Filthy_Rich);
 				}
 
-				if (RALVENIXGameConstants.gameModePF == GameModePF.LEVELS)
+				if (RALVENIXGameConstants.gameModePF == GameModePF.CITY_DRIVING)
 				{
 					if (RALVENIXGameConstants.GarageFromLevelSelect)
 					{
@@ -2601,7 +2600,7 @@ public class BaseGarage : MonoBehaviour
 		LevelPackManager.Instance.UnloadAB_bundle();
 		if (RALVENIXGameConstants.GarageFromLevelEnd)
 		{
-			if (RALVENIXGameConstants.gameModePF == GameModePF.LEVELS && GameManager.gameManager.thisLevelNumber >= 80)
+			if (RALVENIXGameConstants.gameModePF == GameModePF.CITY_DRIVING && GameManager.gameManager.thisLevelNumber >= 80)
 			{
 				RALVENIXGameConstants.gameState = GameStates.LEVEL_SELECT;
 				SceneManager.LoadScene("LevelSelect");
@@ -2647,7 +2646,7 @@ public class BaseGarage : MonoBehaviour
 		{
 			RALVENIXGameConstants.GarageFromLevelSelect = false;
 			RALVENIXGameConstants.gameState = GameStates.LEVEL_SELECT;
-			if (RALVENIXGameConstants.gameModePF == GameModePF.LEVELS)
+			if (RALVENIXGameConstants.gameModePF == GameModePF.CITY_DRIVING)
 			{
 				SceneManager.LoadScene("LevelSelect");
 			}
@@ -2905,7 +2904,7 @@ public class BaseGarage : MonoBehaviour
 			{
 				SceneManager.LoadScene("LevelSelect_Challenge");
 			}
-			else if (RALVENIXGameConstants.gameModePF == GameModePF.LEVELS)
+			else if (RALVENIXGameConstants.gameModePF == GameModePF.CITY_DRIVING)
 			{
 				SceneManager.LoadScene("LevelSelect");
 			}
@@ -2919,7 +2918,7 @@ public class BaseGarage : MonoBehaviour
 			{
 				SceneManager.LoadScene("LevelSelect_Challenge");
 			}
-			else if (RALVENIXGameConstants.gameModePF == GameModePF.LEVELS)
+			else if (RALVENIXGameConstants.gameModePF == GameModePF.CITY_DRIVING)
 			{
 				SceneManager.LoadScene("LevelSelect");
 			}
@@ -2987,7 +2986,7 @@ public class BaseGarage : MonoBehaviour
 			RALVENIXGameConstants.TotalCreditsUsed += RALVENIXGameConstants.colorsliderunlock_coins;
 			GAHelper.LogEvent("Tolal Credits Used ", "Coins", RALVENIXGameConstants.TotalCreditsUsed.ToString(), 1);
 			GAHelper.LogEvent("Spend Coins ", "Color - " + spentType, RALVENIXGameConstants.TotalCreditsUsed.ToString(), 1);
-			if (RALVENIXGameConstants.gameModePF == GameModePF.LEVELS)
+			if (RALVENIXGameConstants.gameModePF == GameModePF.CITY_DRIVING)
 			{
 				GAHelper.LogEvent("Coins spent levelwise", "DP: " + RALVENIXGameConstants.lastUnlockedLevel + " Color Unlock " + spentType, RALVENIXGameConstants.TotalCreditsUsed.ToString());
 			}

@@ -310,7 +310,7 @@ public class CarDynamicData : MonoBehaviour
 			RALVENIXGameConstants.NoAdsPurchased = true;
 			RALVENIXGameConstants.ComboPurchased = true;
 			P31Prefs.setBool("IsNightUnlocked", true);
-			P31Prefs.setBool ("IsChallengesUnlocked", true);
+			P31Prefs.setBool ("IsChallengeUnlocked", true);
 			RALVENIXGameConstants.FreeDriveUnlocked_NY = RALVENIXGameConstants.FreeDriveUnlocked_W = true;
 		}
 
@@ -439,8 +439,8 @@ public class CarDynamicData : MonoBehaviour
 							Debug.Log("IAP_Combo_MegaPack " + RALVENIXGameConstants.Combo_Pack_IAP);
 							break;
 						case "com.ralnovan.dpt.noads":
-							RALVENIXGameConstants.NOADS = currencycode + productList[i].price;
-							Debug.Log("NOADS " + RALVENIXGameConstants.NOADS);
+							RALVENIXGameConstants.No_Ads_IAP = currencycode + productList[i].price;
+							Debug.Log("NOADS " + RALVENIXGameConstants.No_Ads_IAP);
 							break;
 					}
 
@@ -477,7 +477,7 @@ public class CarDynamicData : MonoBehaviour
 							RALVENIXGameConstants.NoAdsPurchased = true;
 							RALVENIXGameConstants.AllInOnePurchased = true;
 							P31Prefs.setBool("IsNightUnlocked", true);
-							P31Prefs.setBool ("IsChallengesUnlocked", true);
+							P31Prefs.setBool ("IsChallengeUnlocked", true);
 							RALVENIXGameConstants.FreeDriveUnlocked_NY = RALVENIXGameConstants.FreeDriveUnlocked_W = true;
 							MoPub.destroyBanner(DeviceSize.isPhone() ? RALVENIXGameConstants.mopubBannerPhoneID : RALVENIXGameConstants.mopubBannerTabID);
 							MoPub.destroyBanner(DeviceSize.isPhone() ? RALVENIXGameConstants.mopubExitAdPhoneID : RALVENIXGameConstants.mopubExitAdTabID);
@@ -574,7 +574,7 @@ public class CarDynamicData : MonoBehaviour
 					RALVENIXGameConstants.NoAdsPurchased = true;
 					RALVENIXGameConstants.AllInOnePurchased = true;
 					P31Prefs.setBool ("IsNightUnlocked", true);
-					P31Prefs.setBool ("IsChallengesUnlocked", true);
+					P31Prefs.setBool ("IsChallengeUnlocked", true);
 					RALVENIXGameConstants.FreeDriveUnlocked_NY = RALVENIXGameConstants.FreeDriveUnlocked_W = true;
 					MoPub.destroyBanner (DeviceSize.isPhone () ? RALVENIXGameConstants.mopubBannerPhoneID : RALVENIXGameConstants.mopubBannerTabID);
 					MoPub.destroyBanner (DeviceSize.isPhone () ? RALVENIXGameConstants.mopubExitAdPhoneID : RALVENIXGameConstants.mopubExitAdTabID);

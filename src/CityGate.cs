@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using RALVENIX;
 using UnityEngine.SceneManagement;
 
 public class CityGate : MonoBehaviour {

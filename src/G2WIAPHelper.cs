@@ -187,7 +187,7 @@ public class G2WIAPHelper : MonoBehaviour
                     RALVENIXGameConstants.NoAdsPurchased = true;
                     RALVENIXGameConstants.AllInOnePurchased = true;
                     P31Prefs.setBool("IsNightUnlocked", true);
-                    P31Prefs.setBool("IsChallengesUnlocked", true);
+                    P31Prefs.setBool("IsChallengeUnlocked", true);
                     RALVENIXGameConstants.FreeDriveUnlocked_NY = RALVENIXGameConstants.FreeDriveUnlocked_W = true;
                     MoPub.destroyBanner(DeviceSize.isPhone() ? RALVENIXGameConstants.mopubBannerPhoneID : RALVENIXGameConstants.mopubBannerTabID);
                     MoPub.destroyBanner(DeviceSize.isPhone() ? RALVENIXGameConstants.mopubExitAdPhoneID : RALVENIXGameConstants.mopubExitAdTabID);

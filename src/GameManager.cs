@@ -280,7 +280,7 @@ public class GameManager : MonoBehaviour {
 		GameConstants.camCounter=0;
 		
 		//Analytics
-		if(RALVENIXGameConstants.gameModePF != GameModePF.TIMETRIAL && gameManager.isFreeMode)
+		if(RALVENIXGameConstants.gameModePF != GameModePF.CITY_DRIVING && gameManager.isFreeMode)
 		{
 			if(RALVENIXGameConstants.freeDriveCity == "washington")
 			{
@@ -421,7 +421,7 @@ public class GameManager : MonoBehaviour {
 		if(arrow!= null)
 			arrow.position = new Vector3(allParkings[0].transform.position.x,allParkings[0].transform.position.y+5,allParkings[0].transform.position.z);
 		
-		if(RALVENIXGameConstants.gameModePF != GameModePF.TIMETRIAL)
+		if(RALVENIXGameConstants.gameModePF != GameModePF.CITY_DRIVING)
 		{
 			if(RALVENIXGameConstants.freeDriveCity == "washington")
 			{
@@ -537,7 +537,7 @@ public class GameManager : MonoBehaviour {
 	timeString=string.Empty;
 	startTime=Time.time;
 		
-			if(RALVENIXGameConstants.gameModePF == GameModePF.TIMETRIAL)
+			if(RALVENIXGameConstants.gameModePF == GameModePF.CITY_DRIVING)
 			{
 				if(RALVENIXGameConstants.isLevelDynamicDataLoaded)
 				{
@@ -950,7 +950,7 @@ public class GameManager : MonoBehaviour {
 			
 			Debug.Log("timeRemaining "+timeRemaining);
 			
-			if(UIManager.ui != null && RALVENIXGameConstants.gameModePF == GameModePF.TIMETRIAL)
+			if(UIManager.ui != null && RALVENIXGameConstants.gameModePF == GameModePF.CITY_DRIVING)
 			{
 				TimeSpan moment=TimeSpan.FromSeconds(timeRemaining);
 				double miliSeconds=Time.timeSinceLevelLoad;
@@ -970,7 +970,7 @@ public class GameManager : MonoBehaviour {
 				UIManager.ui.timer.text=splittedValue[1]+":"+splittedValue[2]+":"+splittedValue[3];
 			}
 			
-			if(RALVENIXGameConstants.gameModePF == GameModePF.TIMETRIAL && RALVENIXGameConstants.isTrumpAnimDone && gameManager.thisLevelNumber != 1 && gameManager.thisLevelNumber != 2)
+			if(RALVENIXGameConstants.gameModePF == GameModePF.CITY_DRIVING && RALVENIXGameConstants.isTrumpAnimDone && gameManager.thisLevelNumber != 1 && gameManager.thisLevelNumber != 2)
 			{
 				// The HUD star count drops to 2 past the star-3 time and to 1 past the star-2
 				// time. Both checks run every frame, so 1 wins once both are exceeded. Levels 1
@@ -988,7 +988,7 @@ public class GameManager : MonoBehaviour {
 			
 			// Reaching the star-1 time ends a time-trial run as a time-out loss. timeOver makes
 			// the GAMELOSE branch skip the revive offer.
-			if(RALVENIXGameConstants.gameModePF == GameModePF.TIMETRIAL && RALVENIXGameConstants.isTrumpAnimDone && timeRemaining >= cityDrivingTimer_1)
+			if(RALVENIXGameConstants.gameModePF == GameModePF.CITY_DRIVING && RALVENIXGameConstants.isTrumpAnimDone && timeRemaining >= cityDrivingTimer_1)
 			{
 				timeOver = true;
 				RALVENIXGameConstants.levelOverByTimeOver = true;
@@ -1154,7 +1154,7 @@ public class GameManager : MonoBehaviour {
 				}
 				oldCoinsBalance = ScoreManager.GetCoinBalance();
 				
-				if(RALVENIXGameConstants.gameModePF == GameModePF.TIMETRIAL)
+				if(RALVENIXGameConstants.gameModePF == GameModePF.CITY_DRIVING)
 				{
 					if(thisLevelNumber == 1)
 					{
@@ -1213,7 +1213,7 @@ public class GameManager : MonoBehaviour {
 					
 					int oldStarCount = 0;
 					
-					if(RALVENIXGameConstants.gameModePF == GameModePF.TIMETRIAL)
+					if(RALVENIXGameConstants.gameModePF == GameModePF.CITY_DRIVING)
 					{
 						// Time-trial levels store their stars under the "Level_1_" key prefix.
 						// That same prefix is used for the unlock flag below.
@@ -1223,7 +1223,7 @@ public class GameManager : MonoBehaviour {
 					Debug.Log("oldStarCount: " + oldStarCount);
 					Debug.Log("currentStarCount " + RALVENIXGameConstants.currentStarCount);
 					
-					if(RALVENIXGameConstants.gameModePF == GameModePF.TIMETRIAL)
+					if(RALVENIXGameConstants.gameModePF == GameModePF.CITY_DRIVING)
 					{
 					
 							if(thisLevelNumber >= RALVENIXGameConstants.UnlockFreeDrive_Level_W)
@@ -1351,7 +1351,7 @@ public class GameManager : MonoBehaviour {
 						
 					
 					
-					if(RALVENIXGameConstants.gameModePF == GameModePF.TIMETRIAL)
+					if(RALVENIXGameConstants.gameModePF == GameModePF.CITY_DRIVING)
 					{
 						GAHelper.LogEvent("DP Win Level "+thisLevelNumber, "Star", RALVENIXGameConstants.currentStarCount.ToString(),1);
 						
@@ -1377,7 +1377,7 @@ public class GameManager : MonoBehaviour {
 				
 				UIManager.ui.bGameWon = true;
 				
-				if(RALVENIXGameConstants.gameModePF == GameModePF.TIMETRIAL)
+				if(RALVENIXGameConstants.gameModePF == GameModePF.CITY_DRIVING)
 				{
 					// Each mode unlocks the next level under its own key prefix: "Level_1_",
 					// "Level_2_" or "Level_T_". Free drive unlocks nothing here.

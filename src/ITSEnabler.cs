@@ -42,7 +42,7 @@ public class ITSEnabler : MonoBehaviour
 		if (GameManager.gameManager) {
 			print ("LevelNumber " + GameManager.gameManager.thisLevelNumber);
 
-			if (RALVENIXGameConstants.gameModePF == RALVENIXGameConstants.GameModes.COLLEGE_PARKER && ITSOFF_LEVELS.Contains(GameManager.gameManager.thisLevelNumber)) {
+			if (RALVENIXGameConstants.gameModePF == GameModePF.CITY_DRIVING && ITSOFF_LEVELS.Contains(GameManager.gameManager.thisLevelNumber)) {
 				print ("itsoff" + GameManager.gameManager.thisLevelNumber);
 				// Nothing here reactivates this object for the rest of the level.
 				gameObject.SetActive (false);

@@ -37,7 +37,7 @@ public class InGameHUD : MonoBehaviour {
 			gameObject.SetActive(false);
 		}
 		
-		if(RALVENIXGameConstants.gameModePF == GameModePF.ORIGINAL && trumpUI != null)
+		if(RALVENIXGameConstants.gameModePF == GameModePF.CITY_DRIVING && trumpUI != null)
 		{
 			trumpUI.gameObject.SetActive(true);
 		}
@@ -56,7 +56,7 @@ public class InGameHUD : MonoBehaviour {
 			SelectLHC1 ();
 		}
 		
-		if(RALVENIXGameConstants.gameModePF == GameModePF.ORIGINAL && trumpUI != null)
+		if(RALVENIXGameConstants.gameModePF == GameModePF.CITY_DRIVING && trumpUI != null)
 		{
 			trumpUI.gameObject.SetActive(true);
 		}
@@ -73,7 +73,7 @@ public class InGameHUD : MonoBehaviour {
 				trumpUI.gameObject.SetActive(true);
 			}
 		}
-		if(!GameManager.gameManager.isFreeMode && RALVENIXGameConstants.gameModePF == GameModePF.ORIGINAL) {
+		if(!GameManager.gameManager.isFreeMode && RALVENIXGameConstants.gameModePF == GameModePF.CITY_DRIVING) {
 			
 			// show a random image
 			if(characterImages.Length > 0)
@@ -134,7 +134,7 @@ public class InGameHUD : MonoBehaviour {
 				MoPub.showBanner(DeviceSize.isPhone() ? RALVENIXGameConstants.mopubBannerPhoneID : RALVENIXGameConstants.mopubBannerTabID, true);
 			}
 
-			if(GameManager.gameManager.thisLevelNumber == 1 && RALVENIXGameConstants.gameModePF == GameModePF.ORIGINAL && isTutorial){
+			if(GameManager.gameManager.thisLevelNumber == 1 && RALVENIXGameConstants.gameModePF == GameModePF.CITY_DRIVING && isTutorial){
 				GAHelper.LogEvent("Static Tutorial 1 (1st time game play", "Tapped");
 			}
 			
@@ -146,7 +146,7 @@ public class InGameHUD : MonoBehaviour {
 				Application.LoadLevelAdditive("HUD");
 
 				GameManager.gameManager.StartTrumpInAnim();
-				if(RALVENIXGameConstants.gameModePF == GameModePF.ORIGINAL)
+				if(RALVENIXGameConstants.gameModePF == GameModePF.CITY_DRIVING)
 				{
 					if(RALVENIXGameConstants.isReplay)
 					{

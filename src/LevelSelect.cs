@@ -102,7 +102,7 @@ public class LevelSelect : MonoBehaviour
             }
         }
 
-        if (RALVENIXGameConstants.gameModePF == GameModePF.CITYDRIVING)
+        if (RALVENIXGameConstants.gameModePF == GameModePF.CITY_DRIVING)
         {
             // Each unlocked level past 4 shifts the list left by 85 units; for example 20 unlocked
             // gives 3211.236 - 16*85 = 1851.236.

@@ -270,7 +270,7 @@ public class Pause : MonoBehaviour
 			RALVENIXAdHelper.CheckForInterstitial();
 			// Only story and challenge modes have a level-select scene; other modes load nothing
 			// here.
-			if (RALVENIXGameConstants.gameModePF == GameModePF.STORY)
+			if (RALVENIXGameConstants.gameModePF == GameModePF.CITY_DRIVING)
 			{
 				SceneManager.LoadScene("LevelSelect");
 			}
@@ -307,7 +307,7 @@ public class Pause : MonoBehaviour
 
 	public void RestartYes()
 	{
-		if (RALVENIXGameConstants.gameModePF == GameModePF.STORY)
+		if (RALVENIXGameConstants.gameModePF == GameModePF.CITY_DRIVING)
 		{
 			RALVENIXGameConstants.isReplay = true;
 			RALVENIXGameConstants.replayComingFrom = "Pause Screen";

@@ -129,9 +129,9 @@ public class RALVENIXBackButtonHelper : MonoBehaviour
 
                         Settings.settings.GoBack();
                     }
-                    else if (RALVENIXGameConstants.DailyRewardOpen == true)
+                    else if (RALVENIXGameConstants.isRewardedScreenOpen == true)
                     {
-                        RALVENIXGameConstants.DailyRewardOpen = false;
+                        RALVENIXGameConstants.isRewardedScreenOpen = false;
                             
                         // DailyReward is an additive scene, so closing it means unloading it
                         // rather than loading another scene.
@@ -150,9 +150,9 @@ public class RALVENIXBackButtonHelper : MonoBehaviour
                         RALVENIXGameConstants.isStoreLoaded = false;
                         SceneManager.UnloadScene("Store");
                     }
-                    else if (RALVENIXGameConstants.DailyRewardOpen == true)
+                    else if (RALVENIXGameConstants.isRewardedScreenOpen == true)
                     {
-                        RALVENIXGameConstants.DailyRewardOpen = false;
+                        RALVENIXGameConstants.isRewardedScreenOpen = false;
 
                         SceneManager.UnloadScene("DailyReward");
                     }
@@ -207,7 +207,7 @@ public class RALVENIXBackButtonHelper : MonoBehaviour
                         RALVENIXGameConstants.gameState = GameStates.LEVEL_SELECT;
                         // gameState is set to LEVEL_SELECT even if gameModePF is neither NORMAL
                         // nor CHALLENGE. In that case no scene loads.
-                        if (RALVENIXGameConstants.gameModePF == GameModePF.NORMAL)
+                        if (RALVENIXGameConstants.gameModePF == GameModePF.CITY_DRIVING)
                         {
                             SceneManager.LoadScene("LevelSelect");
                         }
@@ -223,7 +223,7 @@ public class RALVENIXBackButtonHelper : MonoBehaviour
                         RALVENIXGameConstants.GarageFromLevelSelect = false;
                         RALVENIXGameConstants.GarageFromLevelEnd = false;
                         RALVENIXGameConstants.gameState = GameStates.LEVEL_SELECT;
-                        if (RALVENIXGameConstants.gameModePF == GameModePF.NORMAL)
+                        if (RALVENIXGameConstants.gameModePF == GameModePF.CITY_DRIVING)
                         {
                             SceneManager.LoadScene("LevelSelect");
                         }

@@ -1,9 +1,7 @@
-using I2.Loc;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
 using Prime31;
-using Prime31.AmazonAdMessenger;
 using NiobiumStudios;
 
 public class Store : MonoBehaviour {

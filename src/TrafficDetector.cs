@@ -51,7 +51,7 @@ public class TrafficDetector : MonoBehaviour
 				if (!GameConstants.ComboPurchased) {
 					CustomPlayerController controller = GameManager.gameManager.myCar.GetComponent<CustomPlayerController> ();
 					GameManager.gameManager.currentDamage--;
-					if (GameManager.gameManager.thisLevelNumber == 8 && RALVENIXGameConstants.gameModePF == RALVENIXGameConstants.GameModes.COLLEGE_PARKER) {
+					if (GameManager.gameManager.thisLevelNumber == 8 && RALVENIXGameConstants.gameModePF == GameModePF.CITY_DRIVING) {
 						UIManager.ui.ShowCustomNotification ("You lose health when you break a signal!");
 					}
 					Profile.SignalsBroken++;

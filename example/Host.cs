@@ -1,0 +1,208 @@
+// The engine's part of the start: loads the first scene, steps frames and carries out the input commands.
+using System;
+using System.Globalization;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+public static class Host
+{
+	static readonly Assembly game = typeof(Intro).Assembly;
+
+	/// <summary>Registers the scenes, loads Intro and runs its first frames.</summary>
+	public static void Start()
+	{
+		Scenes.Register();
+		SceneManager.LoadScene("Intro");
+		Engine.Frame();
+		Engine.Frame();
+	}
+
+	/// <summary>A new launch on the given data folder, for tests: nothing is echoed, everything is recorded.</summary>
+	public static void Boot(string dataFolder)
+	{
+		Engine.Reset();
+		Engine.Echo = false;
+		Application.persistentDataPath = dataFolder;
+		Start();
+	}
+
+	public static void Stop()
+	{
+		PlayerPrefs.Save();
+	}
+
+	public static void Run(string line)
+	{
+		string[] words = line.Trim().Split(new[] { ' ' }, 2, StringSplitOptions.RemoveEmptyEntries);
+		if (words.Length == 0 || words[0].StartsWith("#"))
+			return;
+		string rest = words.Length > 1 ? words[1].Trim() : "";
+		switch (words[0])
+		{
+			case "frames":
+				for (int i = int.Parse(rest); i > 0 && !Engine.quit; i--)
+					Engine.Frame();
+				break;
+			case "wait":
+				Engine.Wait(float.Parse(rest, CultureInfo.InvariantCulture));
+				break;
+			case "key":
+				Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), rest));
+				Engine.Frame();
+				break;
+			case "touch":
+				Input.Tap(new Vector2(Screen.width / 2f, Screen.height / 2f));
+				Engine.Frame();
+				break;
+			case "tap":
+				Tap(rest);
+				break;
+			case "enter":
+			case "stay":
+			case "exit":
+				Trigger(words[0], rest);
+				break;
+			case "set":
+				Set(rest);
+				break;
+			case "show":
+				Show(rest);
+				break;
+			case "load":
+				SceneManager.LoadScene(rest);
+				Engine.Frame();
+				break;
+			case "texts":
+				foreach (Text t in UnityEngine.Object.FindObjectsOfType<Text>())
+					Engine.Print("[text] " + t.name + ": " + t.text);
+				break;
+			case "prefs":
+				foreach (var pair in PlayerPrefs.All())
+					Engine.Print("[pref] " + pair.Key + " = " + Convert.ToString(pair.Value, CultureInfo.InvariantCulture));
+				break;
+			default:
+				Engine.Print("[host] unknown command: " + words[0]);
+				break;
+		}
+	}
+
+	static Type FindType(string name)
+	{
+		return game.GetTypes().FirstOrDefault(t => t.Name == name);
+	}
+
+	/// <summary>Splits "Component.member value" into the type, the member name and the value text.</summary>
+	static bool Parse(string text, out Type type, out string member, out string value)
+	{
+		string[] parts = text.Split(new[] { ' ' }, 2);
+		value = parts.Length > 1 ? parts[1] : null;
+		int dot = parts[0].LastIndexOf('.');
+		type = dot > 0 ? FindType(parts[0].Substring(0, dot)) : null;
+		member = dot > 0 ? parts[0].Substring(dot + 1) : null;
+		if (type == null)
+			Engine.Print("[host] no such component: " + parts[0]);
+		return type != null;
+	}
+
+	static object Instance(Type type)
+	{
+		return UnityEngine.Object.FindObjectsOfType(type).FirstOrDefault();
+	}
+
+	static object ToValue(string text, Type type)
+	{
+		if (type == typeof(string))
+			return text ?? "";
+		if (type.IsEnum)
+			return Enum.Parse(type, text);
+		if (type == typeof(bool))
+			return text == "1" || text.ToLowerInvariant() == "true";
+		return System.Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
+	}
+
+	/// <summary>What a button wired to Component.Method does: calls it on the active component.</summary>
+	static void Tap(string text)
+	{
+		Type type;
+		string member, value;
+		if (!Parse(text, out type, out member, out value))
+			return;
+		MethodInfo m = type.GetMethods(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static)
+			.Where(x => x.Name == member && x.GetParameters().Length == (value == null ? 0 : 1)).FirstOrDefault();
+		object target = m != null && !m.IsStatic ? Instance(type) : null;
+		if (m == null || (!m.IsStatic && target == null))
+		{
+			Engine.Print("[host] nothing to tap: " + text);
+			return;
+		}
+		object[] args = value == null ? null : new[] { ToValue(value, m.GetParameters()[0].ParameterType) };
+		try
+		{
+			m.Invoke(target, args);
+		}
+		catch (TargetInvocationException e)
+		{
+			Debug.LogException(e.InnerException);
+		}
+	}
+
+	/// <summary>The player's car touches the trigger on the named object.</summary>
+	static void Trigger(string kind, string objectName)
+	{
+		GameObject target = GameObject.Find(objectName);
+		VehicleControl car = UnityEngine.Object.FindObjectOfType<VehicleControl>();
+		Collider carCollider = car != null ? car.GetComponentInChildren<Collider>() : null;
+		if (target == null || carCollider == null)
+		{
+			Engine.Print("[host] no " + (target == null ? "object " + objectName : "player car") + " to touch");
+			return;
+		}
+		string message = kind == "enter" ? "OnTriggerEnter" : kind == "stay" ? "OnTriggerStay" : "OnTriggerExit";
+		target.SendMessage(message, carCollider, SendMessageOptions.DontRequireReceiver);
+	}
+
+	static void Set(string text)
+	{
+		Type type;
+		string member, value;
+		if (!Parse(text, out type, out member, out value))
+			return;
+		FieldInfo f = type.GetField(member, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static);
+		PropertyInfo p = f == null ? type.GetProperty(member, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static) : null;
+		bool isStatic = f != null ? f.IsStatic : p != null && p.GetSetMethod(true) != null && p.GetSetMethod(true).IsStatic;
+		object target = isStatic ? null : Instance(type);
+		if ((f == null && p == null) || (!isStatic && target == null))
+		{
+			Engine.Print("[host] nothing to set: " + text);
+			return;
+		}
+		if (f != null)
+			f.SetValue(target, ToValue(value, f.FieldType));
+		else
+			p.SetValue(target, ToValue(value, p.PropertyType));
+	}
+
+	static void Show(string text)
+	{
+		Type type;
+		string member, value;
+		if (!Parse(text, out type, out member, out value))
+			return;
+		FieldInfo f = type.GetField(member, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static);
+		PropertyInfo p = f == null ? type.GetProperty(member, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static) : null;
+		bool isStatic = f != null ? f.IsStatic : p != null && p.GetGetMethod(true).IsStatic;
+		object target = isStatic ? null : Instance(type);
+		if ((f == null && p == null) || (!isStatic && target == null))
+		{
+			Engine.Print("[host] nothing to show: " + text);
+			return;
+		}
+		object v = f != null ? f.GetValue(target) : p.GetValue(target);
+		if (v is Array)
+			v = string.Join(", ", ((Array)v).Cast<object>());
+		Engine.Print(text + " = " + Convert.ToString(v, CultureInfo.InvariantCulture));
+	}
+}

@@ -1,0 +1,37 @@
+// The engine's part of the start: which components each scene holds and how they are wired.
+using UnityEngine;
+
+public static class Scenes
+{
+	public static void Register()
+	{
+		Engine.RegisterScene("Intro", Intro);
+	}
+
+	static GameObject Child(string name, Transform parent, bool active)
+	{
+		GameObject go = new GameObject(name);
+		go.transform.SetParent(parent, false);
+		go.SetActive(active);
+		return go;
+	}
+
+	static void MainCamera()
+	{
+		GameObject cam = new GameObject("Main Camera");
+		cam.tag = "MainCamera";
+		cam.AddComponent<Camera>();
+	}
+
+	/// <summary>The title screen, with the managers that live across scenes.</summary>
+	static void Intro()
+	{
+		MainCamera();
+		new GameObject("GameConstants").AddComponent<GameConstants>();
+		new GameObject("DateMaster").AddComponent<DateMaster>();
+		new GameObject("Profile").AddComponent<Profile>();
+		new GameObject("DeviceSize").AddComponent<DeviceSize>();
+		Intro intro = new GameObject("Intro").AddComponent<Intro>();
+		intro.exitGamePanel = Child("ExitGamePanel", intro.transform, false);
+	}
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class AllCarsContainer : MonoBehaviour
+{
+	public GameObject[] allCars;
+}

@@ -1,0 +1,7 @@
+public enum GameModePF
+{
+	CITY_DRIVING,
+	CHALLENGE,
+	TRUMPETS,
+	FREE_DRIVE
+}

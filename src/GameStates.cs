@@ -1,0 +1,9 @@
+public enum GameStates
+{
+	INTRO,
+	CHAPTER_SELECT,
+	LEVEL_SELECT,
+	GARAGE,
+	STORE,
+	GAME_PLAY
+}
