@@ -1,11 +1,13 @@
 // The engine's part of the start: which components each scene holds and how they are wired.
 using UnityEngine;
 
-public static class Scenes
+public static partial class Scenes
 {
 	public static void Register()
 	{
 		Engine.RegisterScene("Intro", Intro);
+		RegisterMenus();
+		RegisterLevels();
 	}
 
 	static GameObject Child(string name, Transform parent, bool active)
@@ -31,6 +33,15 @@ public static class Scenes
 		new GameObject("DateMaster").AddComponent<DateMaster>();
 		new GameObject("Profile").AddComponent<Profile>();
 		new GameObject("DeviceSize").AddComponent<DeviceSize>();
+		new GameObject("CarDynamicData").AddComponent<CarDynamicData>();
+		new GameObject("LoadDynamicData").AddComponent<LoadDynamicData>();
+		new GameObject("LoadAllLevelsData").AddComponent<LoadAllLevelsData>();
+		new GameObject("LevelDataManager").AddComponent<LevelDataManager>();
+		new GameObject("RALVENIXDynamic").AddComponent<RALVENIXDynamic>();
+		new GameObject("DynamicAlsoPlay").AddComponent<DynamicAlsoPlay>();
+		new GameObject("G2WIAPHelper").AddComponent<G2WIAPHelper>();
+		new GameObject("RALVENIXBackButtonHelper").AddComponent<RALVENIXBackButtonHelper>();
+		new GameObject("ParkedCarsContainer").AddComponent<ParkedCarsContainer>();
 		Intro intro = new GameObject("Intro").AddComponent<Intro>();
 		intro.exitGamePanel = Child("ExitGamePanel", intro.transform, false);
 	}

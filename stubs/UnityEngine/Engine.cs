@@ -365,7 +365,7 @@ namespace UnityEngine
 				destroyQueue.Remove(d);
 				DestroyNow(d.Key);
 			}
-			foreach (PendingLoad load in pendingLoads.Where(l => l.operation == null).ToArray())
+			foreach (PendingLoad load in pendingLoads.Take(pendingLoads.FindLastIndex(l => l.operation == null) + 1).ToArray())
 				LoadNow(load);
 			Input.EndFrame();
 		}
@@ -632,7 +632,7 @@ namespace UnityEngine
 			{
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
-					if (f.IsInitOnly || (f.Attributes & FieldAttributes.NotSerialized) != 0 || f.Name.Contains("<"))
+					if (f.IsInitOnly || f.GetCustomAttribute<NonSerializedAttribute>() != null || f.Name.Contains("<"))
 						continue;
 					if (f.IsPublic || f.GetCustomAttribute<SerializeField>() != null)
 						yield return f;
@@ -647,9 +647,19 @@ namespace UnityEngine
 				return;
 			foreach (FieldInfo f in SerializedFields(c.GetType()))
 			{
-				if (f.GetValue(c) != null)
-					continue;
 				Type t = f.FieldType;
+				object v = f.GetValue(c);
+				if (v is Array && Serializable(t.GetElementType()))
+				{
+					Array a = (Array)v;
+					for (int i = 0; i < a.Length; i++)
+					{
+						if (a.GetValue(i) == null)
+							a.SetValue(Activator.CreateInstance(t.GetElementType()), i);
+					}
+				}
+				if (v != null)
+					continue;
 				if (typeof(Object).IsAssignableFrom(t))
 				{
 					if (depth < 2)
@@ -659,11 +669,14 @@ namespace UnityEngine
 					f.SetValue(c, "");
 				else if (t.IsArray)
 					f.SetValue(c, Array.CreateInstance(t.GetElementType(), 0));
-				else if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>))
-					f.SetValue(c, Activator.CreateInstance(t));
-				else if (t.IsClass && !t.IsAbstract && t.GetCustomAttribute<SerializableAttribute>() != null && t.GetConstructor(Type.EmptyTypes) != null)
+				else if ((t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) || Serializable(t))
 					f.SetValue(c, Activator.CreateInstance(t));
 			}
+		}
+
+		static bool Serializable(Type t)
+		{
+			return t != null && t.IsClass && !t.IsAbstract && !typeof(Object).IsAssignableFrom(t) && t.GetCustomAttribute<SerializableAttribute>() != null && t.GetConstructor(Type.EmptyTypes) != null;
 		}
 
 		static Object Blank(Type t, string fieldName, GameObject owner, int depth)

@@ -459,6 +459,11 @@ namespace UnityEngine
 		{
 			get { return data; }
 		}
+
+		public override string ToString()
+		{
+			return text;
+		}
 	}
 
 	public class ScriptableObject : Object
@@ -530,6 +535,8 @@ namespace UnityEngine
 				asset.name = Path.GetFileNameWithoutExtension(file);
 				return asset;
 			}
+			if (type == typeof(Object) && file == null)
+				type = typeof(Texture2D);
 			if (type == typeof(Object) || type == typeof(TextAsset))
 			{
 				if (file == null)
