@@ -18,12 +18,12 @@ public class ABSDragSlider : MonoBehaviour {
     {
         if (CarDynamicData.carDynamicData)
         {
+            TurnDragSlider.value = Inverse ? 1f - CarDynamicData.carDynamicData.dragfactor : CarDynamicData.carDynamicData.dragfactor;
+
             if (DragValue)
             {
-                DragValue.text = CarDynamicData.carDynamicData.dragfactor.ToString("F2");
+                DragValue.text = TurnDragSlider.value.ToString("F2");
             }
-
-            TurnDragSlider.value = CarDynamicData.carDynamicData.dragfactor;
         }
 
         TurnDragSlider.onValueChanged.AddListener((a) => { UpdateDrag(); });

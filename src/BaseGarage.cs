@@ -319,7 +319,7 @@ public class BaseGarage : MonoBehaviour
 		}
 		else if (PlayerPrefs.HasKey("CurrentCar") && RALVENIXGameConstants.CarUnlockBlip)
 		{
-			RALVENIXGameConstants.Last_Current_Index = RALVENIXGameConstants.CarUnlockPopUpNumber;
+			RALVENIXGameConstants.Last_Current_Index = RALVENIXGameConstants.CarUnlockPopUpNumber + 1;
 			RALVENIXGameConstants.CarUnlockBlip = false;
 		}
 		else
@@ -2931,13 +2931,13 @@ public class BaseGarage : MonoBehaviour
 		}
 		else if (RALVENIXGameConstants.GarageFromStore)
 		{
-			RALVENIXGameConstants.GarageFromChapterSelect = false;
+			RALVENIXGameConstants.GarageFromStore = false;
 			RALVENIXGameConstants.gameState = GameStates.CHAPTER_SELECT;
 			SceneManager.LoadScene("ChapterSelect");
 		}
 		else if (RALVENIXGameConstants.GarageFromPause)
 		{
-			RALVENIXGameConstants.GarageFromChapterSelect = false;
+			RALVENIXGameConstants.GarageFromPause = false;
 			RALVENIXGameConstants.gameState = GameStates.CHAPTER_SELECT;
 			SceneManager.LoadScene("ChapterSelect");
 		}

@@ -62,8 +62,7 @@ public class DynamicAlsoPlay : MonoBehaviour
                 // next begins.
                 Hashtable promoGameSlot_1 = list_2[("one")] as Hashtable;
                 // A URL equal to the stored one means the file from an earlier run is reused
-                // without downloading. A missing slot also falls through to the else branch and is
-                // marked loaded.
+                // without downloading.
                 if (promoGameSlot_1 != null && PlayerPrefs.GetString("also_play_image_url_1") != promoGameSlot_1["image_url"].ToString())
                 {
                     imgLink01 = new WWW(promoGameSlot_1["image_url"].ToString());
@@ -86,7 +85,7 @@ public class DynamicAlsoPlay : MonoBehaviour
                         PlayerPrefs.SetString("also_play_click_url_1", promoGameSlot_1["click_url"].ToString());
                     }
                 }
-                else
+                else if (promoGameSlot_1 != null)
                 {
                     AlsoPlay_1_Loaded = true;
                 }
@@ -110,7 +109,7 @@ public class DynamicAlsoPlay : MonoBehaviour
                         PlayerPrefs.SetString("also_play_click_url_2", promoGameSlot_2["click_url"].ToString());
                     }
                 }
-                else
+                else if (promoGameSlot_2 != null)
                 {
                     AlsoPlay_2_Loaded = true;
                 }
@@ -134,7 +133,7 @@ public class DynamicAlsoPlay : MonoBehaviour
                         PlayerPrefs.SetString("also_play_click_url_3", promoGameSlot_3["click_url"].ToString());
                     }
                 }
-                else
+                else if (promoGameSlot_3 != null)
                 {
                     AlsoPlay_3_Loaded = true;
                 }
@@ -158,7 +157,7 @@ public class DynamicAlsoPlay : MonoBehaviour
                         PlayerPrefs.SetString("also_play_click_url_4", promoGameSlot_4["click_url"].ToString());
                     }
                 }
-                else
+                else if (promoGameSlot_4 != null)
                 {
                     AlsoPlay_4_Loaded = true;
                 }

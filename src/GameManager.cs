@@ -1801,13 +1801,13 @@ public class GameManager : MonoBehaviour {
 	
 	/// <summary>
 	/// With manualSelect, the pointer goes to the car at index carCounter. Otherwise it goes to
-	/// tempObject.
+	/// the player's car.
 	/// </summary>
 	public void _displayPointer(Transform obj) {
 		Debug.Log("it came to display");
 		if(!manualSelect)
 		{
-			tempObject.SendMessage("EnablePointer",obj);
+			temp.SendMessage("EnablePointer",obj);
 		}else
 		{
 			carsContainer.allCars[carCounter].SendMessage("EnablePointer",obj);

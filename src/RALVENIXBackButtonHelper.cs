@@ -240,13 +240,13 @@ public class RALVENIXBackButtonHelper : MonoBehaviour
                     }
                     else if (RALVENIXGameConstants.GarageFromStore)
                     {
-                        RALVENIXGameConstants.GarageFromChapterSelect = false;
+                        RALVENIXGameConstants.GarageFromStore = false;
                         RALVENIXGameConstants.gameState = GameStates.CHAPTER_SELECT;
                         SceneManager.LoadScene("ChapterSelect");
                     }
                     else if (RALVENIXGameConstants.GarageFromPause)
                     {
-                        RALVENIXGameConstants.GarageFromChapterSelect = false;
+                        RALVENIXGameConstants.GarageFromPause = false;
                         RALVENIXGameConstants.gameState = GameStates.CHAPTER_SELECT;
                         SceneManager.LoadScene("ChapterSelect");
                     }

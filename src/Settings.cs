@@ -297,9 +297,9 @@ public class Settings : MonoBehaviour
 	{
 		if (!isTutorial)
 		{
+			RALVENIXGameConstants.SettingsOpen = false;
 			if(GameManager.gameManager != null)
 			{
-				RALVENIXGameConstants.SettingsOpen = false;
 				if (GameManager.gameManager.currentGameState == GameManager.AllGameStates.OTHER) {
 					print ("from here");
 					UIManager.ui.levelEndPanel.SetActive (true);
