@@ -153,7 +153,7 @@ public static class Host
 	static void Trigger(string kind, string objectName)
 	{
 		GameObject target = GameObject.Find(objectName);
-		VehicleControl car = UnityEngine.Object.FindObjectOfType<VehicleControl>();
+		VehicleControl car = GameManager.gameManager != null && GameManager.gameManager.myCar != null ? GameManager.gameManager.myCar : UnityEngine.Object.FindObjectOfType<VehicleControl>();
 		Collider carCollider = car != null ? car.GetComponentInChildren<Collider>() : null;
 		if (target == null || carCollider == null)
 		{

@@ -41,7 +41,14 @@ public static partial class Scenes
 		new GameObject("DynamicAlsoPlay").AddComponent<DynamicAlsoPlay>();
 		new GameObject("G2WIAPHelper").AddComponent<G2WIAPHelper>();
 		new GameObject("RALVENIXBackButtonHelper").AddComponent<RALVENIXBackButtonHelper>();
-		new GameObject("ParkedCarsContainer").AddComponent<ParkedCarsContainer>();
+		ParkedCarsContainer parked = new GameObject("ParkedCarsContainer").AddComponent<ParkedCarsContainer>();
+		parked.allCars = new GameObject[3];
+		for (int i = 0; i < parked.allCars.Length; i++)
+		{
+			string path = "ParkedCars/ParkedCar_" + (i + 1);
+			Engine.RegisterPrefab(path, () => new GameObject("ParkedCar").AddComponent<BoxCollider>());
+			parked.allCars[i] = Resources.Load<GameObject>(path);
+		}
 		Intro intro = new GameObject("Intro").AddComponent<Intro>();
 		intro.exitGamePanel = Child("ExitGamePanel", intro.transform, false);
 	}

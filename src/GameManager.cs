@@ -794,6 +794,7 @@ public class GameManager : MonoBehaviour {
 	
 	public void StartTrumpInAnim() 
 	{
+	if(PtrumpManager)
 	PtrumpManager.SetActive(true);
 	}
 	

@@ -87,6 +87,11 @@ namespace UnityEngine
 			prefabBuilders[path] = builder;
 		}
 
+		public static IEnumerable<string> SceneNames
+		{
+			get { return buildScenes.ToArray(); }
+		}
+
 		public static bool HasScene(string name)
 		{
 			return sceneBuilders.ContainsKey(name);
@@ -662,7 +667,8 @@ namespace UnityEngine
 					continue;
 				if (typeof(Object).IsAssignableFrom(t))
 				{
-					if (depth < 2)
+					// A hidden field cannot be set in the editor: the scene holds no reference for it.
+					if (depth < 2 && f.GetCustomAttribute<HideInInspector>() == null)
 						f.SetValue(c, Blank(t, f.Name, c.gameObject, depth));
 				}
 				else if (t == typeof(string))

@@ -593,6 +593,17 @@ namespace UnityEngine
 		public Coroutine StartCoroutine(string methodName, object value)
 		{
 			MethodInfo m = Engine.FindMethod(GetType(), methodName);
+			// Of overloads taking one argument, the one the value fits is started.
+			for (Type t = GetType(); value != null && t != null; t = t.BaseType)
+			{
+				MethodInfo fit = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
+					.FirstOrDefault(x => x.Name == methodName && x.GetParameters().Length == 1 && x.GetParameters()[0].ParameterType.IsInstanceOfType(value));
+				if (fit != null)
+				{
+					m = fit;
+					break;
+				}
+			}
 			if (m == null)
 			{
 				Debug.LogError("Coroutine '" + methodName + "' couldn't be started!");
