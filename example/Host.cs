@@ -131,14 +131,15 @@ public static class Host
 		if (!Parse(text, out type, out member, out value))
 			return;
 		MethodInfo m = type.GetMethods(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static)
-			.Where(x => x.Name == member && x.GetParameters().Length == (value == null ? 0 : 1)).FirstOrDefault();
+			.Where(x => x.Name == member && x.GetParameters().Length >= (value == null ? 0 : 1) && x.GetParameters().Skip(value == null ? 0 : 1).All(p => p.IsOptional))
+			.OrderBy(x => x.GetParameters().Length).FirstOrDefault();
 		object target = m != null && !m.IsStatic ? Instance(type) : null;
 		if (m == null || (!m.IsStatic && target == null))
 		{
 			Engine.Print("[host] nothing to tap: " + text);
 			return;
 		}
-		object[] args = value == null ? null : new[] { ToValue(value, m.GetParameters()[0].ParameterType) };
+		object[] args = m.GetParameters().Select((p, i) => i == 0 && value != null ? ToValue(value, p.ParameterType) : p.DefaultValue).ToArray();
 		try
 		{
 			m.Invoke(target, args);

@@ -1249,12 +1249,12 @@ public class BaseGarage : MonoBehaviour
 		if (PlayerPrefs.GetString("CurrentCar") == LocalGarageOrder[RALVENIXGameConstants.Last_Current_Index]._CarName
 			&& LocalGarageOrder[RALVENIXGameConstants.Last_Current_Index]._IsCarUnlocked)
 		{
-			SelectCurrentCar.GetComponentInChildren<Text>().text = "DRIVING";
+			SelectCurrentCar.GetComponentInChildren<Text>(true).text = "DRIVING";
 			SelectCurrentCar.GetComponent<Image>().sprite = WhiteSelected;
 		}
 		else
 		{
-			SelectCurrentCar.GetComponentInChildren<Text>().text = "DRIVE";
+			SelectCurrentCar.GetComponentInChildren<Text>(true).text = "DRIVE";
 			SelectCurrentCar.GetComponent<Image>().sprite = YellowUnselected;
 		}
 
@@ -2584,7 +2584,7 @@ public class BaseGarage : MonoBehaviour
 
 	public void SelectCar()
 	{
-		SelectCurrentCar.GetComponentInChildren<Text>().text = "SELECTED";
+		SelectCurrentCar.GetComponentInChildren<Text>(true).text = "SELECTED";
 		P31Prefs.SetString("CurrentCar", FindObjectOfType<Cars>().carName);
 		PlayerPrefs.Save();
 		Debug.Log("CurrentCar " + PlayerPrefs.GetString("CurrentCar"));

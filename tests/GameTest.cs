@@ -14,7 +14,14 @@ public abstract class GameTest : IDisposable
 	protected void Boot(bool online = false)
 	{
 		Application.internetReachability = online ? NetworkReachability.ReachableViaLocalAreaNetwork : NetworkReachability.NotReachable;
+		Prime31.IAP.TestReset();
 		Host.Boot(folder);
+	}
+
+	/// <summary>From the chapter select into a city-driving level, past its intro pages, driving.</summary>
+	protected void PlayLevel(int level)
+	{
+		Run("load ChapterSelect", "frames 2", "tap ChapterSelect.OpenCityDrive", "frames 2", "tap LevelSelect.StartLevel Level_1_" + level, "wait 2", "touch", "tap InGameHUD.NextPage", "tap InGameHUD.NextPage", "frames 5");
 	}
 
 	protected void Run(params string[] commands)
