@@ -165,21 +165,38 @@ public static class Host
 		target.SendMessage(message, carCollider, SendMessageOptions.DontRequireReceiver);
 	}
 
-	static void Set(string text)
+	/// <summary>Finds "Component.member" as a field or property, static or on the active component.</summary>
+	static bool Member(string text, string verb, out FieldInfo f, out PropertyInfo p, out object target, out string value)
 	{
 		Type type;
-		string member, value;
+		string member;
+		f = null;
+		p = null;
+		target = null;
 		if (!Parse(text, out type, out member, out value))
-			return;
-		FieldInfo f = type.GetField(member, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static);
-		PropertyInfo p = f == null ? type.GetProperty(member, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static) : null;
-		bool isStatic = f != null ? f.IsStatic : p != null && p.GetSetMethod(true) != null && p.GetSetMethod(true).IsStatic;
-		object target = isStatic ? null : Instance(type);
+			return false;
+		const BindingFlags all = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;
+		f = type.GetField(member, all);
+		p = f == null ? type.GetProperty(member, all) : null;
+		MethodInfo accessor = p == null ? null : p.GetGetMethod(true) ?? p.GetSetMethod(true);
+		bool isStatic = f != null ? f.IsStatic : accessor != null && accessor.IsStatic;
+		target = isStatic ? null : Instance(type);
 		if ((f == null && p == null) || (!isStatic && target == null))
 		{
-			Engine.Print("[host] nothing to set: " + text);
-			return;
+			Engine.Print("[host] nothing to " + verb + ": " + text);
+			return false;
 		}
+		return true;
+	}
+
+	static void Set(string text)
+	{
+		FieldInfo f;
+		PropertyInfo p;
+		object target;
+		string value;
+		if (!Member(text, "set", out f, out p, out target, out value))
+			return;
 		if (f != null)
 			f.SetValue(target, ToValue(value, f.FieldType));
 		else
@@ -188,19 +205,12 @@ public static class Host
 
 	static void Show(string text)
 	{
-		Type type;
-		string member, value;
-		if (!Parse(text, out type, out member, out value))
+		FieldInfo f;
+		PropertyInfo p;
+		object target;
+		string value;
+		if (!Member(text, "show", out f, out p, out target, out value))
 			return;
-		FieldInfo f = type.GetField(member, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static);
-		PropertyInfo p = f == null ? type.GetProperty(member, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static) : null;
-		bool isStatic = f != null ? f.IsStatic : p != null && p.GetGetMethod(true).IsStatic;
-		object target = isStatic ? null : Instance(type);
-		if ((f == null && p == null) || (!isStatic && target == null))
-		{
-			Engine.Print("[host] nothing to show: " + text);
-			return;
-		}
 		object v = f != null ? f.GetValue(target) : p.GetValue(target);
 		if (v is Array)
 			v = string.Join(", ", ((Array)v).Cast<object>());

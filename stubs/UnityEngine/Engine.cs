@@ -614,19 +614,23 @@ namespace UnityEngine
 				buildingComponents = outerList;
 			}
 			if (target != assetScene)
-			{
-				if (buildingComponents != null)
-					buildingComponents.AddRange(made);
-				else
-				{
-					foreach (Component c in made)
-					{
-						if (c.gameObject.activeInHierarchy)
-							Wake(c);
-					}
-				}
-			}
+				WakeOrDefer(made);
 			return made;
+		}
+
+		/// <summary>Wakes what was made, or leaves it to the scene being built around it.</summary>
+		static void WakeOrDefer(List<Component> made)
+		{
+			if (buildingComponents != null)
+			{
+				buildingComponents.AddRange(made);
+				return;
+			}
+			foreach (Component c in made)
+			{
+				if (c.gameObject.activeInHierarchy)
+					Wake(c);
+			}
 		}
 
 		// ---- serialized fields
@@ -776,16 +780,7 @@ namespace UnityEngine
 				clone.transform.position = position.Value;
 			if (rotation.HasValue)
 				clone.transform.rotation = rotation.Value;
-			if (buildingComponents != null)
-				buildingComponents.AddRange(made);
-			else
-			{
-				foreach (Component c in made)
-				{
-					if (c.gameObject.activeInHierarchy)
-						Wake(c);
-				}
-			}
+			WakeOrDefer(made);
 			return (Object)map[original];
 		}
 
