@@ -44,10 +44,11 @@ public static class Host
 		{
 			case "frames":
 				for (int i = int.Parse(rest); i > 0 && !Engine.quit; i--)
-					Engine.Frame();
+					Step();
 				break;
 			case "wait":
-				Engine.Wait(float.Parse(rest, CultureInfo.InvariantCulture));
+				for (int i = Mathf.CeilToInt(float.Parse(rest, CultureInfo.InvariantCulture) / Engine.frameSeconds); i > 0 && !Engine.quit; i--)
+					Step();
 				break;
 			case "key":
 				Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), rest));
@@ -87,6 +88,18 @@ public static class Host
 				Engine.Print("[host] unknown command: " + words[0]);
 				break;
 		}
+		Server.Flush();
+	}
+
+	/// <summary>With the server stand-in on, frames keep pace with the clock (1/30 s each), so downloads arrive as they would while playing.</summary>
+	public static bool RealTime;
+
+	static void Step()
+	{
+		Engine.Frame();
+		Server.Flush();
+		if (RealTime)
+			System.Threading.Thread.Sleep((int)(Engine.frameSeconds * 1000));
 	}
 
 	static Type FindType(string name)

@@ -77,7 +77,8 @@ public static partial class Scenes
 			LevelTrigger("ParkCheck" + i, spot.transform).AddComponent<ParkCheck>().checkForAi = true;
 		parker.myCheckPoint = Child("CheckPoint", spot.transform, true);
 		parker.myCheckPoint.tag = "Checkpoint";
-		parker.tickMark = Child("TickMark", spot.transform, false);
+		// The tick mark stands apart from the spot, which is hidden once cleared.
+		parker.tickMark = Child("TickMark_" + (number + 1), null, false);
 		parker.tickMark.AddComponent<TickmarkScript>();
 		return parker;
 	}
@@ -101,6 +102,7 @@ public static partial class Scenes
 
 		GameObject manager = new GameObject("Game Manager");
 		manager.AddComponent<AudioSource>().enabled = false;
+		manager.AddComponent<ControlMusic>();
 		GameManager gm = manager.AddComponent<GameManager>();
 		gm.thisLevelNumber = n;
 		gm.nextLevelNumber = n + 1;
@@ -302,6 +304,7 @@ public static partial class Scenes
 		dragSlider.DragValue = LevelUI<Text>("DragValue", drag.transform, true);
 
 		ui.map = LevelUI<RawImage>("MapPanel", t, true).gameObject;
+		LevelUI<Button>("CheatButton", t, true).gameObject.AddComponent<CheatButton>();
 	}
 
 	/// <summary>

@@ -212,6 +212,8 @@ public static partial class Scenes
 		g.unlockByLevelText = MenuUI<Text>("UnlockByLevelText", g.unlockByLevel.transform);
 		g.ColorSlider = MenuSlider("ColorSlider", g.ColorSliderParent.transform, 5, false);
 		g.DemoSlider = MenuSlider("DemoSlider", g.ColorSliderPurchase.transform, 5, false);
+		g.ColorSlider.onValueChanged.AddListener(v => g.ColorSliderValueChange());
+		g.DemoSlider.onValueChanged.AddListener(v => g.Demo_ColorSliderValueChange());
 
 		g.ColorButtonParent = MenuPanel("ColorButtonParent", t, true);
 		Button[] palette = new Button[4];
@@ -262,6 +264,10 @@ public static partial class Scenes
 		st.bargain = MenuUI<RectTransform>("bargain", t);
 		st.hotDeal = MenuUI<RectTransform>("hotDeal", t);
 		st.bestBuy = MenuUI<RectTransform>("bestBuy", t);
+		// The offer slots, top to bottom, in the order the store reads them.
+		RectTransform[] offers = { st.essential, st.budget, st.bargain, st.hotDeal, st.bestBuy, st.mustHave };
+		for (int i = 0; i < offers.Length; i++)
+			offers[i].anchoredPosition = new Vector2(0, -120 * i);
 		MenuButton("RateUsButton", t).gameObject.AddComponent<RateUsButton>();
 		MenuPanel("StarsRequired", t, true).AddComponent<StarsRequired>();
 		MenuButton("CheatButton", t).gameObject.AddComponent<CheatButton>();

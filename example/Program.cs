@@ -5,6 +5,7 @@ public static class Program
 {
 	public static void Main(string[] args)
 	{
+		Host.RealTime = Server.FromSetting();
 		Host.Start();
 		string line;
 		while (!UnityEngine.Engine.quit && (line = Console.ReadLine()) != null)
@@ -14,5 +15,6 @@ public static class Program
 			Host.Run(line);
 		}
 		Host.Stop();
+		Server.Stop();
 	}
 }

@@ -18,6 +18,12 @@ public static partial class Scenes
 		return go;
 	}
 
+	/// <summary>Sets the serialized private isOnline of a data loader, as the scene file does.</summary>
+	static void Online(Component loader)
+	{
+		loader.GetType().GetField("isOnline", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(loader, true);
+	}
+
 	static void MainCamera()
 	{
 		GameObject cam = new GameObject("Main Camera");
@@ -33,8 +39,9 @@ public static partial class Scenes
 		new GameObject("DateMaster").AddComponent<DateMaster>();
 		new GameObject("Profile").AddComponent<Profile>();
 		new GameObject("DeviceSize").AddComponent<DeviceSize>();
-		new GameObject("CarDynamicData").AddComponent<CarDynamicData>();
-		new GameObject("LoadDynamicData").AddComponent<LoadDynamicData>();
+		// Both fetch their data from the server when online, as the scene sets them.
+		Online(new GameObject("CarDynamicData").AddComponent<CarDynamicData>());
+		Online(new GameObject("LoadDynamicData").AddComponent<LoadDynamicData>());
 		new GameObject("LoadAllLevelsData").AddComponent<LoadAllLevelsData>();
 		new GameObject("LevelDataManager").AddComponent<LevelDataManager>();
 		new GameObject("RALVENIXDynamic").AddComponent<RALVENIXDynamic>();

@@ -2602,11 +2602,13 @@ public class BaseGarage : MonoBehaviour
 		{
 			if (RALVENIXGameConstants.gameModePF == GameModePF.CITY_DRIVING && GameManager.gameManager.thisLevelNumber >= 80)
 			{
+				RALVENIXGameConstants.GarageFromLevelEnd = false;
 				RALVENIXGameConstants.gameState = GameStates.LEVEL_SELECT;
 				SceneManager.LoadScene("LevelSelect");
 			}
 			else if (RALVENIXGameConstants.gameModePF == GameModePF.FREE_DRIVE)
 			{
+				RALVENIXGameConstants.GarageFromLevelEnd = false;
 				RALVENIXGameConstants.gameState = GameStates.LEVEL_SELECT;
 				StartFreeModeScene(RALVENIXGameConstants.freeDriveCity);
 			}
@@ -2698,6 +2700,8 @@ public class BaseGarage : MonoBehaviour
 		}
 		else
 		{
+			RALVENIXGameConstants.GarageFromChapterSelect = false;
+			RALVENIXGameConstants.GarageFromStore = false;
 			RALVENIXGameConstants.gameState = GameStates.CHAPTER_SELECT;
 			SceneManager.LoadScene("ChapterSelect");
 		}
@@ -2943,7 +2947,7 @@ public class BaseGarage : MonoBehaviour
 		}
 		else
 		{
-			RALVENIXGameConstants.GarageFromChapterSelect = false;
+			RALVENIXGameConstants.GarageFromCarUnlock = false;
 			RALVENIXGameConstants.gameState = GameStates.CHAPTER_SELECT;
 			SceneManager.LoadScene("ChapterSelect");
 		}

@@ -636,8 +636,8 @@ public class GameManager : MonoBehaviour {
 							
 							// Health and speed for the spawned car come from its dynamic data
 							// entry, overriding the inspector maxDamage.
-							maxDamage = CarDynamicData.carDynamicData.SortedDynamicCars[i]._Health;
-							myCar.maxSpeed = CarDynamicData.carDynamicData.SortedDynamicCars[i]._Speed;
+							maxDamage = CarDynamicData.carDynamicData.SortedDynamicCars.Find(x => x._CarName == RALVENIXGameConstants.defaultCar)._Health;
+							myCar.maxSpeed = CarDynamicData.carDynamicData.SortedDynamicCars.Find(x => x._CarName == RALVENIXGameConstants.defaultCar)._Speed;
 							print("Max damage "+maxDamage);
 						
 						

@@ -69,15 +69,12 @@ public class LoadDynamicData : MonoBehaviour {
 		{
 			Debug.Log("Loaded following JSON string" + rootwww.data);
 			rootjsonstring = rootwww.data;
+			root_values = SimpleJSON.JSON.Parse (rootjsonstring);
 		}
 		else
 		{
 			Debug.Log("ERROR: " + rootwww.error);
 		}
-		
-		// If the first request fails, this parses whatever rootjsonstring already holds, which is
-		// null on the first attempt.
-		root_values = SimpleJSON.JSON.Parse (rootjsonstring);
 		
 		string url_City_Driving = RALVENIXGameConstants.DrivingPresidentDynamicLevelDataURL;
 		WWW www_CD = new WWW(url_City_Driving);

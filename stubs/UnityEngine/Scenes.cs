@@ -208,6 +208,12 @@ namespace UnityEngine.SceneManagement
 
 		public static void LoadScene(string sceneName, LoadSceneMode mode)
 		{
+			// Unity logs a missing name and loads nothing.
+			if (string.IsNullOrEmpty(sceneName))
+			{
+				Debug.LogError("Cannot load scene: Invalid scene name (empty string) and invalid build index -1");
+				return;
+			}
 			Engine.QueueLoad(sceneName, mode, false);
 		}
 
