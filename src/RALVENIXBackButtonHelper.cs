@@ -252,7 +252,7 @@ public class RALVENIXBackButtonHelper : MonoBehaviour
                     }
                     else
                     {
-                        RALVENIXGameConstants.GarageFromChapterSelect = false;
+                        RALVENIXGameConstants.GarageFromCarUnlock = false;
                         RALVENIXGameConstants.gameState = GameStates.CHAPTER_SELECT;
                         SceneManager.LoadScene("ChapterSelect");
                     }

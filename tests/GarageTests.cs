@@ -239,6 +239,8 @@ public class GarageTests : GameTest
 		Assert.Equal("Family_Wagon", Shown().carName);
 		Run("tap BaseGarage.BackToChapterSelectButton", "frames 2", "tap ChapterSelect.Garage", "frames 3", "tap BaseGarage.SelectCar", "wait 1");
 		Assert.Equal("ChapterSelect", Active());
+		Run("tap GameConstants.ShowNotification car", "frames 2", "tap NewCarUnlocked.TryNow", "frames 3", "key Escape", "frames 2", "tap ChapterSelect.Garage", "frames 3", "tap BaseGarage.SelectCar", "wait 1");
+		Assert.Equal("ChapterSelect", Active());
 	}
 
 	[Fact]
