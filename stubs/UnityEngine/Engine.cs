@@ -437,8 +437,6 @@ namespace UnityEngine
 			co.frame = frameCount;
 			if (y is WaitForSeconds)
 				co.until = Time.time + ((WaitForSeconds)y).seconds;
-			else if (y is WaitForSecondsRealtime)
-				co.until = Time.realtimeSinceStartup + ((WaitForSecondsRealtime)y).seconds;
 			else if (y is IEnumerator)
 			{
 				Coroutine inner = StartCoroutine(co.owner, (IEnumerator)y, null);
@@ -455,8 +453,6 @@ namespace UnityEngine
 				return false;
 			if (y is WaitForSeconds)
 				return Time.time >= co.until;
-			if (y is WaitForSecondsRealtime)
-				return Time.realtimeSinceStartup >= co.until;
 			if (y is AsyncOperation)
 				return ((AsyncOperation)y).isDone;
 			if (y is CustomYieldInstruction)
@@ -502,11 +498,6 @@ namespace UnityEngine
 		internal static void CancelInvokes(MonoBehaviour owner, string method)
 		{
 			invocations.RemoveAll(i => i.owner == (object)owner && (method == null || i.method == method));
-		}
-
-		internal static bool IsInvoking(MonoBehaviour owner, string method)
-		{
-			return invocations.Any(i => i.owner == (object)owner && i.method == method);
 		}
 
 		static void RunInvokes()

@@ -14,12 +14,6 @@ namespace UnityEngine
 		DontRequireReceiver
 	}
 
-	public enum HideFlags
-	{
-		None = 0,
-		DontSave = 52
-	}
-
 	public class Object
 	{
 		static int nextId = 1;
@@ -27,17 +21,10 @@ namespace UnityEngine
 		string objectName = "";
 		internal bool destroyed;
 
-		public HideFlags hideFlags;
-
 		public virtual string name
 		{
 			get { return objectName; }
 			set { objectName = value; }
-		}
-
-		public int GetInstanceID()
-		{
-			return instanceId;
 		}
 
 		static bool IsNull(Object o)
@@ -415,16 +402,6 @@ namespace UnityEngine
 				Debug.LogError("SendMessage " + methodName + " has no receiver!");
 		}
 
-		public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-		{
-			SendMessage(methodName, value, SendMessageOptions.DontRequireReceiver);
-			foreach (Transform child in transform.children.ToArray())
-			{
-				if (child.gameObject.activeInHierarchy)
-					child.gameObject.BroadcastMessage(methodName, value, SendMessageOptions.DontRequireReceiver);
-			}
-		}
-
 		public static GameObject Find(string name)
 		{
 			if (name.Contains("/"))
@@ -441,21 +418,6 @@ namespace UnityEngine
 				return null;
 			}
 			return Engine.LiveObjects().FirstOrDefault(g => g.name == name && g.activeInHierarchy);
-		}
-
-		public static GameObject FindWithTag(string tag)
-		{
-			return FindGameObjectWithTag(tag);
-		}
-
-		public static GameObject FindGameObjectWithTag(string tag)
-		{
-			return Engine.LiveObjects().FirstOrDefault(g => g.tag == tag && g.activeInHierarchy);
-		}
-
-		public static GameObject[] FindGameObjectsWithTag(string tag)
-		{
-			return Engine.LiveObjects().Where(g => g.tag == tag && g.activeInHierarchy).ToArray();
 		}
 	}
 
@@ -544,11 +506,6 @@ namespace UnityEngine
 		{
 			gameObject.SendMessage(methodName, value, options);
 		}
-
-		public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-		{
-			gameObject.BroadcastMessage(methodName, value, options);
-		}
 	}
 
 	public class Behaviour : Component
@@ -565,11 +522,6 @@ namespace UnityEngine
 				isEnabled = value;
 				Engine.EnabledChanged(this);
 			}
-		}
-
-		public bool isActiveAndEnabled
-		{
-			get { return isEnabled && gameObject != null && gameObject.activeInHierarchy; }
 		}
 	}
 
@@ -652,11 +604,6 @@ namespace UnityEngine
 		public void CancelInvoke(string methodName)
 		{
 			Engine.CancelInvokes(this, methodName);
-		}
-
-		public bool IsInvoking(string methodName)
-		{
-			return Engine.IsInvoking(this, methodName);
 		}
 	}
 }

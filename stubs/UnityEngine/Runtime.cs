@@ -16,22 +16,12 @@ namespace UnityEngine
 	{
 		public static float time { get; private set; }
 		public static float deltaTime { get; private set; }
-		public static float unscaledDeltaTime { get; private set; }
-		public static float unscaledTime { get; private set; }
 		public static float realtimeSinceStartup { get; private set; }
 		public static float timeSinceLevelLoad { get; private set; }
 		public static float timeScale = 1f;
-		public static float fixedDeltaTime = 0.02f;
-
-		public static int frameCount
-		{
-			get { return Engine.frameCount; }
-		}
 
 		internal static void Advance(float seconds)
 		{
-			unscaledDeltaTime = seconds;
-			unscaledTime += seconds;
 			realtimeSinceStartup += seconds;
 			deltaTime = seconds * timeScale;
 			time += deltaTime;
@@ -45,7 +35,7 @@ namespace UnityEngine
 
 		internal static void Reset()
 		{
-			time = deltaTime = unscaledDeltaTime = unscaledTime = realtimeSinceStartup = timeSinceLevelLoad = 0f;
+			time = deltaTime = realtimeSinceStartup = timeSinceLevelLoad = 0f;
 			timeScale = 1f;
 		}
 	}
@@ -54,8 +44,6 @@ namespace UnityEngine
 	{
 		None,
 		Escape,
-		Space,
-		Return,
 		LeftShift,
 		A,
 		F,
@@ -139,11 +127,6 @@ namespace UnityEngine
 			return keys.Contains(key);
 		}
 
-		public static bool GetKey(KeyCode key)
-		{
-			return keys.Contains(key);
-		}
-
 		public static bool GetMouseButtonDown(int button)
 		{
 			return button == 0 && mouseDown;
@@ -163,16 +146,6 @@ namespace UnityEngine
 		{
 			get { return touchList.Count; }
 		}
-
-		public static Touch GetTouch(int index)
-		{
-			return touchList[index];
-		}
-
-		public static Touch[] touches
-		{
-			get { return touchList.ToArray(); }
-		}
 	}
 
 	public enum NetworkReachability
@@ -186,7 +159,6 @@ namespace UnityEngine
 	{
 		OSXEditor = 0,
 		WindowsEditor = 7,
-		IPhonePlayer = 8,
 		Android = 11
 	}
 
@@ -203,11 +175,6 @@ namespace UnityEngine
 		public static RuntimePlatform platform
 		{
 			get { return RuntimePlatform.Android; }
-		}
-
-		public static string version
-		{
-			get { return "1.0"; }
 		}
 
 		static NetworkReachability ReachabilityFromSetting()
@@ -293,11 +260,6 @@ namespace UnityEngine
 		public static void LogError(object message)
 		{
 			Engine.Print("[error] " + message);
-		}
-
-		public static void LogFormat(string format, params object[] args)
-		{
-			Log(string.Format(format, args));
 		}
 
 		public static void LogException(Exception exception)
@@ -419,11 +381,6 @@ namespace UnityEngine
 		public static void DeleteKey(string key)
 		{
 			Values.Remove(key);
-		}
-
-		public static void DeleteAll()
-		{
-			Values.Clear();
 		}
 
 		/// <summary>Host: every key and value, for the start's `prefs` command.</summary>
@@ -714,11 +671,6 @@ namespace UnityEngine
 		public static void SetQualityLevel(int index, bool applyExpensiveChanges)
 		{
 			level = index;
-		}
-
-		public static int GetQualityLevel()
-		{
-			return level;
 		}
 	}
 

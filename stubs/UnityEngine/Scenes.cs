@@ -30,16 +30,6 @@ namespace UnityEngine
 		}
 	}
 
-	public sealed class WaitForSecondsRealtime : YieldInstruction
-	{
-		internal readonly float seconds;
-
-		public WaitForSecondsRealtime(float seconds)
-		{
-			this.seconds = seconds;
-		}
-	}
-
 	public sealed class WaitForEndOfFrame : YieldInstruction
 	{
 	}
@@ -107,16 +97,6 @@ namespace UnityEngine
 		{
 			return SceneManager.LoadSceneAsync(name, LoadSceneMode.Additive);
 		}
-
-		public static string loadedLevelName
-		{
-			get { return SceneManager.GetActiveScene().name; }
-		}
-
-		public static int loadedLevel
-		{
-			get { return SceneManager.GetActiveScene().buildIndex; }
-		}
 	}
 }
 
@@ -160,12 +140,6 @@ namespace UnityEngine.SceneManagement
 		public bool IsValid()
 		{
 			return data != null;
-		}
-
-		public GameObject[] GetRootGameObjects()
-		{
-			SceneData d = data;
-			return Engine.LiveObjects().Where(g => g.transform.parent == null && g.sceneData == d).ToArray();
 		}
 
 		public static bool operator ==(Scene a, Scene b)
@@ -256,14 +230,6 @@ namespace UnityEngine.SceneManagement
 			}
 			Engine.Unload(scene.data);
 			return true;
-		}
-
-		public static AsyncOperation UnloadSceneAsync(string sceneName)
-		{
-			AsyncOperation op = new AsyncOperation();
-			op.isDone = UnloadScene(sceneName);
-			op.progress = 1f;
-			return op;
 		}
 
 		public static Scene CreateScene(string sceneName)
