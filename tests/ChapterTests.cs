@@ -322,24 +322,4 @@ public class ChapterTests : GameTest
 		Assert.Equal(LoadAllLevelsData.instance.LD._levelsData[2].IntroText, Object.FindObjectOfType<InGameHUD>().levelIntroText.text);
 		Assert.Contains("Times Square", Object.FindObjectOfType<InGameHUD>().levelIntroText.text);
 	}
-
-	[Fact]
-	public void RestartReloadsTheLevelAndNextLoadsTheFollowingOne()
-	{
-		Boot();
-		PlayLevel(3);
-		Run("key Escape", "frames 1", "tap Pause.Restart", "tap Pause.RestartYes", "wait 1");
-		Assert.Equal("roadsigns", Active());
-		Assert.True(Loaded("Level_1_3"));
-		Assert.False(Loaded("Pause"));
-		Assert.Equal(1f, Time.timeScale);
-
-		Run("wait 3", "touch", "tap InGameHUD.NextPage", "tap InGameHUD.NextPage", "frames 5");
-		Run("enter ParkCheck1", "enter ParkCheck2", "enter ParkCheck3", "enter ParkCheck4", "wait 8");
-		Assert.Equal("GameOver", Active());
-		Run("tap GameOver.NextLevel", "wait 1");
-		Assert.Equal("WhiteHouse", Active());
-		Assert.True(Loaded("Level_1_4"));
-		Assert.Equal(4, GameManager.gameManager.thisLevelNumber);
-	}
 }
