@@ -40,7 +40,24 @@ public static class Host
 		if (words.Length == 0 || words[0].StartsWith("#"))
 			return;
 		string rest = words.Length > 1 ? words[1].Trim() : "";
-		switch (words[0])
+		try
+		{
+			Command(words[0], rest);
+		}
+		catch (TargetInvocationException e)
+		{
+			Debug.LogException(e.InnerException);
+		}
+		catch (Exception e)
+		{
+			Engine.Print("[host] " + line.Trim() + ": " + e.Message);
+		}
+		Server.Flush();
+	}
+
+	static void Command(string command, string rest)
+	{
+		switch (command)
 		{
 			case "frames":
 				for (int i = int.Parse(rest); i > 0 && !Engine.quit; i--)
@@ -61,10 +78,13 @@ public static class Host
 			case "tap":
 				Tap(rest);
 				break;
+			case "press":
+				Press(rest);
+				break;
 			case "enter":
 			case "stay":
 			case "exit":
-				Trigger(words[0], rest);
+				Trigger(command, rest.Split(' '));
 				break;
 			case "set":
 				Set(rest);
@@ -85,10 +105,9 @@ public static class Host
 					Engine.Print("[pref] " + pair.Key + " = " + Convert.ToString(pair.Value, CultureInfo.InvariantCulture));
 				break;
 			default:
-				Engine.Print("[host] unknown command: " + words[0]);
+				Engine.Print("[host] unknown command: " + command);
 				break;
 		}
-		Server.Flush();
 	}
 
 	/// <summary>With the server stand-in on, frames keep pace with the clock (1/30 s each), so downloads arrive as they would while playing.</summary>
@@ -133,49 +152,57 @@ public static class Host
 			return Enum.Parse(type, text);
 		if (type == typeof(bool))
 			return text == "1" || text.ToLowerInvariant() == "true";
+		if (type.IsValueType && type.Namespace == "UnityEngine")
+			return Activator.CreateInstance(type, text.Split(',').Select(x => (object)float.Parse(x, CultureInfo.InvariantCulture)).ToArray());
 		return System.Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
 	}
 
-	/// <summary>What a button wired to Component.Method does: calls it on the active component.</summary>
+	/// <summary>The game's own scripts (src/), each a component named after its file, as the example's build lists them.</summary>
+	static readonly string[] scripts = typeof(Host).Assembly.GetCustomAttributes<AssemblyMetadataAttribute>().First(a => a.Key == "GameScripts").Value.Split(';');
+
+	/// <summary>What a button wired to Component.Method does: calls the public method on the active component, one of the game's own scripts.</summary>
 	static void Tap(string text)
 	{
 		Type type;
 		string member, value;
 		if (!Parse(text, out type, out member, out value))
 			return;
-		MethodInfo m = type.GetMethods(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static)
+		MethodInfo m = !typeof(MonoBehaviour).IsAssignableFrom(type) || !scripts.Contains(type.Name) ? null : type.GetMethods(BindingFlags.Public | BindingFlags.Instance)
 			.Where(x => x.Name == member && x.GetParameters().Length >= (value == null ? 0 : 1) && x.GetParameters().Skip(value == null ? 0 : 1).All(p => p.IsOptional))
 			.OrderBy(x => x.GetParameters().Length).FirstOrDefault();
-		object target = m != null && !m.IsStatic ? Instance(type) : null;
-		if (m == null || (!m.IsStatic && target == null))
+		object target = m != null ? Instance(type) : null;
+		if (target == null)
 		{
 			Engine.Print("[host] nothing to tap: " + text);
 			return;
 		}
-		object[] args = m.GetParameters().Select((p, i) => i == 0 && value != null ? ToValue(value, p.ParameterType) : p.DefaultValue).ToArray();
-		try
-		{
-			m.Invoke(target, args);
-		}
-		catch (TargetInvocationException e)
-		{
-			Debug.LogException(e.InnerException);
-		}
+		m.Invoke(target, m.GetParameters().Select((p, i) => i == 0 && value != null ? ToValue(value, p.ParameterType) : p.DefaultValue).ToArray());
 	}
 
-	/// <summary>The player's car touches the trigger on the named object.</summary>
-	static void Trigger(string kind, string objectName)
+	/// <summary>Presses the active button of that name: its onClick runs the calls the scene wires to it.</summary>
+	static void Press(string name)
 	{
-		GameObject target = GameObject.Find(objectName);
+		Button button = UnityEngine.Object.FindObjectsOfType<Button>().FirstOrDefault(b => b.name == name);
+		if (button == null)
+			Engine.Print("[host] no button to press: " + name);
+		else
+			button.onClick.Invoke();
+	}
+
+	/// <summary>The player's car, or the object named second, touches the trigger on the object named first.</summary>
+	static void Trigger(string kind, string[] names)
+	{
+		GameObject target = GameObject.Find(names[0]);
 		VehicleControl car = GameManager.gameManager != null && GameManager.gameManager.myCar != null ? GameManager.gameManager.myCar : UnityEngine.Object.FindObjectOfType<VehicleControl>();
-		Collider carCollider = car != null ? car.GetComponentInChildren<Collider>() : null;
-		if (target == null || carCollider == null)
+		GameObject toucher = names.Length > 1 ? GameObject.Find(names[1]) : car != null ? car.gameObject : null;
+		Collider collider = toucher != null ? toucher.GetComponentInChildren<Collider>() : null;
+		if (target == null || collider == null)
 		{
-			Engine.Print("[host] no " + (target == null ? "object " + objectName : "player car") + " to touch");
+			Engine.Print("[host] nothing to touch: " + string.Join(" ", names));
 			return;
 		}
 		string message = kind == "enter" ? "OnTriggerEnter" : kind == "stay" ? "OnTriggerStay" : "OnTriggerExit";
-		target.SendMessage(message, carCollider, SendMessageOptions.DontRequireReceiver);
+		target.SendMessage(message, collider, SendMessageOptions.DontRequireReceiver);
 	}
 
 	/// <summary>Finds "Component.member" as a field or property, static or on the active component.</summary>
@@ -210,6 +237,11 @@ public static class Host
 		string value;
 		if (!Member(text, "set", out f, out p, out target, out value))
 			return;
+		if ((f != null ? f.Name : p.Name).Contains("Purchased"))
+		{
+			Engine.Print("[host] a purchase is made only in the store: " + text);
+			return;
+		}
 		if (f != null)
 			f.SetValue(target, ToValue(value, f.FieldType));
 		else

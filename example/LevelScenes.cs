@@ -115,6 +115,9 @@ public static partial class Scenes
 		gm.secondParkingPopup = new GameObject("SecondParkingPopup");
 		gm.page_1 = Child("Page_1", gm.secondParkingPopup.transform, false);
 		gm.secondParkingPopupText = LevelUI<Text>("PopupText", gm.page_1.transform, true);
+		Button popupOk = LevelUI<Button>("PopupOkButton", gm.page_1.transform, true);
+		popupOk.onClick.AddListener(() => gm.secondParkingPopup.SetActive(false));
+		popupOk.onClick.AddListener(() => UIManager.ui.onScreenUIPanel.SetActive(true));
 		gm.secondParkingPopup.SetActive(false);
 
 		GameObject cameraButton = new GameObject("CameraButton");
@@ -175,6 +178,8 @@ public static partial class Scenes
 		detect.detector = signal.gameObject;
 		LevelTrigger("WrongSide", null).AddComponent<WrongSide>().msg = "You are driving on the wrong side!";
 		LevelTrigger("BlinkerReward", null).AddComponent<BlinkerReward>();
+		LevelTrigger("Obstacle", null).tag = "Obstacle";
+		LevelTrigger("Wall", null).tag = "wall";
 		GameObject aiCar = LevelTrigger("AiCar", null);
 		aiCar.tag = "Obstacles";
 		LevelTrigger("TriggerVehicle", null).AddComponent<SWS.TriggerVehicle>().aicar = aiCar.AddComponent<SWS.minimalMove>();

@@ -96,6 +96,9 @@ public static partial class Scenes
 
 		cs.ProfilePanel = MenuPanel("ProfilePanel", t, false);
 		cs.ProfilePanel.AddComponent<ProfileUI>();
+		Button profile = MenuButton("ProfileButton", t);
+		profile.onClick.AddListener(cs.OpenProfile);
+		profile.onClick.AddListener(() => cs.ProfilePanel.SetActive(true));
 
 		// Cross promotion: four promo buttons, each showing its downloaded image.
 		Button[] promo = new Button[4];

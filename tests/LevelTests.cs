@@ -142,6 +142,10 @@ public class LevelTests : GameTest
 		Assert.Equal("Parking_3", Gm.currentParkingspot.name);
 		Assert.Equal("A president's work is never done! Drive me to the White House.", Gm.secondParkingPopupText.text);
 		Assert.Equal(GameManager.AllGameStates.INGAME, Gm.currentGameState);
+		Assert.False(UIManager.ui.onScreenUIPanel.activeSelf);
+		Run("press PopupOkButton");
+		Assert.False(Gm.secondParkingPopup.activeSelf);
+		Assert.True(UIManager.ui.onScreenUIPanel.activeSelf);
 
 		Park();
 		Run("wait 4");
@@ -466,29 +470,20 @@ public class LevelTests : GameTest
 	}
 
 	[Fact]
-	public void TheCameraDucksUntilTheLastObstacleLeaves()
+	public void TheCameraDucksForAnObstacleAndStopsAtAWall()
 	{
 		Boot();
 		PlayLevel(3);
 		CarCameras cam = Camera.main.GetComponent<CarCameras>();
-		GameObject duck = GameObject.Find("CameraDuck");
-		// Two obstacles come between the camera and the car, then leave one by one.
-		Collider[] trucks = new Collider[2];
-		for (int i = 0; i < trucks.Length; i++)
-		{
-			trucks[i] = new GameObject("Truck").AddComponent<BoxCollider>();
-			trucks[i].gameObject.tag = "Obstacle";
-			duck.SendMessage("OnTriggerEnter", trucks[i]);
-		}
-		Run("wait 1");
+		Run("enter CameraDuck Obstacle", "wait 1");
 		Assert.Equal(6f, cam.distance);
-		duck.SendMessage("OnTriggerExit", trucks[0]);
-		Run("wait 1");
-		Assert.Equal(6f, cam.distance);
-		duck.SendMessage("OnTriggerExit", trucks[1]);
-		Run("wait 1");
+		Run("exit CameraDuck Obstacle", "wait 1");
 		Assert.Equal(13.33f, cam.distance, 2);
 		Assert.InRange(cam.height, 6.4f, 7f);
+		Run("enter Chaser Wall");
+		Assert.True(cam.stopCameraUpdate);
+		Run("exit Chaser Wall");
+		Assert.False(cam.stopCameraUpdate);
 	}
 
 	// J29

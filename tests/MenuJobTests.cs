@@ -114,6 +114,18 @@ public class MenuJobTests : GameTest
 	}
 
 	[Fact]
+	public void NoCommandOfTheStartPaysOrGrantsAPurchase()
+	{
+		Launch(online: true);
+		Run("tap IAP.TestPayNextPurchase com.ralnovan.dpt.noads", "tap ChapterSelect.OpenStore", "frames 2", "tap Store.BuyNoAds");
+		Run("tap IAP.TestAddOwnedPurchase com.ralnovan.dpt.combo", "tap Store.SettingsBtn", "frames 2", "tap Settings.InAppPurchases");
+		Run("tap GameConstants.ComboPurchaseSuccess", "set RALVENIXGameConstants.ComboPurchased 1", "set RALVENIXGameConstants.NoAdsPurchased 1", "set RALVENIXGameConstants.AllInOnePurchased 1", "set GameConstants.ComboPurchased 1");
+		Assert.True(Printed("[billing] purchase com.ralnovan.dpt.noads: failed, unpaid"));
+		Assert.True(Printed("[billing] restore: 0 found"));
+		Assert.False(GameConstants.ComboPurchased || RALVENIXGameConstants.NoAdsPurchased || RALVENIXGameConstants.AllInOnePurchased);
+	}
+
+	[Fact]
 	public void OfflineTheStoreAlertsAndOnlineTheVideoPaysOnlyWhenWatched()
 	{
 		Launch();
@@ -403,10 +415,8 @@ public class MenuJobTests : GameTest
 			P31Prefs.SetInt(RALVENIXGameConstants.KEY_ISLEVELUNLOCKED + "Level_1_" + i, 1);
 		for (int i = 1; i <= 5; i++)
 			P31Prefs.SetInt(RALVENIXGameConstants.KEY_ISLEVELUNLOCKED + "Level_2_" + i, 1);
-		// The profile button logs and shows its panel.
-		Run("tap ChapterSelect.RequestPermission", "tap ChapterSelect.OpenProfile");
-		ChapterSelect._inst.ProfilePanel.SetActive(true);
-		Run("frames 1");
+		Run("tap ChapterSelect.RequestPermission", "press ProfileButton", "frames 1");
+		Assert.True(Printed("[GA] My Profile | Tapped"));
 		ProfileUI profile = Find<ProfileUI>();
 		Assert.Equal("Player", profile.usernameInput.text);
 		Assert.Equal("35%", profile.GameProgressPercentage.text);
@@ -417,15 +427,13 @@ public class MenuJobTests : GameTest
 		Assert.Equal("7", profile.SignalsBroken.text);
 		Assert.Equal("4", profile.RevivesUsed.text);
 
-		profile.usernameInput.text = "Ann";
-		Run("tap ProfileUI.EditNameEndEdit");
+		Run("set InputField.text Ann", "tap ProfileUI.EditNameEndEdit");
 		Run("key Escape");
 		Assert.False(ChapterSelect._inst.ProfilePanel.activeSelf);
 		Assert.Equal("ChapterSelect", Active());
 
 		Launch();
-		ChapterSelect._inst.ProfilePanel.SetActive(true);
-		Run("frames 1");
+		Run("press ProfileButton", "frames 1");
 		Assert.Equal("Ann", Find<ProfileUI>().usernamePlaceholder.text);
 	}
 
@@ -467,8 +475,7 @@ public class MenuJobTests : GameTest
 		Assert.False(ChapterSelect._inst.permissionPopup.activeSelf);
 		Assert.True(Printed("[permission] request"));
 
-		Run("tap ChapterSelect.OpenFreeDrive");
-		ChapterSelect._inst.ProfilePanel.SetActive(true);
+		Run("tap ChapterSelect.OpenFreeDrive", "press ProfileButton");
 		Run("key Escape");
 		Assert.False(ChapterSelect._inst.TimePanel.activeSelf);
 		Assert.True(ChapterSelect._inst.ProfilePanel.activeSelf);

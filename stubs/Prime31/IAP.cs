@@ -1,8 +1,10 @@
 // Stands in for Prime31's IAP (the cross-platform in-app purchase calls) over a Google Play store that answers unpaid:
-// it lists no products, owns nothing and fails every purchase, unless a test's own call adds a product, an owned item or a payment.
+// it lists no products, owns nothing and fails every purchase, unless a test's own call (the hooks are internal, visible to the tests alone) adds a product, an owned item or a payment.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("Tests")]
 
 namespace Prime31
 {
@@ -78,27 +80,27 @@ namespace Prime31
 		}
 
 		// Test-only: the store lists this product from now on.
-		public static void TestAddProduct(string productId, string title, string price)
+		internal static void TestAddProduct(string productId, string title, string price)
 		{
 			s_Products.RemoveAll(p => p.productId == productId);
 			s_Products.Add(new IAPProduct(productId, title, price));
 		}
 
 		// Test-only: the account owns this product, as found by the next query and by a restore.
-		public static void TestAddOwnedPurchase(string productId)
+		internal static void TestAddOwnedPurchase(string productId)
 		{
 			if (!s_Owned.Contains(productId))
 				s_Owned.Add(productId);
 		}
 
 		// Test-only: the next purchase of this product is paid and succeeds.
-		public static void TestPayNextPurchase(string productId)
+		internal static void TestPayNextPurchase(string productId)
 		{
 			s_Paid.Add(productId);
 		}
 
 		// Test-only: back to the unpaid store with no products and nothing owned.
-		public static void TestReset()
+		internal static void TestReset()
 		{
 			s_Products.Clear();
 			s_Owned.Clear();
