@@ -159,6 +159,16 @@ public static partial class Scenes
 			hud.LHC = LevelUI<Button>("LHC", hud.allPages[1].transform, true);
 			hud.RHC = LevelUI<Button>("RHC", hud.allPages[1].transform, true);
 			hud.IntroImage = Resources.Load<GameObject>("LevelIntroImage");
+			if (gm.isFirstLevel)
+			{
+				// The first play's tutorial, paged after the intro once the HUD is up; it shares the intro's side buttons.
+				InGameHUD tutorial = new GameObject("TutorialHUD").AddComponent<InGameHUD>();
+				tutorial.isTutorial = true;
+				tutorial.allPages = new GameObject[] { Child("Tutorial_Steer", tutorial.transform, true), Child("Tutorial_Park", tutorial.transform, false) };
+				tutorial.LHC = hud.LHC;
+				tutorial.RHC = hud.RHC;
+				tutorial.okButton = hud.okButton;
+			}
 		}
 
 		// The road rules and the world of the level.
@@ -337,11 +347,12 @@ public static partial class Scenes
 		cars.rightBlinkerLights = new GameObject[] { Child("BlinkerFrontRight", car.transform, false), Child("BlinkerRearRight", car.transform, false) };
 	}
 
-	/// <summary>The president who rides along: he gets in when the prefab is placed in the car.</summary>
+	/// <summary>The president who rides along: built inactive, he gets in when the game manager activates him as play starts.</summary>
 	static void LevelPapaTrump()
 	{
 		GameObject root = new GameObject("PapaTrump");
 		root.AddComponent<PapaTrumpManager>().trumpCharacter = Child("Character", root.transform, true).AddComponent<Animator>();
+		root.SetActive(false);
 	}
 
 	/// <summary>The intro card of a trumpet level: its destination text and picture.</summary>

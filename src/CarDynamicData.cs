@@ -71,7 +71,7 @@ public class CarDynamicData : MonoBehaviour
 		LoadGarageData ();
 		Invoke("RestorePurchase",1.5f);
 		bool[] bools= new bool[45];
-		PlayerPrefsX.SetBoolArray("isCarUnlockPopUpShown",bools);
+		RALVENIXGameConstants.isCarUnlockPopUpShown = bools;
 	}
 
 	public void LoadGarageData() {

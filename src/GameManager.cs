@@ -1463,6 +1463,7 @@ public class GameManager : MonoBehaviour {
 				if(Time.timeSinceLevelLoad > reviveStartTimer + 3)
 				{
 					RALVENIXGameConstants.Level_win_lose = false;
+					Profile.LoseCount = Profile.LoseCount + 1;
 					
 					currentGameState = AllGameStates.GAMELOSE;
 					print ("death from here");

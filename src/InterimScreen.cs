@@ -384,7 +384,7 @@ public class InterimScreen : MonoBehaviour {
                                             {
                                                 //set share prefs for showing this car unlock that whole game
                                                 _CarPopUpshown[i] = true;
-                                                PlayerPrefsX.SetBoolArray("isCarUnlockPopUpShown", _CarPopUpshown.ToArray());
+                                                RALVENIXGameConstants.isCarUnlockPopUpShown = _CarPopUpshown.ToArray();
                                                 PlayerPrefs.Save();
                                                 _CarPopUpshown.Clear();
                                                 RALVENIXGameConstants.CarUnlockPopUpNumber = i;

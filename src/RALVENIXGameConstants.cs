@@ -440,20 +440,25 @@ public static class RALVENIXGameConstants
 		set { PlayerPrefsX.SetStringArray("IntermScreenStoreUpsellOrder", value); PlayerPrefs.Save(); }
 	}
 
+	static bool[] carUnlockPopUpShown;
+
 	/// <summary>
-	/// One flag per car in garage order. InterimScreen saves the list itself under the same key.
+	/// One flag per car in garage order, loaded once and shared by its readers; a save reloads it.
 	/// </summary>
 	public static bool[] isCarUnlockPopUpShown
 	{
 		get
 		{
+			if (carUnlockPopUpShown != null)
+				return carUnlockPopUpShown;
 			bool[] shown = PlayerPrefsX.GetBoolArray("isCarUnlockPopUpShown");
 			if (shown.Length < TotalCars)
 			{
 				Array.Resize(ref shown, TotalCars);
 			}
-			return shown;
+			return carUnlockPopUpShown = shown;
 		}
+		set { carUnlockPopUpShown = null; PlayerPrefsX.SetBoolArray("isCarUnlockPopUpShown", value); }
 	}
 
 	public static int[] CarWithinRangePopupShownForCar

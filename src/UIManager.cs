@@ -147,6 +147,7 @@ public class UIManager : MonoBehaviour
 		Brake(0);
 		onScreenUIPanel.SetActive(false);
 		Time.timeScale = 0;
+		IsEscapePause = true;
 		SceneManager.LoadScene("Pause", LoadSceneMode.Additive);
 	}
 	#endregion

@@ -75,6 +75,7 @@ public class LevelEndTests : GameTest
 		Assert.False(GameOver._inst.NextButton.activeSelf);
 		Assert.False(Interim.GarageCarCoinPromoPopup.activeSelf);
 		Assert.True(Interim.comboPromoPopup.activeSelf);
+		Assert.Equal(1, Profile.LoseCount);
 
 		Clear();
 		Run("tap InterimScreen.Replay", "wait 2");
@@ -135,6 +136,18 @@ public class LevelEndTests : GameTest
 		Assert.True(P31Prefs.getBool("CarIsUnlock_Minibird_Bus"));
 		Assert.Equal("Minibird_Bus", PlayerPrefs.GetString("CurrentCar"));
 		Assert.True(Printed("[scene] load Level_1_4"));
+	}
+
+	[Fact]
+	public void WithTheComboBoughtNoCarIsOfferedForCoins()
+	{
+		Boot();
+		GameConstants.ComboPurchased = true;
+		P31Prefs.SetInt(RALVENIXGameConstants.KEY_COINBALANCE, 1000);
+		PlayerPrefs.SetInt("InterimOption", 3);
+		Win(3);
+		Assert.False(Interim.GarageCarCoinPromoPopup.activeSelf);
+		Assert.True(Interim.comboPromoPopup.activeSelf);
 	}
 
 	[Fact]

@@ -70,6 +70,29 @@ public class LevelTests : GameTest
 	}
 
 	[Fact]
+	public void TheClockStartsWhenTheIntroPagesEndHoweverLongTheyWait()
+	{
+		Boot();
+		Run("load ChapterSelect", "frames 2", "tap ChapterSelect.OpenCityDrive", "frames 2", "tap LevelSelect.StartLevel Level_1_3", "wait " + (PlayerPrefsX.GetIntArray("city_driving_star_1_time")[2] + 5), "touch", "tap InGameHUD.NextPage", "tap InGameHUD.NextPage", "frames 5");
+		Park();
+		Assert.Equal(3, RALVENIXGameConstants.currentStarCount);
+	}
+
+	[Fact]
+	public void TheFirstPlayOfLevelOneShowsTheTutorialAfterItsIntroAndAReplayDoesNot()
+	{
+		Boot();
+		PlayerPrefs.SetInt("chapterIntroPanel", 1);
+		PlayLevel(1);
+		Assert.True(Printed("[scene] load HUD"));
+		Assert.True(Active("Tutorial_Steer"));
+		Run("tap InGameHUD.NextPage", "tap InGameHUD.NextPage");
+		Assert.True(Printed("[GA] Static Tutorial 1 (1st time game play | Tapped"));
+		PlayLevel(1);
+		Assert.False(Active("TutorialHUD"));
+	}
+
+	[Fact]
 	public void ACarFromAPackDrivesOnlyOnceItsPackIsOnTheDeviceAndTheDefaultCarStandsInUntilThen()
 	{
 		Boot();
@@ -277,15 +300,17 @@ public class LevelTests : GameTest
 	}
 
 	[Fact]
-	public void GivingUpEndsTheLevelAsALoss()
+	public void ALossThroughTheReviveWindowCountsAgainstTheWinPercentage()
 	{
 		BootWith(0);
-		PlayLevel(3);
+		PlayerPrefs.SetInt("win", 1);
+		PlayLevel(2);
 		for (int i = Gm.currentDamage; i > 0; i--)
 			Run("enter RestrictedSignal");
-		Run("frames 1", "tap UIManager.GiveUp", "frames 1");
+		Run("wait 4");
 		Assert.Equal("GameOver", ActiveScene);
 		Assert.Equal(1, Profile.LoseCount);
+		Assert.Equal(50, Profile.GetWinRatio());
 	}
 
 	[Fact]
@@ -316,6 +341,7 @@ public class LevelTests : GameTest
 		Assert.Equal(2, ScoreManager.GetStarsFor(3));
 		Assert.Equal(star1[2] + star2[2] + 2 * bonus + payoff, ScoreManager.GetCoinBalance());
 		Assert.Equal(1, Profile.WinCount);
+		Assert.Equal(1, P31Prefs.GetInt(RALVENIXGameConstants.KEY_ISLEVELUNLOCKED + "Level_1_4", 0));
 
 		int coins = ScoreManager.GetCoinBalance();
 		Boot();

@@ -334,6 +334,19 @@ public class MenuJobTests : GameTest
 	}
 
 	[Fact]
+	public void EscapeResumesAPauseOpenedByTheHudButton()
+	{
+		Launch();
+		PlayLevel(2);
+		Run("tap UIManager._Pause", "frames 1");
+		Clear();
+		Run("key Escape", "frames 1");
+		Assert.False(Loaded("Pause"));
+		Assert.False(Printed("[scene] load Pause"));
+		Assert.Equal(1f, Time.timeScale);
+	}
+
+	[Fact]
 	public void PauseAsksBeforeLeavingForTheChapterOrLevelSelectOrTheGarage()
 	{
 		Launch();
