@@ -517,6 +517,7 @@ public class GameManager : MonoBehaviour {
 		}
 		
 		RALVENIXGameConstants.currentStarCount = 0;
+		RALVENIXGameConstants.isTrumpAnimDone = false;
 		#endregion
 		
 		if(isFreeMode && RALVENIXGameConstants.isFreeDriveRestart == true)

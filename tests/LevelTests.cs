@@ -73,7 +73,10 @@ public class LevelTests : GameTest
 	public void TheClockStartsWhenTheIntroPagesEndHoweverLongTheyWait()
 	{
 		Boot();
-		Run("load ChapterSelect", "frames 2", "tap ChapterSelect.OpenCityDrive", "frames 2", "tap LevelSelect.StartLevel Level_1_3", "wait " + (PlayerPrefsX.GetIntArray("city_driving_star_1_time")[2] + 5), "touch", "tap InGameHUD.NextPage", "tap InGameHUD.NextPage", "frames 5");
+		// After a level played to its end, as after a fresh launch.
+		PlayLevel(2);
+		Park();
+		Run("wait 4", "load ChapterSelect", "frames 2", "tap ChapterSelect.OpenCityDrive", "frames 2", "tap LevelSelect.StartLevel Level_1_3", "wait " + (PlayerPrefsX.GetIntArray("city_driving_star_1_time")[2] + 5), "touch", "frames 5", "tap InGameHUD.NextPage", "tap InGameHUD.NextPage", "frames 5");
 		Park();
 		Assert.Equal(3, RALVENIXGameConstants.currentStarCount);
 	}
