@@ -3,12 +3,14 @@
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
 using System.Threading;
+using System.Threading.Tasks;
 using UnityEngine;
 
 public static class Server
@@ -122,8 +124,17 @@ public static class Server
 			{
 				return;
 			}
-			ThreadPool.QueueUserWorkItem(_ => Reply(context));
+			Task.Delay(BundleTime(context.Request.Url.AbsolutePath)).ContinueWith(_ => Reply(context));
 		}
+	}
+
+	/// <summary>As over a phone network, a car bundle (not the manifest) takes the setting GAME_BUNDLE_SECONDS to arrive, 2 s by default.</summary>
+	static TimeSpan BundleTime(string path)
+	{
+		double seconds;
+		if (!path.StartsWith("/content/dpt/Android/") || path.EndsWith("/Android"))
+			return TimeSpan.Zero;
+		return TimeSpan.FromSeconds(double.TryParse(Environment.GetEnvironmentVariable("GAME_BUNDLE_SECONDS"), NumberStyles.Float, CultureInfo.InvariantCulture, out seconds) && seconds >= 0 ? seconds : 2);
 	}
 
 	static void Reply(HttpListenerContext context)

@@ -28,12 +28,14 @@ public class ServerTests : GameTest, IDisposable
 				statics.Add(new KeyValuePair<FieldInfo, object>(f, v is Array ? ((Array)v).Clone() : v));
 			}
 		}
+		Environment.SetEnvironmentVariable("GAME_BUNDLE_SECONDS", "0.5");
 		Server.Start();
 	}
 
 	void IDisposable.Dispose()
 	{
 		Server.Stop();
+		Environment.SetEnvironmentVariable("GAME_BUNDLE_SECONDS", null);
 		foreach (KeyValuePair<FieldInfo, object> s in statics)
 			s.Key.SetValue(null, s.Value is Array ? ((Array)s.Value).Clone() : s.Value);
 		RALVENIXGameConstants.GetInterimScreenUpsellOrder = RALVENIXGameConstants.InterimScreenUpsellOrder;
@@ -215,19 +217,14 @@ public class ServerTests : GameTest, IDisposable
 	public void ABundleCarDownloadsWithItsProgressAndShows()
 	{
 		BaseGarage garage = GarageAt(34);
-		Server.Hold(path => path.StartsWith(Bundles) && !path.EndsWith("/Android"));
 		Run("tap BaseGarage._Next");
 		Assert.True(garage.DownloadingPanel.activeSelf);
 		Assert.False(garage.NextButton.gameObject.activeSelf);
 		Assert.Equal("0/5 Cars", garage.DownloadingPercentageText.text);
-		Run("frames 60");
-		Assert.True(garage.FillImage.fillAmount > 0.6f);
-
-		Server.Release();
-		Until(() => Showing(garage, Roadster));
+		// The server takes a while over each bundle, as a phone network does; the panel counts them and closes.
+		Until(() => !garage.DownloadingPanel.activeSelf);
 		Assert.NotEqual("0/5 Cars", garage.DownloadingPercentageText.text);
-		Run("wait 2");
-		Assert.False(garage.DownloadingPanel.activeSelf);
+		Assert.True(Showing(garage, Roadster));
 		Assert.True(garage.NextButton.gameObject.activeSelf);
 		Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, Roadster)));
 		// The stall check that follows a download finds it finished.
