@@ -205,7 +205,7 @@ public class RALVENIXBackButtonHelper : MonoBehaviour
                     {
                         RALVENIXGameConstants.GarageFromLevelSelect = false;
                         RALVENIXGameConstants.gameState = GameStates.LEVEL_SELECT;
-                        // gameState is set to LEVEL_SELECT even if gameModePF is neither NORMAL
+                        // gameState is set to LEVEL_SELECT even if gameModePF is neither CITY_DRIVING
                         // nor CHALLENGE. In that case no scene loads.
                         if (RALVENIXGameConstants.gameModePF == GameModePF.CITY_DRIVING)
                         {

@@ -58,17 +58,6 @@ public static class MoPub
 		MoPubManager.RaiseInterstitialDismissed(adUnitId);
 	}
 
-	public static void requestRewardedVideo(string adUnitId)
-	{
-		Engine.Print("[rewarded] request " + adUnitId + ": no fill");
-		MoPubManager.RaiseRewardedVideoFailed(adUnitId, k_NoFill);
-	}
-
-	public static bool hasRewardedVideo(string adUnitId)
-	{
-		return false;
-	}
-
 	public static void showRewardedVideo(string adUnitId)
 	{
 		Engine.Print("[rewarded] show " + adUnitId + ": no fill");

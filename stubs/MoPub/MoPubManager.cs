@@ -7,7 +7,6 @@ public static class MoPubManager
 	public static event Action<string, string> onInterstitialFailedEvent;
 	public static event Action<string> onInterstitialDismissedEvent;
 
-	public static event Action<string, string> onRewardedVideoFailedEvent;
 	public static event Action<string, string> onRewardedVideoFailedToPlayEvent;
 	public static event Action<string, string, float> onRewardedVideoReceivedRewardEvent;
 	public static event Action<string> onRewardedVideoClosedEvent;
@@ -28,12 +27,6 @@ public static class MoPubManager
 	{
 		if (onInterstitialDismissedEvent != null)
 			onInterstitialDismissedEvent(adUnitId);
-	}
-
-	internal static void RaiseRewardedVideoFailed(string adUnitId, string error)
-	{
-		if (onRewardedVideoFailedEvent != null)
-			onRewardedVideoFailedEvent(adUnitId, error);
 	}
 
 	internal static void RaiseRewardedVideoFailedToPlay(string adUnitId, string error)

@@ -57,35 +57,13 @@ namespace UnityEngine
 	public sealed class CreateAssetMenuAttribute : Attribute
 	{
 		public string menuName { get; set; }
-		public string fileName { get; set; }
-		public int order { get; set; }
 	}
 
 	[AttributeUsage(AttributeTargets.Class)]
 	public sealed class AddComponentMenu : Attribute
 	{
-		readonly string menuName;
-		readonly int order;
-
 		public AddComponentMenu(string menuName)
 		{
-			this.menuName = menuName;
-		}
-
-		public AddComponentMenu(string menuName, int order)
-		{
-			this.menuName = menuName;
-			this.order = order;
-		}
-
-		public string componentMenu
-		{
-			get { return menuName; }
-		}
-
-		public int componentOrder
-		{
-			get { return order; }
 		}
 	}
 }

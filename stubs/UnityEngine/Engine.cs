@@ -92,16 +92,6 @@ namespace UnityEngine
 			get { return buildScenes.ToArray(); }
 		}
 
-		public static bool HasScene(string name)
-		{
-			return sceneBuilders.ContainsKey(name);
-		}
-
-		public static bool HasPrefab(string path)
-		{
-			return prefabBuilders.ContainsKey(path);
-		}
-
 		/// <summary>Ends every object, scene, coroutine and pending call, as a new launch of the game does.</summary>
 		public static void Reset()
 		{

@@ -18,11 +18,6 @@ namespace UnityEngine.Events
 			calls.Add(call);
 		}
 
-		public void RemoveListener(UnityAction call)
-		{
-			calls.RemoveAll(c => c == call);
-		}
-
 		public void RemoveAllListeners()
 		{
 			calls.Clear();
@@ -43,11 +38,6 @@ namespace UnityEngine.Events
 		public void AddListener(UnityAction<T0> call)
 		{
 			calls.Add(call);
-		}
-
-		public void RemoveListener(UnityAction<T0> call)
-		{
-			calls.RemoveAll(c => c == call);
 		}
 
 		public void RemoveAllListeners()

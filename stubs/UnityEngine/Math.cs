@@ -16,16 +16,6 @@ namespace UnityEngine
 			this.y = y;
 		}
 
-		public static Vector2 zero
-		{
-			get { return new Vector2(0f, 0f); }
-		}
-
-		public static Vector2 one
-		{
-			get { return new Vector2(1f, 1f); }
-		}
-
 		[JsonIgnore]
 		public float magnitude
 		{
@@ -149,29 +139,14 @@ namespace UnityEngine
 			get { return new Vector3(0f, 1f, 0f); }
 		}
 
-		public static Vector3 down
-		{
-			get { return new Vector3(0f, -1f, 0f); }
-		}
-
 		public static Vector3 forward
 		{
 			get { return new Vector3(0f, 0f, 1f); }
 		}
 
-		public static Vector3 back
-		{
-			get { return new Vector3(0f, 0f, -1f); }
-		}
-
 		public static Vector3 right
 		{
 			get { return new Vector3(1f, 0f, 0f); }
-		}
-
-		public static Vector3 left
-		{
-			get { return new Vector3(-1f, 0f, 0f); }
 		}
 
 		[JsonIgnore]
@@ -194,11 +169,6 @@ namespace UnityEngine
 				float m = magnitude;
 				return m > 1e-5f ? this / m : zero;
 			}
-		}
-
-		public void Normalize()
-		{
-			this = normalized;
 		}
 
 		public static float Distance(Vector3 a, Vector3 b)
@@ -461,12 +431,6 @@ namespace UnityEngine
 			return a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w;
 		}
 
-		public static float Angle(Quaternion a, Quaternion b)
-		{
-			float d = Math.Min(Math.Abs(Dot(a, b)), 1f);
-			return d > 0.999999f ? 0f : (float)(Math.Acos(d) * 2.0 * 180.0 / Math.PI);
-		}
-
 		public static Quaternion Inverse(Quaternion q)
 		{
 			float n = q.x * q.x + q.y * q.y + q.z * q.z + q.w * q.w;
@@ -587,16 +551,6 @@ namespace UnityEngine
 			get { return new Color(1f, 1f, 1f, 1f); }
 		}
 
-		public static Color black
-		{
-			get { return new Color(0f, 0f, 0f, 1f); }
-		}
-
-		public static Color clear
-		{
-			get { return new Color(0f, 0f, 0f, 0f); }
-		}
-
 		public static Color red
 		{
 			get { return new Color(1f, 0f, 0f, 1f); }
@@ -605,11 +559,6 @@ namespace UnityEngine
 		public static Color green
 		{
 			get { return new Color(0f, 1f, 0f, 1f); }
-		}
-
-		public static Color blue
-		{
-			get { return new Color(0f, 0f, 1f, 1f); }
 		}
 
 		public static bool operator ==(Color c1, Color c2)
@@ -743,13 +692,6 @@ namespace UnityEngine
 
 	public static class Mathf
 	{
-		public const float PI = (float)Math.PI;
-		public const float Deg2Rad = (float)(Math.PI / 180.0);
-		public const float Rad2Deg = (float)(180.0 / Math.PI);
-		public const float Infinity = float.PositiveInfinity;
-		public const float NegativeInfinity = float.NegativeInfinity;
-		public static readonly float Epsilon = float.Epsilon;
-
 		public static float Abs(float f)
 		{
 			return Math.Abs(f);
@@ -788,26 +730,6 @@ namespace UnityEngine
 			return a + (b - a) * Clamp01(t);
 		}
 
-		public static float Min(float a, float b)
-		{
-			return a < b ? a : b;
-		}
-
-		public static int Min(int a, int b)
-		{
-			return a < b ? a : b;
-		}
-
-		public static float Max(float a, float b)
-		{
-			return a > b ? a : b;
-		}
-
-		public static int Max(int a, int b)
-		{
-			return a > b ? a : b;
-		}
-
 		public static float Pow(float f, float p)
 		{
 			return (float)Math.Pow(f, p);
@@ -818,34 +740,14 @@ namespace UnityEngine
 			return (float)Math.Sqrt(f);
 		}
 
-		public static float Sign(float f)
-		{
-			return f >= 0f ? 1f : -1f;
-		}
-
 		public static float Round(float f)
 		{
 			return (float)Math.Round(f);
 		}
 
-		public static int RoundToInt(float f)
-		{
-			return (int)Math.Round(f);
-		}
-
-		public static int FloorToInt(float f)
-		{
-			return (int)Math.Floor(f);
-		}
-
 		public static int CeilToInt(float f)
 		{
 			return (int)Math.Ceiling(f);
-		}
-
-		public static bool Approximately(float a, float b)
-		{
-			return Math.Abs(b - a) < Math.Max(1e-6f * Math.Max(Math.Abs(a), Math.Abs(b)), float.Epsilon * 8f);
 		}
 	}
 

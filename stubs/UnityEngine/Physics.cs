@@ -10,7 +10,6 @@ namespace UnityEngine
 		public float angularDrag = 0.05f;
 		public float mass = 1f;
 		public bool isKinematic;
-		public bool useGravity = true;
 		public bool freezeRotation;
 	}
 
@@ -18,11 +17,6 @@ namespace UnityEngine
 	{
 		public bool enabled = true;
 		public bool isTrigger;
-
-		public Rigidbody attachedRigidbody
-		{
-			get { return GetComponentInParent<Rigidbody>(); }
-		}
 	}
 
 	public class BoxCollider : Collider
@@ -46,11 +40,6 @@ namespace UnityEngine
 		public Transform transform
 		{
 			get { return collider.transform; }
-		}
-
-		public Rigidbody rigidbody
-		{
-			get { return collider.attachedRigidbody; }
 		}
 	}
 }

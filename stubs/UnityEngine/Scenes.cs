@@ -58,7 +58,6 @@ namespace UnityEngine
 		public bool isDone { get; internal set; }
 		public float progress { get; internal set; }
 		public bool allowSceneActivation = true;
-		public int priority;
 	}
 
 	public partial class Application
@@ -135,11 +134,6 @@ namespace UnityEngine.SceneManagement
 		public int handle
 		{
 			get { return data == null ? 0 : data.handle; }
-		}
-
-		public bool IsValid()
-		{
-			return data != null;
 		}
 
 		public static bool operator ==(Scene a, Scene b)

@@ -9,25 +9,14 @@ namespace UnityEngine.UI
 		{
 		}
 
-		public class SubmitEvent : UnityEvent<string>
-		{
-		}
-
 		[SerializeField]
 		string m_Text = "";
 		OnChangeEvent m_OnValueChanged = new OnChangeEvent();
-		SubmitEvent m_OnEndEdit = new SubmitEvent();
 
 		public OnChangeEvent onValueChanged
 		{
 			get { return m_OnValueChanged; }
 			set { m_OnValueChanged = value; }
-		}
-
-		public SubmitEvent onEndEdit
-		{
-			get { return m_OnEndEdit; }
-			set { m_OnEndEdit = value; }
 		}
 
 		public string text
