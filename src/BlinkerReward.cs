@@ -57,6 +57,9 @@ public class BlinkerReward : MonoBehaviour {
 	{
 		if(col.gameObject.tag == "Car")
 		{
+			// Another collider of the car leaving cleared myCar while this one is still inside.
+			if(myCar == null)
+				myCar = col.transform.parent.parent.GetComponent<VehicleControl>();
 			if(myCar.isLeftBlinkerOn)
 			{		
 				leftBlinkerStarted = true;

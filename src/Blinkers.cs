@@ -36,6 +36,7 @@ public class Blinkers : MonoBehaviour {
 			// name.
 			otherBlinker.blinkerOn = false;
 			blinkerOn = false;
+			CancelInvoke("StopBlinker");
 			Invoke("StopBlinker" , 7);
 			if (myType == BlinkerType.Right)
 			{
@@ -73,6 +74,7 @@ public class Blinkers : MonoBehaviour {
 	/// </summary>
 	public void StopBlinker()
 	{
+		CancelInvoke("StopBlinker");
 		VehicleControl car = GameManager.gameManager.myCar.GetComponent<VehicleControl>();
 		transform.GetChild(0).gameObject.SetActive(false);
 		Cars carInfo = GameManager.gameManager.myCar.GetComponent<Cars>();

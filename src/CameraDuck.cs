@@ -18,7 +18,7 @@ public class CameraDuck : MonoBehaviour
 
     float duckDistance, duckHeight, duckPitch, normDistance, normHeight, normPitch;
 
-    Coroutine heightLerp, pitchLerp;
+    Coroutine heightLerp, pitchLerp, distanceLerp;
 
     public void Start ()
     {
@@ -39,16 +39,19 @@ public class CameraDuck : MonoBehaviour
     IEnumerator OnStart()
     {
         yield return new WaitForSeconds(0.05f);
-        StartCoroutine(LerpDistance(cam.distance, normDistance));
+        StopHeightAndPitchLerp();
+        distanceLerp = StartCoroutine(LerpDistance(cam.distance, normDistance));
         heightLerp = StartCoroutine(LerpHeight(cam.height, normHeight));
         pitchLerp = StartCoroutine(LerpPitch(cam.pitchAngle, normPitch));
     }
 
     /// <summary>
-    /// Runs on first enable as well as Start, so two sets of starting lerps can run at once.
+    /// Runs on first enable as well as Start; the later set of starting lerps stops the earlier one.
+    /// A duck wait cut short by a deactivation no longer blocks the next duck.
     /// </summary>
     void OnEnable()
     {
+        canChangeCam = true;
         StartCoroutine(OnStart());
     }
 
@@ -56,6 +59,7 @@ public class CameraDuck : MonoBehaviour
     {
         if (heightLerp != null) StopCoroutine(heightLerp);
         if (pitchLerp != null) StopCoroutine(pitchLerp);
+        if (distanceLerp != null) StopCoroutine(distanceLerp);
     }
 
     IEnumerator OnTriggerEnter(Collider c)
@@ -64,8 +68,8 @@ public class CameraDuck : MonoBehaviour
         {
             obstructors++;
 
-            // After a duck, canChangeCam blocks another for 1.5 s, though the obstacle count still
-            // goes up.
+            // After a duck, canChangeCam blocks another for 1.5 s while the camera is still ducked,
+            // though the obstacle count still goes up.
             if(canChangeCam)
             {
                 canChangeCam = false;
@@ -96,6 +100,7 @@ public class CameraDuck : MonoBehaviour
 
             if(obstructors < 1)
             {
+                canChangeCam = true;
                 cam.distance = normDistance;
                 StopHeightAndPitchLerp();
                 heightLerp = StartCoroutine(LerpHeight(cam.height, normHeight));

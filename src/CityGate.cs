@@ -32,8 +32,7 @@ public class CityGate : MonoBehaviour {
 			}
 			else
 			{
-				// Random.Range(0,1) with ints always returns 0, so only the first text is used.
-				msg1 = texts[Random.Range(0,1)];
+				msg1 = texts[Random.Range(0,texts.Length)];
 				msg2 = "Careful! You’re down to last life.";
 			}
 		}

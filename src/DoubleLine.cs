@@ -26,8 +26,7 @@ public class DoubleLine : MonoBehaviour {
             }
             else
             {
-                // Random.Range(0, 1) with ints always returns 0.
-                msg1 = texts[Random.Range(0, 1)];
+                msg1 = texts[Random.Range(0, texts.Length)];
                 msg2 = "Double line crossed!";
             }
         }
@@ -45,6 +44,7 @@ public class DoubleLine : MonoBehaviour {
             // The rule break and damage counter are recorded in every mode; coins are deducted
             // only outside free mode.
             GameManager.gameManager.ignoredRule = true;
+            damageDone = true;
 
             GameConstants.signaldemage++;
 
@@ -62,7 +62,6 @@ public class DoubleLine : MonoBehaviour {
                 }
 
                 print("duducted from double line " + col.gameObject.name + " this name " + gameObject.name);
-                damageDone = true;
 
                 // The balance is lowered by the penalty and clamped back to 0 if it goes to zero
                 // or below.

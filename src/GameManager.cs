@@ -204,9 +204,6 @@ public class GameManager : MonoBehaviour {
 		if(GameConstants.constants != null)
 			GameConstants.constants.currentScene = GameConstants.Scenes.LEVEL_SELECT;
 		
-		if(isRaining)
-			GameObject.Find("Rain").transform.parent = myCar.transform;
-		
 		if(tempCompass == null)
 		{
 			tempCompass = FindObjectOfType<Compass>();
@@ -382,6 +379,10 @@ public class GameManager : MonoBehaviour {
 		InstantiateCar();
 		print("Max damage "+maxDamage);
 		
+		// A car from a pack is spawned later, by InstantiateAssetBundleCar.
+		if(isRaining && myCar != null)
+			GameObject.Find("Rain").transform.parent = myCar.transform;
+		
 		GameObject TrafficCarsContainer = GameObject.Find("TrafficCarsContainer");
 		GameObject trafficlights = GameObject.Find("trafficlights");
 		GameObject oldCameraObj = GameObject.Find("Camera");
@@ -421,7 +422,7 @@ public class GameManager : MonoBehaviour {
 		if(arrow!= null)
 			arrow.position = new Vector3(allParkings[0].transform.position.x,allParkings[0].transform.position.y+5,allParkings[0].transform.position.z);
 		
-		if(RALVENIXGameConstants.gameModePF != GameModePF.CITY_DRIVING)
+		if(RALVENIXGameConstants.gameModePF == GameModePF.FREE_DRIVE)
 		{
 			if(RALVENIXGameConstants.freeDriveCity == "washington")
 			{
@@ -490,7 +491,7 @@ public class GameManager : MonoBehaviour {
 		
 		RALVENIXGameConstants.GamePlayCounter += 1 ;
 		
-		if(RALVENIXGameConstants.GamePlayCounter == 1)
+		if(RALVENIXGameConstants.GamePlayCounter >= 10)
 		{
 			if(RALVENIXGameConstants.GamePlayCounter == 10)
 			{
@@ -739,6 +740,8 @@ public class GameManager : MonoBehaviour {
 		curCar = temp.GetComponent<Cars>();
 		myCarRigidbody = myCar.GetComponent<Rigidbody>();
 		
+		if(isRaining)
+			GameObject.Find("Rain").transform.parent = myCar.transform;
 		
 		PtrumpManager = Instantiate(UnityEngine.Resources.Load("PapaTrump"), temp.transform) as GameObject;
 		PtrumpManager.transform.localPosition = new Vector3(3.09f,-0.7f,-0.38f);
@@ -1191,13 +1194,16 @@ public class GameManager : MonoBehaviour {
 					
 					// timeRemaining counts up in time trial, so a lower value is better. With
 					// star-3 time 24 and star-2 time 44, a finish at 30 s gives 2 stars and one at
-					// 20 s gives 3. Each threshold array is indexed by level number minus one, so
-					// it needs at least thisLevelNumber entries.
-					if(timeRemaining <= city_driving_star_3_time[gameManager.thisLevelNumber-1])
+					// 20 s gives 3. Each threshold array is indexed by level number minus one; a
+					// level they do not hold is rated by the times Start settled on.
+					bool storedTimes = gameManager.thisLevelNumber > 0 && gameManager.thisLevelNumber <= city_driving_star_2_time.Length && gameManager.thisLevelNumber <= city_driving_star_3_time.Length;
+					int starTime2 = storedTimes ? city_driving_star_2_time[gameManager.thisLevelNumber-1] : cityDrivingTimer_2;
+					int starTime3 = storedTimes ? city_driving_star_3_time[gameManager.thisLevelNumber-1] : cityDrivingTimer_3;
+					if(timeRemaining <= starTime3)
 					{
 						GameServicesHelper.UnlockAchievements(RALVENIXGameConstants.ACH_The_Starry_Ride);
 							RALVENIXGameConstants.currentStarCount = 3;
-					}else if(timeRemaining > city_driving_star_3_time[gameManager.thisLevelNumber-1] && timeRemaining <= city_driving_star_2_time[gameManager.thisLevelNumber-1])
+					}else if(timeRemaining > starTime3 && timeRemaining <= starTime2)
 					{
 							RALVENIXGameConstants.currentStarCount = 2;
 					}else
@@ -1810,7 +1816,7 @@ public class GameManager : MonoBehaviour {
 		Debug.Log("it came to display");
 		if(!manualSelect)
 		{
-			temp.SendMessage("EnablePointer",obj);
+			myCar.SendMessage("EnablePointer",obj);
 		}else
 		{
 			carsContainer.allCars[carCounter].SendMessage("EnablePointer",obj);

@@ -176,7 +176,7 @@ public class LevelDataManager : MonoBehaviour {
 	IEnumerator StartLevelDelayed(int level,string _scenarios) {
 		yield return new WaitForSeconds(0.01f);
 		
-		Application.LoadLevelAsync(_scenarios);
+		yield return Application.LoadLevelAsync(_scenarios);
 		
 		Application.LoadLevelAdditive (level);
 		

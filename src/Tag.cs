@@ -16,15 +16,14 @@ public class Tag : MonoBehaviour
 
 	/// <summary>
 	/// Moves this transform toward `to` while the camera follows it, then hands the camera to `to`.
-	/// speed grows by 0.2 per step. The loop ends when the two distances from the origin differ by
-	/// under 0.25.
+	/// speed grows by 0.2 per step. The loop ends when the two are under 0.25 apart.
 	/// </summary>
 	public IEnumerator LerpToVehicle (Transform to)
 	{
 		cam.target = transform;
 		StartCoroutine (LerpHeight (cam.height, 10));
 		float speed = 1f;
-		while (Mathf.Abs (transform.position.magnitude - to.position.magnitude) >= 0.25f) {
+		while (Vector3.Distance (transform.position, to.position) >= 0.25f) {
 			transform.position = Vector3.Lerp (transform.position, to.position, speed * Time.deltaTime);
 			transform.rotation = Quaternion.Lerp (transform.rotation, to.rotation, speed * Time.deltaTime);
 			speed += 0.2f;

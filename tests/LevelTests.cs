@@ -386,6 +386,11 @@ public class LevelTests : GameTest
 		Assert.Equal(first.GetComponent<VehicleControl>(), Gm.myCar);
 		Assert.False(second.GetComponent<VehicleControl>().active);
 		Assert.Equal(3000000f, second.GetComponent<Rigidbody>().mass);
+		// The car-change key hands the wheel on in turn, and back to the first after the last.
+		Run("key R", "frames 1");
+		Assert.Equal(second.GetComponent<VehicleControl>(), Gm.myCar);
+		Run("key R", "frames 1");
+		Assert.Equal(first.GetComponent<VehicleControl>(), Gm.myCar);
 
 		Park();
 		Assert.Equal(second.GetComponent<VehicleControl>(), Gm.myCar);
@@ -406,11 +411,12 @@ public class LevelTests : GameTest
 		Blinkers left = GameObject.Find("LeftBlinker").GetComponent<Blinkers>();
 		Blinkers right = GameObject.Find("RightBlinker").GetComponent<Blinkers>();
 		Cars car = Gm.curCar;
+		BlinkerReward reward = GameObject.Find("BlinkerReward").GetComponent<BlinkerReward>();
 		left.StartBlinker();
 		Run("enter BlinkerReward", "stay BlinkerReward", "frames 1");
 		Assert.True(Gm.myCar.isLeftBlinkerOn);
 		Assert.True(car.leftBlinkerLights[0].activeSelf);
-		Assert.True(GameObject.Find("BlinkerReward").GetComponent<BlinkerReward>().leftBlinkerStarted);
+		Assert.True(reward.leftBlinkerStarted);
 		Assert.True(UIManager.ui.blinkersNotificationPanel.activeSelf);
 
 		right.StartBlinker();
@@ -418,10 +424,23 @@ public class LevelTests : GameTest
 		Assert.False(Gm.myCar.isLeftBlinkerOn);
 		Assert.False(left.myChild.activeSelf);
 		Assert.True(Gm.myCar.isRightBlinkerOn);
+		// One collider of the car leaves the trigger while another stays in it.
+		Run("exit BlinkerReward", "stay BlinkerReward");
+		Assert.True(reward.rightBlinkerStarted);
 		Run("wait 7");
 		Assert.False(Gm.myCar.isRightBlinkerOn);
 		Assert.False(right.myChild.activeSelf);
 		Assert.False(car.rightBlinkerLights[0].activeSelf);
+
+		// Turned off and on again, the blinker runs seven seconds from the new start.
+		left.StartBlinker();
+		Run("wait 2");
+		left.StartBlinker();
+		Run("wait 1");
+		left.StartBlinker();
+		Run("wait 4.5");
+		Assert.True(Gm.myCar.isLeftBlinkerOn);
+		Assert.True(left.myChild.activeSelf);
 	}
 
 	[Fact]
