@@ -39,9 +39,7 @@ public class LevelDataManager : MonoBehaviour {
 		RALVENIXGameConstants.freeDriveCity = city;
 
 		if (city =="newyork") {
-			// The int overload of Random.Range excludes its upper bound, so this is always 0 and
-			// the day scene is always chosen.
-			int tempDay = Random.Range (0,1);
+			int tempDay = Random.Range (0,2);
 			if (tempDay == 0) {
 				SceneManager.LoadScene ("roadsigns");
 			} else {
@@ -65,8 +63,7 @@ public class LevelDataManager : MonoBehaviour {
 	/// </summary>
 	IEnumerator StartSceneCo(string levelno) 
 	{
-		// Range(0,1) always returns 0, so the dusk variant is never picked here.
-		int tempRandomLevel =   Random.Range(0,1);
+		int tempRandomLevel =   Random.Range(0,2);
 
 		// Waits one short step so the additively loaded overlay can appear before the single-mode
 		// load replaces the scenes.
