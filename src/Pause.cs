@@ -285,9 +285,8 @@ public class Pause : MonoBehaviour
 	{
 		pausePanel.SetActive(true);
 		reallyWantToQuitPanel.SetActive(false);
-		// Only the home flag is cleared; a garage flag set earlier stays and would still route a
-		// later Yes to the garage.
 		OnClickedLevelHome = false;
+		OnClickedGarage = false;
 		if (GameManager.gameManager.isFreeMode)
 		{
 			levelsButton.SetActive(false);
@@ -396,6 +395,9 @@ public class Pause : MonoBehaviour
 			{
 				reallyWantToQuitPanel.SetActive(false);
 				reallyWantToRestartPanel.SetActive(false);
+				pausePanel.SetActive(true);
+				OnClickedLevelHome = false;
+				OnClickedGarage = false;
 				if (GameManager.gameManager.isFreeMode)
 				{
 					levelsButton.SetActive(false);

@@ -368,8 +368,10 @@ public class MenuJobTests : GameTest
 		Assert.True(pause.reallyWantToQuitPanel.activeSelf);
 		Run("key Escape");
 		Assert.False(pause.reallyWantToQuitPanel.activeSelf);
+		Assert.True(pause.pausePanel.activeSelf);
 		Assert.True(Loaded("Pause"));
-		Run("tap Pause.No", "tap Pause.LevelSelect", "tap Pause.Yes", "frames 2");
+		// A garage choice declined does not route a later confirm.
+		Run("tap Pause.Garage", "tap Pause.No", "tap Pause.LevelSelect", "tap Pause.Yes", "frames 2");
 		Assert.Equal("LevelSelect", Active());
 		Assert.Equal(1f, Time.timeScale);
 
@@ -379,7 +381,8 @@ public class MenuJobTests : GameTest
 		Assert.False(Loaded("Pause"));
 
 		PlayLevel(2);
-		Run("key Escape", "frames 1", "tap Pause.Garage", "tap Pause.Yes", "frames 2");
+		// Nor does a home choice closed by Escape.
+		Run("key Escape", "frames 1", "tap Pause.Home", "key Escape", "tap Pause.Garage", "tap Pause.Yes", "frames 2");
 		Assert.Equal("Garage", Active());
 		Assert.True(RALVENIXGameConstants.GarageFromPause);
 	}
