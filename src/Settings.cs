@@ -514,11 +514,11 @@ public class Settings : MonoBehaviour
 		RALVENIXGameConstants.CurrentControl = 2;
 		if(GameManager.gameManager != null)
 		{
+			GameManager.gameManager.currentDrive = GameManager.allDrives.ACCELEROMETER;
+
 			if (UIManager.ui != null){
 				UIManager.ui.UpdateDrive();
             }
-
-			GameManager.gameManager.currentDrive = GameManager.allDrives.ACCELEROMETER;
 		}
 
 

@@ -405,11 +405,14 @@ public class MenuJobTests : GameTest
 		Assert.False(Loaded("Pause"));
 
 		Run("wait 2", "touch", "tap InGameHUD.NextPage", "tap InGameHUD.NextPage", "frames 5");
-		Run("key Escape", "frames 1", "tap Pause.OpenSettings", "frames 2");
+		Run("key Escape", "frames 1", "tap Pause.SelectRHC", "tap Pause.OpenSettings", "frames 2");
 		Assert.False(Loaded("Pause"));
 		Assert.NotNull(Find<Settings>());
 		Run("wait 1");
 		Assert.Equal(0f, Time.timeScale);
+		// Tilt lays the HUD out for tilt, not for the right-hand wheel picked before it.
+		Run("tap Settings.SelectAccelerometer");
+		Assert.True(UIManager.ui.pedals.transform.localPosition.x > 0);
 		Run("key Escape", "frames 2");
 		Assert.Null(Find<Settings>());
 		Assert.NotNull(Find<Pause>());
