@@ -24,9 +24,9 @@ public class ABSDragSlider : MonoBehaviour {
             {
                 DragValue.text = TurnDragSlider.value.ToString("F2");
             }
-        }
 
-        TurnDragSlider.onValueChanged.AddListener((a) => { UpdateDrag(); });
+            TurnDragSlider.onValueChanged.AddListener((a) => { UpdateDrag(); });
+        }
     }
 	
     /// <summary>

@@ -219,16 +219,15 @@ public class ChapterSelect : MonoBehaviour
 
     }
     /// <summary>
-    /// The pivot is given in pixels here, but Sprite.Create expects a normalized pivot. A 256x256
-    /// texture gives a pivot of (128,128), not (0.5,0.5). Resources.Load returns null for a missing
-    /// name, and texture.width would then throw.
+    /// The pivot is the sprite's centre. Resources.Load returns null for a missing name, and
+    /// texture.width would then throw.
     /// </summary>
     Sprite GetSpriteFromResources(string name)
     {
         Texture2D texture = Resources.Load(name) as Texture2D;
         Sprite image = Sprite.Create(texture,
                 new Rect(0, 0, texture.width, texture.height),
-            new Vector2(texture.width / 2, texture.height / 2), 100);
+            new Vector2(0.5f, 0.5f), 100);
 
         return image;
     }
@@ -672,7 +671,7 @@ public class ChapterSelect : MonoBehaviour
             // The saved click URL overrides the built-in default, letting a remote config change
             // the promo target.
             Application.OpenURL(PlayerPrefs.GetString("also_play_click_url_1", "https://play.google.com/store/apps/details?id=com.ralnovan.drivingacademy&referrer=utm_source%3Dalso_play%26utm_campaign%3Din_DPT"));
-            if (PlayerPrefs.GetString("also_play_click_url_1") != null)
+            if (PlayerPrefs.GetString("also_play_click_url_1") != "")
             {
                 GAHelper.LogEvent("Cross promotion - 1", "Image URL", PlayerPrefs.GetString("also_play_click_url_1"), 1L);
             }
@@ -692,7 +691,7 @@ public class ChapterSelect : MonoBehaviour
         if (Application.internetReachability != NetworkReachability.NotReachable)
         {
             Application.OpenURL(PlayerPrefs.GetString("also_play_click_url_2", "https://play.google.com/store/apps/details?id=com.ralnovan.highschooldt&referrer=utm_source%3Dalso_play%26utm_campaign%3DHSDT_in_DPT"));
-            if (PlayerPrefs.GetString("also_play_click_url_2") != null)
+            if (PlayerPrefs.GetString("also_play_click_url_2") != "")
             {
                 GAHelper.LogEvent("Cross promotion - 2", "Image URL", PlayerPrefs.GetString("also_play_click_url_2"), 1L);
             }
@@ -711,7 +710,7 @@ public class ChapterSelect : MonoBehaviour
         {
 
             Application.OpenURL(PlayerPrefs.GetString("also_play_click_url_3", "https://play.google.com/store/apps/details?id=com.ralnovan.parkingfrenzy&referrer=utm_source%3Dcross_pns%26utm_campaign%3DPF_in_DPT"));
-            if (PlayerPrefs.GetString("also_play_click_url_3") != null)
+            if (PlayerPrefs.GetString("also_play_click_url_3") != "")
             {
                 GAHelper.LogEvent("Cross promotion - 3", "Image URL", PlayerPrefs.GetString("also_play_click_url_3"), 1L);
             }
@@ -730,7 +729,7 @@ public class ChapterSelect : MonoBehaviour
         if (Application.internetReachability != NetworkReachability.NotReachable)
         {
             Application.OpenURL(PlayerPrefs.GetString("also_play_click_url_4", "https://play.google.com/store/apps/details?id=com.ralnovan.conceptcars&referrer=utm_source%3Dalso_play%26utm_campaign%3DCC_in_DPT"));
-            if (PlayerPrefs.GetString("also_play_click_url_4") != null)
+            if (PlayerPrefs.GetString("also_play_click_url_4") != "")
             {
                 GAHelper.LogEvent("Cross promotion - 4", "Image URL", PlayerPrefs.GetString("also_play_click_url_4"), 1L);
             }

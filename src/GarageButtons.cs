@@ -23,8 +23,8 @@ public class GarageButtons : MonoBehaviour {
 		Button myParent = transform.parent.GetComponent<Button> ();
 		myParent.colors = cb;
 		// OnEnable runs before Start, so the blip may already exist here; the null check keeps the
-		// two from building it twice.
-		if (GameConstants.ShowNewxCarBlip && SpawnerBlip == null) {
+		// two from building it twice, and the car limit is the one OnEnable keeps.
+		if (GameConstants.ShowNewxCarBlip && CarAndLevelUnlockManager.instance.GetLatestUnlockedCar2()<31 && SpawnerBlip == null) {
 			SpawnerBlip = new GameObject ("SpawnerBlip");
 			SpawnerBlip.AddComponent<RectTransform> ();
 			SpawnerBlip.transform.parent = transform;
@@ -77,7 +77,7 @@ public class GarageButtons : MonoBehaviour {
 	Sprite GetSpriteFromResources(string name){
 		Texture2D tex = Resources.Load(name) as Texture2D;
 		// Throws if the resource is missing or not a Texture2D, since tex is then null.
-		Sprite sprite = Sprite.Create(tex , new Rect(0, 0, tex.width, tex.height) , new Vector2(tex.width/2 , tex.height/2) , 100.0f);
+		Sprite sprite = Sprite.Create(tex , new Rect(0, 0, tex.width, tex.height) , new Vector2(0.5f , 0.5f) , 100.0f);
 		return sprite;
 	}
 

@@ -91,11 +91,9 @@ public class Intro : MonoBehaviour
 		SceneManager.LoadScene ("ChapterSelect");
 	}
 
-	/// <summary>
-	/// Closes the prompt without clearing isExitGamePopupActive, unlike the Back key path.
-	/// </summary>
 	public void ExitGameNo()
 	{
+		RALVENIXGameConstants.isExitGamePopupActive = false;
 		exitGamePanel.SetActive(false);
         if (DeviceSize.isPhone())
         {

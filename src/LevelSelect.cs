@@ -181,7 +181,7 @@ public class LevelSelect : MonoBehaviour
             (
                 t,
                 new Rect(0f, 0f, t.width, t.height),
-                new Vector2(t.width / 2, t.height / 2),
+                new Vector2(0.5f, 0.5f),
                 100f
             );
 

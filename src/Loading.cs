@@ -40,9 +40,11 @@ public class Loading : MonoBehaviour {
 	IEnumerator LoadLevelWithPercentageInternal(string levelName)
 	{
 		AsyncOperation async = Application.LoadLevelAsync (levelName);
-		// Set only once before the yield, so it shows the starting progress and is not updated
-		// while loading.
-		loadingPercent.text = (async.progress * 100).ToString ();
+		while (!async.isDone)
+		{
+			loadingPercent.text = (async.progress * 100).ToString ();
+			yield return null;
+		}
 		yield return async;
 		Debug.Log ("Loading complete");
 		foreach (Transform t in transform) 

@@ -84,7 +84,7 @@ public class LoadingTips : MonoBehaviour {
 	}
 	private void ShowOk()
 	{
-		Destroy (gameObject.transform.parent);
+		Destroy (gameObject.transform.parent.gameObject);
 		CancelInvoke("ShowOk");
 	}
 
@@ -95,8 +95,7 @@ public class LoadingTips : MonoBehaviour {
 		
 		
 		
-		// The pivot passed here is in pixels, not the usual 0 to 1 range.
-		Sprite sprite = Sprite.Create(texture, new Rect(0,0,texture.width,texture.height), new Vector2(texture.width/2,texture.height/2),100f );
+		Sprite sprite = Sprite.Create(texture, new Rect(0,0,texture.width,texture.height), new Vector2(0.5f,0.5f),100f );
 		return sprite;
 	}
 }

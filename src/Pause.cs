@@ -94,14 +94,14 @@ public class Pause : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Pivot is given in pixels as half width and height, at 100 pixels per unit.
+	/// Pivot at the centre, at 100 pixels per unit.
 	/// </summary>
 	Sprite GetSpriteFromResources(string name)
 	{
 		Texture2D texture = Resources.Load(name) as Texture2D;
 
 		Sprite tempSprite = Sprite.Create(texture, new Rect(0.0f, 0.0f, texture.width, texture.height)
-			, new Vector2((texture.width) / 2, (texture.height) / 2), 100.0f);
+			, new Vector2(0.5f, 0.5f), 100.0f);
 
 		return tempSprite;
 	}
@@ -431,9 +431,8 @@ public class Pause : MonoBehaviour
 
 	public void toggleMusic()
 	{
-		// MUSIC_STATE 0 or missing reads as muted here and flips to 1; Awake treats a missing key
-		// as on.
-		if (PlayerPrefs.GetInt("MUSIC_STATE") == 0)
+		// A missing MUSIC_STATE reads as on, as in Awake.
+		if (PlayerPrefs.GetInt("MUSIC_STATE", 1) == 0)
 		{
 			GAHelper.LogEvent("Pause", "Music - Off");
 			PlayerPrefs.SetInt("MUSIC_STATE", 1);

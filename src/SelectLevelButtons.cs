@@ -72,20 +72,22 @@ public class SelectLevelButtons : MonoBehaviour
             text.SetActive(true);
             locksprite.SetActive(false);
         }
-        else if (PlayerPrefs.GetInt("Level" + myButtonNumber) == 1)
+        else if (PlayerPrefs.GetInt("Level" + myButtonNumber, myButtonNumber == 1 ? 1 : 0) == 1)
         {
-            // An unlocked level with no stars plays the pulsing animation.
+            // An unlocked level with no stars plays the pulsing animation; level 1 is open unsaved.
             _anim.Play("pingpong");
         }
     }
 
     /// <summary>
-    /// Replays the highlight when the button is shown again, since Start runs only once.
+    /// Replays the highlight when the button is shown again, since Start runs only once. The first
+    /// time it runs before Start, so the number is read from the name here too.
     /// </summary>
     void OnEnable()
     {
         _anim = GetComponent<Animator>();
-        if (PlayerPrefs.GetInt("Level" + myButtonNumber) == 1)
+        myButtonNumber = System.Convert.ToInt16(this.gameObject.name);
+        if (PlayerPrefs.GetInt("Level" + myButtonNumber, myButtonNumber == 1 ? 1 : 0) == 1)
         {
             _anim.Play("pingpong");
         }

@@ -936,9 +936,8 @@ public class Settings : MonoBehaviour
 	// on music button click
 	public void MuteMusic()
 	{
-		// A missing "MUSIC_STATE" key reads as 0 here, so the first tap stores 1 and shows the on
-		// sprite, the same sprite Start shows for a missing key.
-		if (PlayerPrefs.GetInt ("MUSIC_STATE") == 0) {
+		// A missing "MUSIC_STATE" key reads as on, as Start shows it, so the first tap mutes.
+		if (PlayerPrefs.GetInt ("MUSIC_STATE", 1) == 0) {
 			GAHelper.LogEvent ("Music - Off", "Tapped");
 			PlayerPrefs.SetInt ("MUSIC_STATE", 1);
 			PlayerPrefs.Save ();

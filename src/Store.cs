@@ -548,7 +548,7 @@ public class Store : MonoBehaviour {
 			NoAdsButton.interactable = true;
 		}
 
-		if(RALVENIXGameConstants.NoAdsPurchased)
+		if(RALVENIXGameConstants.NoAdsPurchased || RALVENIXGameConstants.ComboPurchased)
 		{
 			LocalizedNoAds.text = "Purchased";
 			NoAdsButton.interactable = false;
@@ -569,7 +569,7 @@ public class Store : MonoBehaviour {
 	private Sprite GetSpriteFromResources(string name)
 	{
 		Texture2D texture = Resources.Load (name) as Texture2D;
-		Sprite s = Sprite.Create (texture, new Rect (0, 0, texture.width, texture.height), new Vector2(texture.width/2, texture.height/2), 100); 
+		Sprite s = Sprite.Create (texture, new Rect (0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f), 100); 
 		return s;
 	}
 

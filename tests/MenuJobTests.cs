@@ -251,7 +251,7 @@ public class MenuJobTests : GameTest
 		Assert.Equal(1, RALVENIXGameConstants.CurrentControl);
 		Assert.False(settings.LeftHandButtonSelect.interactable);
 		Assert.True(RALVENIXGameConstants.IsManualTransmission);
-		Assert.Equal(1, PlayerPrefs.GetInt("MUSIC_STATE"));
+		Assert.Equal(0, PlayerPrefs.GetInt("MUSIC_STATE"));
 		AudioListener.volume = 1;
 		Run("tap Settings.ShowAudioPanel");
 		Assert.Equal(0f, AudioListener.volume);
@@ -330,12 +330,12 @@ public class MenuJobTests : GameTest
 		Assert.Equal(GameManager.allDrives.RIGHT_HAND, GameManager.gameManager.currentDrive);
 		AudioSource music = GameManager.gameManager.GetComponent<AudioSource>();
 		Assert.Equal(0.4f, music.volume);
-		// With no saved state the music counts as on, and the first tap of the music button stores it on.
-		Run("tap Pause.toggleMusic");
-		Assert.Equal(0.4f, music.volume);
+		// With no saved state the music counts as on, and the first tap of the music button mutes it.
 		Run("tap Pause.toggleMusic");
 		Assert.Equal(0, PlayerPrefs.GetInt("MUSIC_STATE"));
 		Assert.Equal(0f, music.volume);
+		Run("tap Pause.toggleMusic");
+		Assert.Equal(0.4f, music.volume);
 
 		Run("key Escape", "frames 1");
 		Assert.False(Loaded("Pause"));
