@@ -251,7 +251,7 @@ public class MenuJobTests : GameTest
 		Assert.Equal(1, RALVENIXGameConstants.CurrentControl);
 		Assert.False(settings.LeftHandButtonSelect.interactable);
 		Assert.True(RALVENIXGameConstants.IsManualTransmission);
-		Assert.Equal(1, PlayerPrefs.GetInt("MUSIC_STATE"));
+		Assert.Equal(0, PlayerPrefs.GetInt("MUSIC_STATE"));
 		AudioListener.volume = 1;
 		Run("tap Settings.ShowAudioPanel");
 		Assert.Equal(0f, AudioListener.volume);
@@ -330,12 +330,12 @@ public class MenuJobTests : GameTest
 		Assert.Equal(GameManager.allDrives.RIGHT_HAND, GameManager.gameManager.currentDrive);
 		AudioSource music = GameManager.gameManager.GetComponent<AudioSource>();
 		Assert.Equal(0.4f, music.volume);
-		// With no saved state the music counts as on, and the first tap of the music button stores it on.
-		Run("tap Pause.toggleMusic");
-		Assert.Equal(0.4f, music.volume);
+		// With no saved state the music counts as on, and the first tap of the music button mutes it.
 		Run("tap Pause.toggleMusic");
 		Assert.Equal(0, PlayerPrefs.GetInt("MUSIC_STATE"));
 		Assert.Equal(0f, music.volume);
+		Run("tap Pause.toggleMusic");
+		Assert.Equal(0.4f, music.volume);
 
 		Run("key Escape", "frames 1");
 		Assert.False(Loaded("Pause"));
@@ -368,8 +368,10 @@ public class MenuJobTests : GameTest
 		Assert.True(pause.reallyWantToQuitPanel.activeSelf);
 		Run("key Escape");
 		Assert.False(pause.reallyWantToQuitPanel.activeSelf);
+		Assert.True(pause.pausePanel.activeSelf);
 		Assert.True(Loaded("Pause"));
-		Run("tap Pause.No", "tap Pause.LevelSelect", "tap Pause.Yes", "frames 2");
+		// A garage choice declined does not route a later confirm.
+		Run("tap Pause.Garage", "tap Pause.No", "tap Pause.LevelSelect", "tap Pause.Yes", "frames 2");
 		Assert.Equal("LevelSelect", Active());
 		Assert.Equal(1f, Time.timeScale);
 
@@ -379,7 +381,8 @@ public class MenuJobTests : GameTest
 		Assert.False(Loaded("Pause"));
 
 		PlayLevel(2);
-		Run("key Escape", "frames 1", "tap Pause.Garage", "tap Pause.Yes", "frames 2");
+		// Nor does a home choice closed by Escape.
+		Run("key Escape", "frames 1", "tap Pause.Home", "key Escape", "tap Pause.Garage", "tap Pause.Yes", "frames 2");
 		Assert.Equal("Garage", Active());
 		Assert.True(RALVENIXGameConstants.GarageFromPause);
 	}
@@ -402,11 +405,14 @@ public class MenuJobTests : GameTest
 		Assert.False(Loaded("Pause"));
 
 		Run("wait 2", "touch", "tap InGameHUD.NextPage", "tap InGameHUD.NextPage", "frames 5");
-		Run("key Escape", "frames 1", "tap Pause.OpenSettings", "frames 2");
+		Run("key Escape", "frames 1", "tap Pause.SelectRHC", "tap Pause.OpenSettings", "frames 2");
 		Assert.False(Loaded("Pause"));
 		Assert.NotNull(Find<Settings>());
 		Run("wait 1");
 		Assert.Equal(0f, Time.timeScale);
+		// Tilt lays the HUD out for tilt, not for the right-hand wheel picked before it.
+		Run("tap Settings.SelectAccelerometer");
+		Assert.True(UIManager.ui.pedals.transform.localPosition.x > 0);
 		Run("key Escape", "frames 2");
 		Assert.Null(Find<Settings>());
 		Assert.NotNull(Find<Pause>());
