@@ -548,7 +548,7 @@ public class Store : MonoBehaviour {
 			NoAdsButton.interactable = true;
 		}
 
-		if(RALVENIXGameConstants.NoAdsPurchased || RALVENIXGameConstants.ComboPurchased)
+		if(RALVENIXGameConstants.NoAdsPurchased)
 		{
 			LocalizedNoAds.text = "Purchased";
 			NoAdsButton.interactable = false;
