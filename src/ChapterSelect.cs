@@ -408,9 +408,7 @@ public class ChapterSelect : MonoBehaviour
         RALVENIXGameConstants.freeDriveCity = city;
         if (city == "newyork")
         {
-            // The integer overload of Random.Range excludes its upper bound, so this call returns
-            // 0 and the "roadsigns" branch is the one taken.
-            int randomeMap = UnityEngine.Random.Range(0, 1);
+            int randomeMap = UnityEngine.Random.Range(0, 2);
             if (randomeMap == 0)
             {
                 SceneManager.LoadScene("roadsigns");

@@ -300,8 +300,7 @@ public class LevelSelect : MonoBehaviour
 
 	IEnumerator StartSceneCo(string levelno)
 	{
-        // Range(0, 1) with ints excludes the upper bound, so this is always 0.
-        int tempRandomLevel = UnityEngine.Random.Range(0, 1);
+        int tempRandomLevel = UnityEngine.Random.Range(0, 2);
 
 		// The short wait lets the additive Loading scene appear before the single-mode load
 		// replaces everything.

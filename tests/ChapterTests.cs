@@ -187,7 +187,7 @@ public class ChapterTests : GameTest
 		Run("tap ChapterSelect.OpenFreeDrive");
 		Assert.False(LevelButton<FreeDriveUpdate>("FreeDrive_NY").LockPanel.activeSelf);
 		Run("tap ChapterSelect.OpenFreeDrive_NY", "wait 1");
-		Assert.Equal("roadsigns", Active());
+		Assert.Contains(Active(), new[] { "roadsigns", "roadsigns_dusk" });
 		Assert.True(Loaded("Level_free_Roadsigns"));
 		Assert.Equal(0, ScoreManager.GetCoinBalance());
 	}
@@ -267,7 +267,7 @@ public class ChapterTests : GameTest
 
 		// The last grace level still loads offline, on the road-signs city the list gives level 10.
 		Run("tap LevelSelect.StartLevel Level_1_" + RALVENIXGameConstants.Grace_plays, "wait 1");
-		Assert.Equal("roadsigns", Active());
+		Assert.Contains(Active(), new[] { "roadsigns", "roadsigns_dusk" });
 		Assert.True(Loaded("Level_1_" + RALVENIXGameConstants.Grace_plays));
 		Assert.False(RALVENIXGameConstants.isGracePlayPopUpShown);
 
