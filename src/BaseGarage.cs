@@ -1473,6 +1473,7 @@ public class BaseGarage : MonoBehaviour
 			PreviousButton.gameObject.SetActive(true);
 			BackButton.interactable = true;
 			_Previous();
+			return;
 		}
 		for (int j = 0; j < CarDynamicData.carDynamicData.DynamicCars.Length; j++)
 		{
@@ -2720,7 +2721,7 @@ public class BaseGarage : MonoBehaviour
 		RALVENIXGameConstants.freeDriveCity = city;
 		if (city == "newyork")
 		{
-			int tempRandomLevel = UnityEngine.Random.Range(0, 1);
+			int tempRandomLevel = UnityEngine.Random.Range(0, 2);
 			if (tempRandomLevel == 0)
 			{
 				SceneManager.LoadScene("roadsigns");

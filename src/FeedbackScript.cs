@@ -123,8 +123,13 @@ public class FeedbackScript : MonoBehaviour {
 		{
 			GAHelper.LogEvent ("Feedback - Submit", "Tapped");
 
-			// The request runs as a coroutine on this object.
+			// The request runs as a coroutine on the level-end screen, which stays active while this panel hides.
 			sendfeedback (feedbackText.text, RALVENIXGameConstants.game_Id);
+		}
+		else
+		{
+			Prime31.EtceteraAndroid.showAlert ("NO INTERNET CONNECTION.", "YOU ARE NOT CONNECTED TO INTERNET. TRY AGAIN LATER.", "OK");
+			return;
 		}
 
 
@@ -233,13 +238,11 @@ public class FeedbackScript : MonoBehaviour {
 		www.AddField ("feedback", feedback);
 		www.AddField ("age_group", GetAge ());
 		www.AddField ("gender", GetGender ());
-		// The "v" field is the float 1.1 formatted with the current culture, so some locales send
-		// "1,1".
-		www.AddField ("v", 1.1f.ToString ());
+		www.AddField ("v", 1.1f.ToString (System.Globalization.CultureInfo.InvariantCulture));
 		// The raw model identifier is sent, not the name from GetSimplifiedDeviceName.
 		www.AddField ("device", SystemInfo.deviceModel);
 		WWW w = new WWW (uploadurl, www);
-		StartCoroutine (startupdating (w));
+		GameOver._inst.StartCoroutine (startupdating (w));
 	}
 
 	/// <summary>

@@ -68,15 +68,15 @@ public class GameConstants : MonoBehaviour {
 
 	void Awake()
 	{
-		// The first instance survives scene loads. Later copies are destroyed, but the rest of
-		// Awake still runs on them in this frame, so the session count also increments for each
-		// duplicate.
+		// The first instance survives scene loads. Later copies are destroyed and skip the rest of
+		// Awake.
 		if (constants == null)
         {
             DontDestroyOnLoad(gameObject);
 			constants = this;
 		} else if (constants != this) {
             Destroy(gameObject);  
+            return;
 		}
 
         tiltSensitivity = P31Prefs.GetFloat("sensitivity",3.0f);
@@ -85,7 +85,7 @@ public class GameConstants : MonoBehaviour {
 
         Application.targetFrameRate = 30;
 
-        // The session count is incremented once per Awake that reaches this line.
+        // The session count is incremented once per launch.
         int newsessioncount = P31Prefs.GetInt("sessioncount",0) + 1;
         P31Prefs.SetInt("sessioncount", newsessioncount);
 
@@ -155,18 +155,18 @@ public class GameConstants : MonoBehaviour {
 
 
     /// <summary>
-    /// Every read adds the saved count into the static gameplayCount and writes the sum back.
-    /// Repeated reads therefore grow the stored value.
+    /// Every read adds the plays counted in the static gameplayCount since the last read to the
+    /// saved count, writes the sum back and starts gameplayCount again from zero.
     /// </summary>
     public int _gamePlayCount
 
     {
         get
         {
-            int savedGamePlayCount = P31Prefs.GetInt("gameplaycount", 0);
-            gameplayCount += savedGamePlayCount;
-            P31Prefs.SetInt("gameplaycount", gameplayCount);
-            return gameplayCount;
+            int savedGamePlayCount = P31Prefs.GetInt("gameplaycount", 0) + gameplayCount;
+            gameplayCount = 0;
+            P31Prefs.SetInt("gameplaycount", savedGamePlayCount);
+            return savedGamePlayCount;
         }
     }
 

@@ -21,7 +21,7 @@ public class LevelData
 
 /// <summary>
 /// Holds per-level intro text and image links read from the AllLevels resource, and caches intro
-/// images under Application.dataPath by level index.
+/// images under Application.persistentDataPath by level index.
 /// </summary>
 public class LoadAllLevelsData : MonoBehaviour 
 {
@@ -58,10 +58,10 @@ public class LoadAllLevelsData : MonoBehaviour
 
     private void SaveLevelData()
     {
-        Debug.Log("path....." + Application.dataPath);
+        Debug.Log("path....." + Application.persistentDataPath);
         string json = JsonUtility.ToJson(LD);
 
-        string filePath = Path.Combine(Application.dataPath, "AllLevels");
+        string filePath = Path.Combine(Application.persistentDataPath, "AllLevels");
 
         File.WriteAllText(filePath, json);
     }
@@ -93,8 +93,8 @@ public class LoadAllLevelsData : MonoBehaviour
 
         for (int i = 0; i < LD._levelsData.Length; i++)
         {
-            // A stored URL matching the link means the cached file is reused. A null link also
-            // reaches the else branch and is marked loaded.
+            // A stored URL matching the link means the cached file is reused. A null link leaves
+            // the level without an image.
             if (LD._levelsData[i].IntroImageLink != null && PlayerPrefs.GetString("ImageUrlTrumpLevel_" + i) != LD._levelsData[i].IntroImageLink)
             {
                 WWW img = new WWW(LD._levelsData[i].IntroImageLink);
@@ -105,11 +105,11 @@ public class LoadAllLevelsData : MonoBehaviour
                 {
                     LD._levelsData[i].isImageLoaded = true;
                     byte[] savedImg = img.texture.EncodeToPNG();
-                    File.WriteAllBytes(Application.dataPath + "/TrumpLevelImg_" + i + ".img", savedImg);
+                    File.WriteAllBytes(Application.persistentDataPath + "/TrumpLevelImg_" + i + ".img", savedImg);
                     PlayerPrefs.SetString("ImageUrlTrumpLevel_" + i, LD._levelsData[i].IntroImageLink);
                 }
             }
-            else
+            else if (LD._levelsData[i].IntroImageLink != null)
             {
                 LD._levelsData[i].isImageLoaded = true;
             }

@@ -58,7 +58,7 @@ public class Profile : MonoBehaviour
 
     public void UpdateDistance(int value)
     {
-        DistanceTravelled += (int)timeSinceGameStarted;
+        DistanceTravelled += value;
         timeSinceGameStarted = 0;
     }
 

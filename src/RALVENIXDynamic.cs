@@ -4,6 +4,7 @@ using SimpleJSON;
 using System.Collections.Generic;
 using Prime31;
 using System;
+using System.Globalization;
 
 /// <summary>
 /// Downloads remote tuning data once per app run and overwrites the defaults in
@@ -92,9 +93,8 @@ public class RALVENIXDynamic : MonoBehaviour
 
                     var LatestVersion = RALVENIXGameConstants.LatestAppVersion;
 
-                    // Only interim_timer is null-checked. Inside extras, ToString() is called
-                    // directly, so any missing key throws and ends the coroutine, skipping every
-                    // later setting.
+                    // A key missing from extras gives a null string, whose parse fails, so that
+                    // setting keeps its value.
                     if (metDat["interstitial_timer"] != null)
                     {
                         var tryParse = int.TryParse(metDat["interstitial_timer"].ToString().Trim(), out InterstitialAdTimer);
@@ -108,47 +108,46 @@ public class RALVENIXDynamic : MonoBehaviour
 
                     if (extras != null)
                     {
-                        var tryParse2 = int.TryParse(extras["coin_pack_1"].ToString().Trim(), out CoinPack1);
+                        var tryParse2 = int.TryParse(extras["coin_pack_1"]?.ToString().Trim(), out CoinPack1);
                         if (tryParse2)
                         {
                             RALVENIXGameConstants.CoinPack_1 = CoinPack1;
                         }
 
-                        var tryParse3 = int.TryParse(extras["coin_pack_2"].ToString().Trim(), out CoinPack2);
+                        var tryParse3 = int.TryParse(extras["coin_pack_2"]?.ToString().Trim(), out CoinPack2);
                         if (tryParse3)
                         {
                             RALVENIXGameConstants.CoinPack_2 = CoinPack2;
                         }
 
-                        var tryParse4 = int.TryParse(extras["coin_pack_3"].ToString().Trim(), out CoinPack3);
+                        var tryParse4 = int.TryParse(extras["coin_pack_3"]?.ToString().Trim(), out CoinPack3);
                         if (tryParse4)
                         {
                             RALVENIXGameConstants.CoinPack_3 = CoinPack3;
                         }
 
-                        var tryParse5 = int.TryParse(extras["coin_pack_4"].ToString().Trim(), out CoinPack4);
+                        var tryParse5 = int.TryParse(extras["coin_pack_4"]?.ToString().Trim(), out CoinPack4);
                         if (tryParse5)
                         {
                             RALVENIXGameConstants.CoinPack_4 = CoinPack4;
                         }
 
-                        // float.TryParse uses the current culture here, so the decimal separator
-                        // depends on the device locale.
-                        var tryParse6 = float.TryParse(extras["latest_version"].ToString().Trim(), out LatestVersion);
+                        // The server sends a dotted number, whatever the device locale.
+                        var tryParse6 = float.TryParse(extras["latest_version"]?.ToString().Trim(), NumberStyles.Float, CultureInfo.InvariantCulture, out LatestVersion);
 
                         if (tryParse6)
                         {
                             RALVENIXGameConstants.LatestAppVersion = LatestVersion;
                         }
 
-                        var tryParse7 = int.TryParse(extras["colorsliderunlock_coins"].ToString().Trim(), out ColorUnlockBalance);
+                        var tryParse7 = int.TryParse(extras["colorsliderunlock_coins"]?.ToString().Trim(), out ColorUnlockBalance);
 
                         if (tryParse7)
                         {
                             RALVENIXGameConstants.colorsliderunlock_coins = ColorUnlockBalance;
                         }
 
-                        var tryParse8 = int.TryParse(extras["DefaultCoins_balance"].ToString().Trim(), out AdditionalGiveAway);
+                        var tryParse8 = int.TryParse(extras["DefaultCoins_balance"]?.ToString().Trim(), out AdditionalGiveAway);
 
                         // The giveaway only ever rises. Coins are credited just when the saved
                         // balance is zero or less. Example: balance 0, server value 500 above the
@@ -167,107 +166,105 @@ public class RALVENIXDynamic : MonoBehaviour
                             }
                         }
 
-                        var tryParse12 = int.TryParse(extras["RewardVideo_coins"].ToString().Trim(), out ReawrdVideoCoins);
+                        var tryParse12 = int.TryParse(extras["RewardVideo_coins"]?.ToString().Trim(), out ReawrdVideoCoins);
 
                         if (tryParse12)
                         {
                             RALVENIXGameConstants.RewardVideo_Coins = ReawrdVideoCoins;
                         }
 
-                        var tryParse13 = int.TryParse(extras["unlock_free_drive_coins_w"].ToString().Trim(), out UnlockFreeDriveCoinsW);
+                        var tryParse13 = int.TryParse(extras["unlock_free_drive_coins_w"]?.ToString().Trim(), out UnlockFreeDriveCoinsW);
 
                         if (tryParse13)
                         {
                             RALVENIXGameConstants.UnlockFreeDrive_Coins_W = UnlockFreeDriveCoinsW;
                         }
 
-                        var tryParse14 = int.TryParse(extras["unlock_free_drive_at_level_w"].ToString().Trim(), out UnlockFreeDriveLevelW);
+                        var tryParse14 = int.TryParse(extras["unlock_free_drive_at_level_w"]?.ToString().Trim(), out UnlockFreeDriveLevelW);
 
                         if (tryParse14)
                         {
                             RALVENIXGameConstants.UnlockFreeDrive_Level_W = UnlockFreeDriveLevelW;
                         }
 
-                        var tryParse15 = int.TryParse(extras["unlock_free_drive_coins_ny"].ToString().Trim(), out UnlockFreeDriveCoinsNY);
+                        var tryParse15 = int.TryParse(extras["unlock_free_drive_coins_ny"]?.ToString().Trim(), out UnlockFreeDriveCoinsNY);
 
                         if (tryParse15)
                         {
                             RALVENIXGameConstants.UnlockFreeDrive_Coins_NY = UnlockFreeDriveCoinsNY;
                         }
 
-                        var tryParse16 = int.TryParse(extras["unlock_free_drive_at_level_ny"].ToString().Trim(), out UnlockFreeDriveLeveNY);
+                        var tryParse16 = int.TryParse(extras["unlock_free_drive_at_level_ny"]?.ToString().Trim(), out UnlockFreeDriveLeveNY);
 
                         if (tryParse16)
                         {
                             RALVENIXGameConstants.UnlockFreeDrive_Level_NY = UnlockFreeDriveLeveNY;
                         }
 
-                        var tryParse17 = int.TryParse(extras["InGameBanner"].ToString().Trim(), out IsInGameBannerOn);
+                        var tryParse17 = int.TryParse(extras["InGameBanner"]?.ToString().Trim(), out IsInGameBannerOn);
 
                         if (tryParse17)
                         {
                             RALVENIXGameConstants.IsInGameBannerOn = IsInGameBannerOn;
                         }
 
-                        var tryParse18 = int.TryParse(extras["revive_coins_1"].ToString().Trim(), out RevivalCoins1);
+                        var tryParse18 = int.TryParse(extras["revive_coins_1"]?.ToString().Trim(), out RevivalCoins1);
 
                         if (tryParse18)
                         {
                             RALVENIXGameConstants.Revive_Coins_1 = RevivalCoins1;
                         }
 
-                        var tryParse19 = int.TryParse(extras["revive_coins_2"].ToString().Trim(), out RevivalCoins2);
+                        var tryParse19 = int.TryParse(extras["revive_coins_2"]?.ToString().Trim(), out RevivalCoins2);
 
                         if (tryParse19)
                         {
                             RALVENIXGameConstants.Revive_Coins_2 = RevivalCoins2;
                         }
 
-                        var tryParse20 = int.TryParse(extras["revive_coins_3"].ToString().Trim(), out RevivalCoins3);
+                        var tryParse20 = int.TryParse(extras["revive_coins_3"]?.ToString().Trim(), out RevivalCoins3);
 
                         if (tryParse20)
                         {
                             RALVENIXGameConstants.Revive_Coins_3 = RevivalCoins3;
                         }
 
-                        var tryParse21 = int.TryParse(extras["revive_coins_4"].ToString().Trim(), out RevivalCoins4);
+                        var tryParse21 = int.TryParse(extras["revive_coins_4"]?.ToString().Trim(), out RevivalCoins4);
 
                         if (tryParse21)
                         {
                             RALVENIXGameConstants.Revive_Coins_4 = RevivalCoins4;
                         }
 
-                        var tryParse22 = int.TryParse(extras["revive_coins_5"].ToString().Trim(), out RevivalCoins5);
+                        var tryParse22 = int.TryParse(extras["revive_coins_5"]?.ToString().Trim(), out RevivalCoins5);
 
                         if (tryParse22)
                         {
                             RALVENIXGameConstants.Revive_Coins_5 = RevivalCoins5;
                         }
 
-                        var tryParse23 = int.TryParse(extras["freedrive_coin_collection"].ToString().Trim(), out FreeDriveCoinCollection);
+                        var tryParse23 = int.TryParse(extras["freedrive_coin_collection"]?.ToString().Trim(), out FreeDriveCoinCollection);
 
                         if (tryParse23)
                         {
                             RALVENIXGameConstants.FreeDrive_Coin_Collection = FreeDriveCoinCollection;
                         }
 
-                        var tryParse24 = int.TryParse(extras["freedrive_destruct_time"].ToString().Trim(), out FreeDriveDestructTime);
+                        var tryParse24 = int.TryParse(extras["freedrive_destruct_time"]?.ToString().Trim(), out FreeDriveDestructTime);
 
                         if (tryParse24)
                         {
                             RALVENIXGameConstants.FreeDrive_Destruct_Time = FreeDriveDestructTime;
                         }
 
-                        var tryParse25 = int.TryParse(extras["free_drive_coin_spawn"].ToString().Trim(), out FreeDriveCoinSpawn);
+                        var tryParse25 = int.TryParse(extras["free_drive_coin_spawn"]?.ToString().Trim(), out FreeDriveCoinSpawn);
 
                         if (tryParse25)
                         {
                             RALVENIXGameConstants.FreeDrive_Coin_Spawn = FreeDriveCoinSpawn;
                         }
 
-                        // ToString() never returns null here, so the check only guards against
-                        // nothing and the URL is always assigned when the key exists.
-                        var drivingPresidentDynamicDataURL = extras["driving_president_dynamic_level_data_url"].ToString();
+                        var drivingPresidentDynamicDataURL = extras["driving_president_dynamic_level_data_url"]?.ToString();
                         if (drivingPresidentDynamicDataURL != null)
                         {
                             Debug.Log("drivingPresidentDynamicDataURL " + drivingPresidentDynamicDataURL);
@@ -295,13 +292,15 @@ public class RALVENIXDynamic : MonoBehaviour
                         if (store_order_obj != null)
                         {
                             var _store_order = 0;
-                            // Exactly six store keys are read. A failed parse stores 0, because
-                            // TryParse resets _store_order, so a bad entry becomes position 0
-                            // rather than being skipped.
+                            // Exactly six store keys are read. An entry that does not parse is
+                            // skipped.
                             for (int i = 0; i < 6; i++)
                             {
-                                var tryParse26 = int.TryParse(store_order_obj[RALVENIXGameConstants.originalStoreOrder[i]].ToString().Trim(), out _store_order);
-                                PlayerPrefs.SetInt(RALVENIXGameConstants.originalStoreOrder[i], _store_order);
+                                var tryParse26 = int.TryParse(store_order_obj[RALVENIXGameConstants.originalStoreOrder[i]]?.ToString().Trim(), out _store_order);
+                                if (tryParse26)
+                                {
+                                    PlayerPrefs.SetInt(RALVENIXGameConstants.originalStoreOrder[i], _store_order);
+                                }
                             }
                         }
 					
@@ -332,20 +331,21 @@ public class RALVENIXDynamic : MonoBehaviour
 						    }
                         }
                     
-                        // TryParse sets priceRange to 0 on failure, so the 2000 default never
-                        // survives an unparsable value. It is assigned unconditionally.
+                        // An unparsable value keeps the current price range (2000 by default).
                         int priceRange = 2000;
-                        int.TryParse(extras["interim_price_range"].ToString().Trim(), out priceRange);
-                        RALVENIXGameConstants.InterimScreenCarPriceRange = priceRange;
+                        if (int.TryParse(extras["interim_price_range"]?.ToString().Trim(), out priceRange))
+                        {
+                            RALVENIXGameConstants.InterimScreenCarPriceRange = priceRange;
+                        }
                    
-                        var tryParse27 = int.TryParse(extras["AssetBundleDownloadCarCount"].ToString().Trim(), out AssetCarCount);
+                        var tryParse27 = int.TryParse(extras["AssetBundleDownloadCarCount"]?.ToString().Trim(), out AssetCarCount);
 
                         if (tryParse27)
                         {
                             RALVENIXGameConstants.AssetBundleDownloadCarCount = AssetCarCount;
                         }
 
-                        var tryParse28 = int.TryParse(extras[ "unlock_on_retries"].ToString().Trim(), out GlobalReTryCount);
+                        var tryParse28 = int.TryParse(extras[ "unlock_on_retries"]?.ToString().Trim(), out GlobalReTryCount);
 
                         if (tryParse28)
                         {
@@ -359,13 +359,12 @@ public class RALVENIXDynamic : MonoBehaviour
                     {
                         var dailyRewards = prizes["dailyrewards"] as Hashtable;
                         // The array length follows the local defaults, so server days beyond that
-                        // count are ignored. Missing day keys throw in ToString rather than
-                        // leaving a null entry.
+                        // count are ignored. A missing table or day key leaves a null entry.
                         string[] _dailyRewards = new string[RALVENIXGameConstants.dailyRewards.Length];
                         for (int i = 0; i < RALVENIXGameConstants.dailyRewards.Length; i++)
                         {
                             string reward;
-                            reward = dailyRewards["day" + (i + 1)].ToString();
+                            reward = dailyRewards?["day" + (i + 1)]?.ToString();
                             if (reward != null)
                             {
                                 _dailyRewards[i] = reward;
@@ -378,7 +377,7 @@ public class RALVENIXDynamic : MonoBehaviour
                         for (int i = 0; i < RALVENIXGameConstants.dailyRewards_alternate.Length; i++)
                         {
                             string reward_alternate;
-                            reward_alternate = dailyRewardsAlternate["day" + (i + 1)].ToString();
+                            reward_alternate = dailyRewardsAlternate?["day" + (i + 1)]?.ToString();
                             if (reward_alternate != null)
                             {
                                 _dailyRewardsAlternate[i] = reward_alternate;
@@ -397,9 +396,12 @@ public class RALVENIXDynamic : MonoBehaviour
 
                     for (int i = 0; i < RALVENIXGameConstants.InterimScreenUpsellOrder.Length; i++)
                     {
-                        // Entries missing from the server array cast to null. The constant array
-                        // keeps its own length.
-                        RALVENIXGameConstants.InterimScreenUpsellOrder[i] = (string)storeOrder[i];
+                        // Entries missing from the server array cast to null and keep the local
+                        // entry. The constant array keeps its own length.
+                        if ((string)storeOrder[i] != null)
+                        {
+                            RALVENIXGameConstants.InterimScreenUpsellOrder[i] = (string)storeOrder[i];
+                        }
                         Debug.Log("Stoor order " + (string)storeOrder[i]);
                     }
                     RALVENIXGameConstants.GetInterimScreenUpsellOrder = RALVENIXGameConstants.InterimScreenUpsellOrder;

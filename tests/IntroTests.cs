@@ -46,6 +46,9 @@ public class IntroTests : GameTest
 	{
 		Boot();
 		Assert.Equal(1, PlayerPrefs.GetInt("sessioncount"));
+		// Back on the title screen, its managers are not set up again.
+		Run("load Intro", "frames 2");
+		Assert.Equal(1, PlayerPrefs.GetInt("sessioncount"));
 		Assert.Equal(1, DateMaster.instance.returnDays());
 		Run("wait 41");
 		Assert.Equal(40, Profile.TimeSpent);
@@ -54,5 +57,16 @@ public class IntroTests : GameTest
 		Boot();
 		Assert.Equal(2, PlayerPrefs.GetInt("sessioncount"));
 		Assert.Equal(40, Profile.TimeSpent);
+
+		// A level played: the distance driven and the play count are kept.
+		int plays = GameConstants.constants._gamePlayCount;
+		PlayLevel(2);
+		GameManager.gameManager.myCarRigidbody.velocity = new Vector3(0, 0, 20);
+		Run("wait 3");
+		GameManager.gameManager.myCarRigidbody.velocity = Vector3.zero;
+		Run("enter ParkCheck1", "enter ParkCheck2", "enter ParkCheck3", "enter ParkCheck4", "wait 1");
+		Assert.InRange(Profile.DistanceTravelled, 59, 60);
+		Assert.Equal(plays + 1, GameConstants.constants._gamePlayCount);
+		Assert.Equal(plays + 1, GameConstants.constants._gamePlayCount);
 	}
 }

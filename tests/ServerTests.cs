@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -39,9 +40,6 @@ public class ServerTests : GameTest, IDisposable
 		foreach (KeyValuePair<FieldInfo, object> s in statics)
 			s.Key.SetValue(null, s.Value is Array ? ((Array)s.Value).Clone() : s.Value);
 		RALVENIXGameConstants.GetInterimScreenUpsellOrder = RALVENIXGameConstants.InterimScreenUpsellOrder;
-		// The trumpet intro images are cached in the data path (the project's Assets folder).
-		foreach (string f in Directory.GetFiles(Application.dataPath, "TrumpLevelImg_*.img"))
-			File.Delete(f);
 		Dispose();
 	}
 
@@ -90,7 +88,18 @@ public class ServerTests : GameTest, IDisposable
 		Assert.Equal(0, ScoreManager.GetCoinBalance());
 		Assert.False(Printed("[server]"));
 
-		BootOnline();
+		// On a device whose locale writes decimals with a comma.
+		CultureInfo culture = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+		try
+		{
+			BootOnline();
+		}
+		finally
+		{
+			CultureInfo.CurrentCulture = culture;
+		}
+		Assert.Equal(1.6f, RALVENIXGameConstants.LatestAppVersion);
 		Assert.Equal(1200, RALVENIXGameConstants.CoinPack_1);
 		Assert.Equal(75, RALVENIXGameConstants.RewardVideo_Coins);
 		Assert.Equal(60, RALVENIXGameConstants.Revive_Coins_1);
@@ -101,7 +110,7 @@ public class ServerTests : GameTest, IDisposable
 		Assert.Equal("150", PlayerPrefsX.GetStringArray("DailyRewards")[0]);
 		Assert.Equal(240, CoinValue("Yellow_Cab"));
 		Assert.Equal(15, PlayerPrefsX.GetIntArray("city_driving_bonus")[0]);
-		Assert.Equal(320, ImageWidth(Path.Combine(Application.dataPath, "TrumpLevelImg_0.img")));
+		Assert.Equal(320, ImageWidth(Path.Combine(Application.persistentDataPath, "TrumpLevelImg_0.img")));
 		// The welcome coins come once, to an empty balance.
 		Assert.Equal(200, ScoreManager.GetCoinBalance());
 		// The server names a newer version of the game: the chapter select offers the update.
@@ -125,6 +134,21 @@ public class ServerTests : GameTest, IDisposable
 		Texture2D t = new Texture2D(2, 2);
 		t.LoadImage(File.ReadAllBytes(file));
 		return t.width;
+	}
+
+	[Fact]
+	public void ATrumpetLevelWithNoIntroImageLinkStartsWithoutAnImage()
+	{
+		FreshStatics();
+		Boot(online: true);
+		LevelData[] levels = LoadAllLevelsData.instance.LD._levelsData;
+		levels[2].IntroImageLink = null;
+		Until(() => levels[9].isImageLoaded);
+		Assert.False(levels[2].isImageLoaded);
+		Run("load ChapterSelect", "frames 2", "tap ChapterSelect.OpenTrumpets", "frames 2", "tap LevelSelect.StartTrumpetLevel 3", "wait 1");
+		Assert.True(Printed("[scene] load Level_T_3"));
+		Assert.NotNull(Object.FindObjectOfType<LoadLevelIntroContent>());
+		Assert.Empty(Engine.Exceptions);
 	}
 
 	[Fact]
@@ -182,6 +206,13 @@ public class ServerTests : GameTest, IDisposable
 		form.gender.value = 1;
 		Run("frames 1");
 		Assert.True(form.submitButton.interactable);
+		// The connection drops before Submit: nothing is sent, and the form stays to try again.
+		Application.internetReachability = NetworkReachability.NotReachable;
+		Run("tap FeedbackScript.feedback");
+		Assert.True(Printed("[alert] NO INTERNET CONNECTION."));
+		Assert.False(Printed("SUCCESSFULLY SUBMITTED"));
+		Assert.True(form.gameObject.activeInHierarchy);
+		Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 		Run("tap FeedbackScript.feedback");
 		Assert.False(form.gameObject.activeInHierarchy);
 		Assert.True(Printed("[alert] SUCCESS: YOUR FEEDBACK IS SUCCESSFULLY SUBMITTED."));
