@@ -123,7 +123,8 @@ public class FeedbackScript : MonoBehaviour {
 		{
 			GAHelper.LogEvent ("Feedback - Submit", "Tapped");
 
-			// The request runs as a coroutine on the level-end screen, which stays active while this panel hides.
+			// The request runs as a coroutine on the level-end screen, which stays active while this
+			// panel hides.
 			sendfeedback (feedbackText.text, RALVENIXGameConstants.game_Id);
 		}
 		else
