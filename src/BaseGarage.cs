@@ -1164,7 +1164,7 @@ public class BaseGarage : MonoBehaviour
 	IEnumerator StartSceneCo(int levelNo)
 
 	{
-		int tempRandomLevel = UnityEngine.Random.Range(0, 1);
+		int tempRandomLevel = UnityEngine.Random.Range(0, 2);
 		yield return new WaitForSeconds(0.1f);
 		string levelno = "Level_1_" + levelNo.ToString();
 		if (levelNo > RALVENIXGameConstants.Grace_plays)
