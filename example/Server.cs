@@ -124,11 +124,18 @@ public static class Server
 			{
 				return;
 			}
-			Task.Delay(BundleTime(context.Request.Url.AbsolutePath)).ContinueWith(_ => Reply(context));
+			// Counted on the game's clock: the start runs its frames at the wall clock's pace, tests as fast as they can.
+			float due = Time.realtimeSinceStartup + (float)BundleTime(context.Request.Url.AbsolutePath).TotalSeconds;
+			Task.Run(() =>
+			{
+				while (serving.IsListening && Time.realtimeSinceStartup < due)
+					Thread.Sleep(1);
+				Reply(context);
+			});
 		}
 	}
 
-	/// <summary>As over a phone network, a car bundle (not the manifest) takes the setting GAME_BUNDLE_SECONDS to arrive, 2 s by default.</summary>
+	/// <summary>As over a phone network, a car bundle (not the manifest) takes the setting GAME_BUNDLE_SECONDS of the game's time to arrive, 2 s by default.</summary>
 	static TimeSpan BundleTime(string path)
 	{
 		double seconds;

@@ -29,14 +29,12 @@ public class ServerTests : GameTest, IDisposable
 				statics.Add(new KeyValuePair<FieldInfo, object>(f, v is Array ? ((Array)v).Clone() : v));
 			}
 		}
-		Environment.SetEnvironmentVariable("GAME_BUNDLE_SECONDS", "0.5");
 		Server.Start();
 	}
 
 	void IDisposable.Dispose()
 	{
 		Server.Stop();
-		Environment.SetEnvironmentVariable("GAME_BUNDLE_SECONDS", null);
 		foreach (KeyValuePair<FieldInfo, object> s in statics)
 			s.Key.SetValue(null, s.Value is Array ? ((Array)s.Value).Clone() : s.Value);
 		RALVENIXGameConstants.GetInterimScreenUpsellOrder = RALVENIXGameConstants.InterimScreenUpsellOrder;
