@@ -265,7 +265,7 @@ public class BaseGarage : MonoBehaviour
 		carSpawnPoint.position = new Vector3(carSpawnPoint.position.x, 1.5f, carSpawnPoint.position.z);
 		if (CurrentVisibleCar != null)
 		{
-			tempCar = Instantiate(CurrentVisibleCar, carSpawnPoint.position, carSpawnPoint.rotation) as GameObject;
+			tempCar = Instantiate(CurrentVisibleCar, carSpawnPoint.position, carSpawnPoint.rotation);
 		}
 
 		float elapsedTime = Time.realtimeSinceStartup - startTime;
@@ -471,7 +471,7 @@ public class BaseGarage : MonoBehaviour
 			carSpawnPoint.position = new Vector3(carSpawnPoint.position.x, 1.5f, carSpawnPoint.position.z);
 		if (!LocalGarageOrder[RALVENIXGameConstants.Last_Current_Index]._IsAssetBundle)
 		{
-			CurrentVisibleCar = Instantiate(Resources.Load("CarsPrefab/" + LocalGarageOrder[RALVENIXGameConstants.Last_Current_Index]._CarName) as GameObject, carSpawnPoint.position, carSpawnPoint.rotation) as GameObject;
+			CurrentVisibleCar = Instantiate(Resources.Load("CarsPrefab/" + LocalGarageOrder[RALVENIXGameConstants.Last_Current_Index]._CarName) as GameObject, carSpawnPoint.position, carSpawnPoint.rotation);
 			CurrentVisibleCar.transform.parent = Camera.main.GetComponent<MouseOrbitImproved>().garageBaseObject;
 		}
 		else
@@ -741,7 +741,7 @@ public class BaseGarage : MonoBehaviour
 			carSpawnPoint.position = new Vector3(carSpawnPoint.position.x, 1.5f, carSpawnPoint.position.z);
 		if (!LocalGarageOrder[RALVENIXGameConstants.Last_Current_Index]._IsAssetBundle)
 		{
-			CurrentVisibleCar = Instantiate(Resources.Load("CarsPrefab/" + LocalGarageOrder[RALVENIXGameConstants.Last_Current_Index]._CarName) as GameObject, carSpawnPoint.position, carSpawnPoint.rotation) as GameObject;
+			CurrentVisibleCar = Instantiate(Resources.Load("CarsPrefab/" + LocalGarageOrder[RALVENIXGameConstants.Last_Current_Index]._CarName) as GameObject, carSpawnPoint.position, carSpawnPoint.rotation);
 			CurrentVisibleCar.transform.parent = Camera.main.GetComponent<MouseOrbitImproved>().garageBaseObject;
 		}
 		else if (LevelPackManager.Instance.GetPackStatus(LevelPackManager.Instance.packNames.IndexOf(LocalGarageOrder[RALVENIXGameConstants.Last_Current_Index]._CarName)) == LevelPackManager.Instance.IS_DOWNLOADED
@@ -1589,7 +1589,7 @@ public class BaseGarage : MonoBehaviour
 
 		if (!LocalGarageOrder[RALVENIXGameConstants.Last_Current_Index]._IsAssetBundle)
 		{
-			CurrentVisibleCar = Instantiate(Resources.Load("CarsPrefab/" + LocalGarageOrder[RALVENIXGameConstants.Last_Current_Index]._CarName) as GameObject, carSpawnPoint.position, carSpawnPoint.rotation) as GameObject;
+			CurrentVisibleCar = Instantiate(Resources.Load("CarsPrefab/" + LocalGarageOrder[RALVENIXGameConstants.Last_Current_Index]._CarName) as GameObject, carSpawnPoint.position, carSpawnPoint.rotation);
 			CurrentVisibleCar.transform.parent = Camera.main.GetComponent<MouseOrbitImproved>().garageBaseObject;
 			GAHelper.LogEvent("View Car " + (RALVENIXGameConstants.Last_Current_Index + 1).ToString(), "Car Name", LocalGarageOrder[RALVENIXGameConstants.Last_Current_Index]._CarName, 1);
 		}
@@ -1980,7 +1980,7 @@ public class BaseGarage : MonoBehaviour
 
 		if (!LocalGarageOrder[RALVENIXGameConstants.Last_Current_Index]._IsAssetBundle)
 		{
-			CurrentVisibleCar = Instantiate(Resources.Load("CarsPrefab/" + LocalGarageOrder[RALVENIXGameConstants.Last_Current_Index]._CarName) as GameObject, carSpawnPoint.position, carSpawnPoint.rotation) as GameObject;
+			CurrentVisibleCar = Instantiate(Resources.Load("CarsPrefab/" + LocalGarageOrder[RALVENIXGameConstants.Last_Current_Index]._CarName) as GameObject, carSpawnPoint.position, carSpawnPoint.rotation);
 			CurrentVisibleCar.transform.parent = Camera.main.GetComponent<MouseOrbitImproved>().garageBaseObject;
 			GAHelper.LogEvent("View Car " + (RALVENIXGameConstants.Last_Current_Index + 1).ToString(), "Car Name", LocalGarageOrder[RALVENIXGameConstants.Last_Current_Index]._CarName, 1);
 		}

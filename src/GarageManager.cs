@@ -23,7 +23,7 @@ public class GarageManager : MonoBehaviour {
 	
 		// counter starts at 0, so allCars[0] shows first; the clone copies the template's active
 		// state, so it is forced on.
-		GameObject myCar = Instantiate (allCars [counter], transform.position, transform.rotation) as GameObject;
+		GameObject myCar = Instantiate (allCars [counter], transform.position, transform.rotation);
 		currentCar = myCar.GetComponent<Cars> ();
 
 		myCar.SetActive (true);
@@ -44,7 +44,7 @@ public class GarageManager : MonoBehaviour {
 			
 			Destroy(currentCar.gameObject);
 			
-			GameObject myCar = Instantiate (allCars [counter], transform.position, transform.rotation) as GameObject;
+			GameObject myCar = Instantiate (allCars [counter], transform.position, transform.rotation);
 			currentCar = myCar.GetComponent<Cars> ();
 			
 			myCar.SetActive (true);
@@ -62,7 +62,7 @@ public class GarageManager : MonoBehaviour {
 
 
 			Destroy(currentCar.gameObject);
-			GameObject myCar = Instantiate (allCars [counter], transform.position, transform.rotation) as GameObject;
+			GameObject myCar = Instantiate (allCars [counter], transform.position, transform.rotation);
 			currentCar = myCar.GetComponent<Cars> ();
 			
 			myCar.SetActive (true);
