@@ -13,8 +13,6 @@ public class GarageButtons : MonoBehaviour {
 		// Integer Random.Range excludes the upper bound, so this loads one of the resources "1" to
 		// "5".
 		carImage.sprite = GetSpriteFromResources(Random.Range(1,6).ToString());
-		Color myColor = new Color();
-		myColor = Color.white;
 		Button myButton = GetComponent<Button> ();
 		ColorBlock cb = myButton.colors;
 		cb.pressedColor = Color.white;
@@ -77,8 +75,7 @@ public class GarageButtons : MonoBehaviour {
 	Sprite GetSpriteFromResources(string name){
 		Texture2D tex = Resources.Load(name) as Texture2D;
 		// Throws if the resource is missing or not a Texture2D, since tex is then null.
-		Sprite sprite = Sprite.Create(tex , new Rect(0, 0, tex.width, tex.height) , new Vector2(0.5f , 0.5f) , 100.0f);
-		return sprite;
+		return Sprite.Create(tex , new Rect(0, 0, tex.width, tex.height) , new Vector2(0.5f , 0.5f) , 100.0f);
 	}
 
 	// Update is called once per frame
