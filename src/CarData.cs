@@ -20,8 +20,7 @@ public class CarData : ScriptableObject {
 		cardata.Clear ();
 
 		TextAsset textAsset = (TextAsset)Resources.Load ("Android/car_data_dpt_android_1_1" , typeof(TextAsset));
-		var dataAsJson = textAsset.text;
-		JSONNode jsonNode = JSON.Parse (dataAsJson);
+		JSONNode jsonNode = JSON.Parse (textAsset.text);
 
 		// Entries are keyed "1", "2", ... and the loop stops at Count - 2, so with 12 top-level
 		// nodes only keys "1" to "10" are read.
@@ -62,9 +61,8 @@ public class CarData : ScriptableObject {
 	{
 
 		TextAsset textAsset = (TextAsset)Resources.Load ("Android/car_data_dpt_android_1_1" , typeof(TextAsset));
-		var dataAsJson = textAsset.text;
 
-		JSONNode jsonNode = JSON.Parse (dataAsJson);
+		JSONNode jsonNode = JSON.Parse (textAsset.text);
 
 		// Entry i-1 of the list is written to key "i", so after the sort above an entry can land
 		// under a different key than it was read from.

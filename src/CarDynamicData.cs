@@ -68,8 +68,7 @@ public class CarDynamicData : MonoBehaviour
 	{
 		LoadGarageData ();
 		Invoke("RestorePurchase",1.5f);
-		bool[] bools= new bool[45];
-		RALVENIXGameConstants.isCarUnlockPopUpShown = bools;
+		RALVENIXGameConstants.isCarUnlockPopUpShown = new bool[45];
 	}
 
 	public void LoadGarageData() {
@@ -90,8 +89,7 @@ public class CarDynamicData : MonoBehaviour
 
 	IEnumerator LoadValuesOnline () {
 		
-		string rooturl = RALVENIXGameConstants.dynamicDataLink;
-		WWW rootwww = new WWW (rooturl);
+		WWW rootwww = new WWW (RALVENIXGameConstants.dynamicDataLink);
 
 		yield return rootwww;
 
