@@ -179,9 +179,7 @@ public class BaseGarage : MonoBehaviour
 
 	IEnumerator checkForManifestVersion()
 	{
-		string rooturl = RALVENIXGameConstants.dynamicDataLink;
-
-		WWW rootwww = new WWW(rooturl);
+		WWW rootwww = new WWW(RALVENIXGameConstants.dynamicDataLink);
 		yield return rootwww;
 		if (rootwww.error == null)
 		{
@@ -439,8 +437,7 @@ public class BaseGarage : MonoBehaviour
 
 	void LoadCarTypeData(string CarTyp)
 	{
-		string value = "CarTypeData/" + CarTyp;
-		carTypeData = Resources.Load<CarTypeData>(value);
+		carTypeData = Resources.Load<CarTypeData>("CarTypeData/" + CarTyp);
 		if (carTypeData== null)
 		{
 			carTypeData = ScriptableObject.CreateInstance<CarTypeData>();
@@ -754,8 +751,7 @@ public class BaseGarage : MonoBehaviour
 		}
 		else
 		{
-			ulong space = DiskUtils.CheckAvailableSpace();
-			if (space > 20 + RALVENIXGameConstants.AssetBundleDownloadCarCount * 1.5f)
+			if (DiskUtils.CheckAvailableSpace() > 20 + RALVENIXGameConstants.AssetBundleDownloadCarCount * 1.5f)
 			{
 				InvokeRepeating("CheckProgress", 15, 15);
 				if (DownloadingPanel)
@@ -852,8 +848,7 @@ public class BaseGarage : MonoBehaviour
 	{
 		if (Application.internetReachability != NetworkReachability.NotReachable)
 		{
-			ulong space = DiskUtils.CheckAvailableSpace();
-			if (space > 20 + RALVENIXGameConstants.AssetBundleDownloadCarCount * 1.5f)
+			if (DiskUtils.CheckAvailableSpace() > 20 + RALVENIXGameConstants.AssetBundleDownloadCarCount * 1.5f)
 			{
 				if (LevelPackManager.Instance.isCarManifestLoaded)
 				{
@@ -903,8 +898,7 @@ public class BaseGarage : MonoBehaviour
 		Debug.Log("DownloadNextCar");
 		if (Application.internetReachability != NetworkReachability.NotReachable)
 		{
-			ulong space = DiskUtils.CheckAvailableSpace();
-			if (space > 20 + RALVENIXGameConstants.AssetBundleDownloadCarCount * 1.5f)
+			if (DiskUtils.CheckAvailableSpace() > 20 + RALVENIXGameConstants.AssetBundleDownloadCarCount * 1.5f)
 			{
 				if (LevelPackManager.Instance.isCarManifestLoaded)
 				{
@@ -1111,8 +1105,7 @@ public class BaseGarage : MonoBehaviour
 						CoinsButton.gameObject.SetActive(false);
 						IAPButton.gameObject.SetActive(true);
 						SelectCurrentCar.gameObject.SetActive(false);
-						string tempstring = LocalGarageOrder[RALVENIXGameConstants.Last_Current_Index]._CarName + "_IAP";
-						IAPButtonText.text = PlayerPrefs.GetString(tempstring);
+						IAPButtonText.text = PlayerPrefs.GetString(LocalGarageOrder[RALVENIXGameConstants.Last_Current_Index]._CarName + "_IAP");
 						IAPButton.GetComponent<RectTransform>().anchoredPosition = IAPButtonPosition;
 					}
 				}
@@ -1135,8 +1128,7 @@ public class BaseGarage : MonoBehaviour
 						IAPButton.gameObject.SetActive(true);
 						SelectCurrentCar.gameObject.SetActive(false);
 						CoinButtonText.text = LocalGarageOrder[RALVENIXGameConstants.Last_Current_Index]._CoinValue.ToString();
-						string tempstring = LocalGarageOrder[RALVENIXGameConstants.Last_Current_Index]._CarName + "_IAP";
-						IAPButtonText.text = PlayerPrefs.GetString(tempstring, LocalGarageOrder[RALVENIXGameConstants.Last_Current_Index]._IAPValue);
+						IAPButtonText.text = PlayerPrefs.GetString(LocalGarageOrder[RALVENIXGameConstants.Last_Current_Index]._CarName + "_IAP", LocalGarageOrder[RALVENIXGameConstants.Last_Current_Index]._IAPValue);
 						IAPButton.GetComponent<RectTransform>().anchoredPosition = IAPButtonPosition;
 						CoinsButton.GetComponent<RectTransform>().anchoredPosition = CoinButtonPosition;
 					}
@@ -1612,8 +1604,7 @@ public class BaseGarage : MonoBehaviour
 			}
 			else if (Application.internetReachability != NetworkReachability.NotReachable)
 			{
-				ulong space = DiskUtils.CheckAvailableSpace();
-				if (space > 20 + RALVENIXGameConstants.AssetBundleDownloadCarCount * 1.5f)
+				if (DiskUtils.CheckAvailableSpace() > 20 + RALVENIXGameConstants.AssetBundleDownloadCarCount * 1.5f)
 				{
 					Debug.Log("Show Download Screen");
 					InvokeRepeating("CheckProgress", 15, 15);
@@ -1838,8 +1829,7 @@ public class BaseGarage : MonoBehaviour
 							CoinsButton.gameObject.SetActive(false);
 							IAPButton.gameObject.SetActive(true);
 							SelectCurrentCar.gameObject.SetActive(false);
-							string tempstring = LocalGarageOrder[RALVENIXGameConstants.Last_Current_Index]._CarName + "_IAP";
-							IAPButtonText.text = PlayerPrefs.GetString(tempstring);
+							IAPButtonText.text = PlayerPrefs.GetString(LocalGarageOrder[RALVENIXGameConstants.Last_Current_Index]._CarName + "_IAP");
 							IAPButton.GetComponent<RectTransform>().anchoredPosition = IAPButtonPosition;
 							OrText.SetActive(false);
 						}
@@ -1862,8 +1852,7 @@ public class BaseGarage : MonoBehaviour
 							SelectCurrentCar.gameObject.SetActive(false);
 							CoinButtonText.text = LocalGarageOrder[RALVENIXGameConstants.Last_Current_Index]._CoinValue.ToString();
 							print("car name : " + FindObjectOfType<Cars>().carName + "_IAP");
-							string tempstring = LocalGarageOrder[RALVENIXGameConstants.Last_Current_Index]._CarName + "_IAP";
-							IAPButtonText.text = PlayerPrefs.GetString(tempstring, LocalGarageOrder[RALVENIXGameConstants.Last_Current_Index]._IAPValue);
+							IAPButtonText.text = PlayerPrefs.GetString(LocalGarageOrder[RALVENIXGameConstants.Last_Current_Index]._CarName + "_IAP", LocalGarageOrder[RALVENIXGameConstants.Last_Current_Index]._IAPValue);
 							IAPButton.GetComponent<RectTransform>().anchoredPosition = IAPButtonPosition;
 							CoinsButton.GetComponent<RectTransform>().anchoredPosition = CoinButtonPosition;
 							OrText.SetActive(true);
@@ -2120,8 +2109,7 @@ public class BaseGarage : MonoBehaviour
 						CoinsButton.gameObject.SetActive(false);
 						IAPButton.gameObject.SetActive(true);
 						SelectCurrentCar.gameObject.SetActive(false);
-						string tempstring = LocalGarageOrder[RALVENIXGameConstants.Last_Current_Index]._CarName + "_IAP";
-						IAPButtonText.text = PlayerPrefs.GetString(tempstring);
+						IAPButtonText.text = PlayerPrefs.GetString(LocalGarageOrder[RALVENIXGameConstants.Last_Current_Index]._CarName + "_IAP");
 						IAPButton.GetComponent<RectTransform>().anchoredPosition = IAPButtonPosition;
 						OrText.SetActive(false);
 					}
@@ -2142,8 +2130,7 @@ public class BaseGarage : MonoBehaviour
 						IAPButton.gameObject.SetActive(true);
 						SelectCurrentCar.gameObject.SetActive(false);
 						CoinButtonText.text = LocalGarageOrder[RALVENIXGameConstants.Last_Current_Index]._CoinValue.ToString();
-						string tempstring = LocalGarageOrder[RALVENIXGameConstants.Last_Current_Index]._CarName + "_IAP";
-						IAPButtonText.text = PlayerPrefs.GetString(tempstring, LocalGarageOrder[RALVENIXGameConstants.Last_Current_Index]._IAPValue);
+						IAPButtonText.text = PlayerPrefs.GetString(LocalGarageOrder[RALVENIXGameConstants.Last_Current_Index]._CarName + "_IAP", LocalGarageOrder[RALVENIXGameConstants.Last_Current_Index]._IAPValue);
 						IAPButton.GetComponent<RectTransform>().anchoredPosition = IAPButtonPosition;
 						CoinsButton.GetComponent<RectTransform>().anchoredPosition = CoinButtonPosition;
 						OrText.SetActive(true);
@@ -2270,8 +2257,7 @@ public class BaseGarage : MonoBehaviour
 		}
 		else if (Application.internetReachability != NetworkReachability.NotReachable)
 		{
-			ulong space = DiskUtils.CheckAvailableSpace();
-			if (space > 20 + RALVENIXGameConstants.AssetBundleDownloadCarCount * 1.5f)
+			if (DiskUtils.CheckAvailableSpace() > 20 + RALVENIXGameConstants.AssetBundleDownloadCarCount * 1.5f)
 			{
 				Debug.Log("Show Download Screen");
 				InvokeRepeating("CheckProgress", 15, 15);
@@ -2721,8 +2707,7 @@ public class BaseGarage : MonoBehaviour
 		RALVENIXGameConstants.freeDriveCity = city;
 		if (city == "newyork")
 		{
-			int tempRandomLevel = UnityEngine.Random.Range(0, 2);
-			if (tempRandomLevel == 0)
+			if (UnityEngine.Random.Range(0, 2) == 0)
 			{
 				SceneManager.LoadScene("roadsigns");
 			}
