@@ -958,12 +958,12 @@ public class GameManager : MonoBehaviour {
 			if(UIManager.ui != null && RALVENIXGameConstants.gameModePF == GameModePF.CITY_DRIVING)
 			{
 				TimeSpan moment=TimeSpan.FromSeconds(timeRemaining);
-				double miliSeconds=Time.timeSinceLevelLoad;
+				double levelSeconds=Time.timeSinceLevelLoad;
 				
 				
 				// This takes the fractional part of the level time as hundredths. For example,
 				// 12.37 s gives 37. It is not zero-padded, so 12.05 s shows as 5.
-				double numToFraction = miliSeconds-Math.Truncate(miliSeconds);
+				double numToFraction = levelSeconds-Math.Truncate(levelSeconds);
 				numToFraction = (int)(numToFraction*100);
 				
 				string value=String.Format("{0:D2}:{1:D2}:{2:D2}", moment.Hours, moment.Minutes, moment.Seconds);
@@ -1709,10 +1709,9 @@ public class GameManager : MonoBehaviour {
 					allParkings[parkingNumber + 1].gameObject.SetActive(true);
 					Debug.Log(allParkings[parkingNumber + 1].gameObject.name + "active");
 					
-					int tempCheckpoint = parkingNumber;
 					// Reaching the second-to-last checkpoint also shows the final spot early. This
 					// applies only when there are more than two entries.
-					if((tempCheckpoint == (allParkings.Length-2)) && allParkings.Length > 2)
+					if((parkingNumber == (allParkings.Length-2)) && allParkings.Length > 2)
 					{
 						allParkings[allParkings.Length-1].gameObject.SetActive(true);
 						Debug.Log(allParkings[allParkings.Length-1].gameObject + "active");
