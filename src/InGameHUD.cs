@@ -1,6 +1,5 @@
 using UnityEngine;
 using Prime31;
-using System;
 using UnityEngine.UI;
 
 public class InGameHUD : MonoBehaviour {
@@ -63,10 +62,10 @@ public class InGameHUD : MonoBehaviour {
 		
 		if(RALVENIXGameConstants.gameModePF == GameModePF.TRUMPETS) {
 			
-			LoadLevelIntroContent getIntroText = ((GameObject)Instantiate (IntroImage)).GetComponent<LoadLevelIntroContent>();
+			LoadLevelIntroContent introContent = Instantiate (IntroImage).GetComponent<LoadLevelIntroContent>();
 
-			getIntroText.IntroText = levelIntroText;
-			getIntroText.LoadText ();
+			introContent.IntroText = levelIntroText;
+			introContent.LoadText ();
 
 			if(trumpUI != null)
 			{
