@@ -8,7 +8,7 @@ public class GenerateRandomCars : MonoBehaviour {
 		// ParkedCarsContainer car.
 		if(myCar != null){
 			Destroy(myCar);
-			myCar = Instantiate(ParkedCarsContainer.instance.allCars[Random.Range(0,ParkedCarsContainer.instance.allCars.Length)],Vector3.zero,Quaternion.Euler(Vector3.zero)) as GameObject;
+			myCar = Instantiate(ParkedCarsContainer.instance.allCars[Random.Range(0,ParkedCarsContainer.instance.allCars.Length)],Vector3.zero,Quaternion.Euler(Vector3.zero));
 			// Parent first, then zero the local pose so the car sits exactly on this spot.
 			myCar.transform.parent = transform;
 			myCar.transform.localPosition = Vector3.zero;
