@@ -21,10 +21,9 @@ public class Caltime : MonoBehaviour {
         int damgeRatio = (3 - currentDamage);
 
         // e.g. max 100, time 25, damage 1: (1 - 0.5) / (1 + 0.35*2) gives about 0.29.
-        float Dbl = ((1.0f - Mathf.Sqrt(float.Parse(currentTime.ToString()) / float.Parse(maxTime.ToString()))) / (1 + 0.35f * damgeRatio));
+        idealTime = ((1.0f - Mathf.Sqrt((float)currentTime / maxTime)) / (1 + 0.35f * damgeRatio));
 
 
-        idealTime = Dbl;
 
         Debug.Log("ideal time:" + idealTime);
 	}
