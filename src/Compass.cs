@@ -35,8 +35,8 @@ public class Compass : MonoBehaviour
 			
 		Vector3 direction = targetCheckPoint.position;
 		direction.y = transform.position.y;
-		Quaternion newDirection1 = Quaternion.LookRotation (direction - transform.position);
-		transform.rotation = Quaternion.Slerp(transform.rotation, newDirection1, 5*Time.deltaTime);
+		Quaternion newRotation = Quaternion.LookRotation (direction - transform.position);
+		transform.rotation = Quaternion.Slerp(transform.rotation, newRotation, 5*Time.deltaTime);
 				
 		// Only yaw is kept, so the arrow stays level whatever the LookAt and slerp above produced.
 		transform.localEulerAngles = new Vector3 (0, transform.localEulerAngles.y, 0);
