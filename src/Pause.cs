@@ -100,10 +100,8 @@ public class Pause : MonoBehaviour
 	{
 		Texture2D texture = Resources.Load(name) as Texture2D;
 
-		Sprite tempSprite = Sprite.Create(texture, new Rect(0.0f, 0.0f, texture.width, texture.height)
+		return Sprite.Create(texture, new Rect(0.0f, 0.0f, texture.width, texture.height)
 			, new Vector2(0.5f, 0.5f), 100.0f);
-
-		return tempSprite;
 	}
 
 	public void ChangeSensitivity()

@@ -569,8 +569,7 @@ public class Store : MonoBehaviour {
 	private Sprite GetSpriteFromResources(string name)
 	{
 		Texture2D texture = Resources.Load (name) as Texture2D;
-		Sprite s = Sprite.Create (texture, new Rect (0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f), 100); 
-		return s;
+		return Sprite.Create (texture, new Rect (0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f), 100); 
 	}
 
 	public void GarageBtn()
