@@ -36,7 +36,6 @@ public class EarnFreeStars : MonoBehaviour {
 
 	public void ShowOffers()
 	{   
-		string[] buttons = {"OK"};
 		EtceteraAndroid.showAlert("NO INTERNET CONNECTION.","YOU ARE NOT CONNECTED TO INTERNET. TRY AGAIN LATER.","OK");
 	}
 
@@ -82,7 +81,6 @@ public class EarnFreeStars : MonoBehaviour {
 		}
 		else
 		{
-			string[] buttons = {"OK"};
 			EtceteraAndroid.showAlert("NO INTERNET CONNECTION.","YOU ARE NOT CONNECTED TO INTERNET. TRY AGAIN LATER.","OK");
 		}
 	}

@@ -555,7 +555,6 @@ public class Settings : MonoBehaviour
 	{
 		if(Application.internetReachability == NetworkReachability.NotReachable)
 		{
-			string[] buttonTitles = new string[] {"OK"};
 			Prime31.EtceteraAndroid.showAlert("NO INTERNET CONNECTION.", "YOU ARE NOT CONNECTED TO INTERNET. TRY AGAIN LATER.", "OK");
 		}
 		else
@@ -584,7 +583,6 @@ public class Settings : MonoBehaviour
 		}
 		else
 		{
-			string[] buttonTitles = new string[] {"OK"};
 			Prime31.EtceteraAndroid.showAlert("NO INTERNET CONNECTION.", "YOU ARE NOT CONNECTED TO INTERNET. TRY AGAIN LATER.", "OK");
 		}
 	}
@@ -750,7 +748,6 @@ public class Settings : MonoBehaviour
 	{
 		if(Application.internetReachability == NetworkReachability.NotReachable)
 		{
-			string[] buttonTitles = new string[] {"OK"};
 			Prime31.EtceteraAndroid.showAlert("NO INTERNET CONNECTION.", "YOU ARE NOT CONNECTED TO INTERNET. TRY AGAIN LATER.", "OK");
 		}
 		else
@@ -766,7 +763,6 @@ public class Settings : MonoBehaviour
 	{
 		if(Application.internetReachability == NetworkReachability.NotReachable)
 		{
-			string[] buttonTitles = new string[] {"OK"};
 			Prime31.EtceteraAndroid.showAlert("NO INTERNET CONNECTION.", "YOU ARE NOT CONNECTED TO INTERNET. TRY AGAIN LATER.", "OK");
 		}
 		else
@@ -782,7 +778,6 @@ public class Settings : MonoBehaviour
 	{
 		if(Application.internetReachability == NetworkReachability.NotReachable)
 		{
-			string[] buttonTitles = new string[] {"OK"};
 			Prime31.EtceteraAndroid.showAlert("NO INTERNET CONNECTION.", "YOU ARE NOT CONNECTED TO INTERNET. TRY AGAIN LATER.", "OK");
 		}
 		else
@@ -808,7 +803,6 @@ public class Settings : MonoBehaviour
 	{
 			if(Application.internetReachability == NetworkReachability.NotReachable)
 			{
-				string[] buttonTitles = new string[] {"OK"};
 				Prime31.EtceteraAndroid.showAlert("NO INTERNET CONNECTION.", "YOU ARE NOT CONNECTED TO INTERNET. TRY AGAIN LATER.", "OK");
 			}
 			else
