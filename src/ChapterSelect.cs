@@ -100,10 +100,10 @@ public class ChapterSelect : MonoBehaviour
 
         }
 
-        string LimitedTimeSabrinaIFruitCharName = "android.permission.ACCESS_COARSE_LOCATION";
+        string locationPermission = "android.permission.ACCESS_COARSE_LOCATION";
         // checkSelfPermission returns true when the permission is already granted, so
         // permissionRequested is true only while it is still missing.
-        bool permissionRequested = !Prime31.EtceteraAndroid.checkSelfPermission(LimitedTimeSabrinaIFruitCharName);
+        bool permissionRequested = !Prime31.EtceteraAndroid.checkSelfPermission(locationPermission);
         // The first prompt is shown once per install: the saved "LocationPermissionAsked" key
         // blocks this branch on every later launch.
         if (permissionRequested && !PlayerPrefs.HasKey("LocationPermissionAsked"))
@@ -116,7 +116,7 @@ public class ChapterSelect : MonoBehaviour
             permissionPopup.SetActive(true);
         }
         else if (permissionRequested &&
-          Prime31.EtceteraAndroid.shouldShowRequestPermissionRationale(LimitedTimeSabrinaIFruitCharName)
+          Prime31.EtceteraAndroid.shouldShowRequestPermissionRationale(locationPermission)
           && HasAskedForPermission == false)
         {
             GAHelper.LogEvent("Permission popup", "Tapped");
@@ -303,7 +303,7 @@ public class ChapterSelect : MonoBehaviour
             int lastLevel = 0;
             // If lastUnlockedLevel does not parse, TryParse leaves lastLevel at 0, so the level
             // route stays closed.
-            var success = int.TryParse(RALVENIXGameConstants.lastUnlockedLevel, out lastLevel);
+            int.TryParse(RALVENIXGameConstants.lastUnlockedLevel, out lastLevel);
             Debug.Log("LastLevel " + lastLevel);
             if (ScoreManager.GetCoinBalance() > RALVENIXGameConstants.UnlockFreeDrive_Coins_W)
             {
@@ -343,7 +343,7 @@ public class ChapterSelect : MonoBehaviour
         if (!RALVENIXGameConstants.FreeDriveUnlocked_NY)
         {
             int lastLevel = 0;
-            var success = int.TryParse(RALVENIXGameConstants.lastUnlockedLevel, out lastLevel);
+            int.TryParse(RALVENIXGameConstants.lastUnlockedLevel, out lastLevel);
             Debug.Log("LastLevel " + lastLevel);
             if (ScoreManager.GetCoinBalance() > RALVENIXGameConstants.UnlockFreeDrive_Coins_NY)
             {
