@@ -1,11 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using UnityEngine.SceneManagement;
-using System.Collections.Generic;
-using SimpleJSON;
-using System;
 using UnityEngine.UI;
-using System.Text;
 
 
 public class ChapterSelect : MonoBehaviour
