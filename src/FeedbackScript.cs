@@ -232,18 +232,18 @@ public class FeedbackScript : MonoBehaviour {
 
 	public void sendfeedback(string feedback, string gameid)
 	{
-		var www = new WWWForm ();
+		var form = new WWWForm ();
 
 
-		www.AddField ("game_id", gameid);
-		www.AddField ("feedback", feedback);
-		www.AddField ("age_group", GetAge ());
-		www.AddField ("gender", GetGender ());
-		www.AddField ("v", 1.1f.ToString (System.Globalization.CultureInfo.InvariantCulture));
+		form.AddField ("game_id", gameid);
+		form.AddField ("feedback", feedback);
+		form.AddField ("age_group", GetAge ());
+		form.AddField ("gender", GetGender ());
+		form.AddField ("v", 1.1f.ToString (System.Globalization.CultureInfo.InvariantCulture));
 		// The raw model identifier is sent, not the name from GetSimplifiedDeviceName.
-		www.AddField ("device", SystemInfo.deviceModel);
-		WWW w = new WWW (uploadurl, www);
-		GameOver._inst.StartCoroutine (startupdating (w));
+		form.AddField ("device", SystemInfo.deviceModel);
+		WWW www = new WWW (uploadurl, form);
+		GameOver._inst.StartCoroutine (startupdating (www));
 	}
 
 	/// <summary>
