@@ -300,7 +300,7 @@ public class LevelSelect : MonoBehaviour
 
 	IEnumerator StartSceneCo(string levelno)
 	{
-        int tempRandomLevel = UnityEngine.Random.Range(0, 2);
+        int randomMap = UnityEngine.Random.Range(0, 2);
 
 		// The short wait lets the additive Loading scene appear before the single-mode load
 		// replaces everything.
@@ -312,7 +312,7 @@ public class LevelSelect : MonoBehaviour
 			levelno=="Level_1_52"||levelno=="Level_1_53"||levelno=="Level_1_54"||levelno=="Level_1_57"||levelno=="Level_1_59"||levelno=="Level_1_60"||levelno=="Level_1_62"||
 			levelno=="Level_1_66"||levelno=="Level_1_67"||levelno=="Level_1_68"||levelno=="Level_1_71"||levelno=="Level_1_73"||levelno=="Level_1_76"||levelno=="Level_1_78"||levelno=="Level_1_80")
 		{
-            if(tempRandomLevel == 0)
+            if(randomMap == 0)
             {
                 SceneManager.LoadScene("roadsigns");        //MainScene
             }
