@@ -591,12 +591,12 @@ public class ChapterSelect : MonoBehaviour
 
         // Any free-drive panels now on screen redraw their lock overlay, so the new unlock shows
         // without reloading.
-        var levelPanels = FindObjectsOfType<FreeDriveUpdate>();
-        foreach (var lP in levelPanels)
+        var freeDrivePanels = FindObjectsOfType<FreeDriveUpdate>();
+        foreach (var panel in freeDrivePanels)
         {
-            if (lP)
+            if (panel)
             {
-                lP.UpdateLockPatch();
+                panel.UpdateLockPatch();
             }
         }
         FreeDriveUnLockedPopUp.SetActive(false);
