@@ -1,11 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using UnityEngine.SceneManagement;
-using System.Collections.Generic;
-using SimpleJSON;
-using System;
 using UnityEngine.UI;
-using System.Text;
 
 
 public class ChapterSelect : MonoBehaviour
@@ -100,10 +96,10 @@ public class ChapterSelect : MonoBehaviour
 
         }
 
-        string LimitedTimeSabrinaIFruitCharName = "android.permission.ACCESS_COARSE_LOCATION";
+        string locationPermission = "android.permission.ACCESS_COARSE_LOCATION";
         // checkSelfPermission returns true when the permission is already granted, so
         // permissionRequested is true only while it is still missing.
-        bool permissionRequested = !Prime31.EtceteraAndroid.checkSelfPermission(LimitedTimeSabrinaIFruitCharName);
+        bool permissionRequested = !Prime31.EtceteraAndroid.checkSelfPermission(locationPermission);
         // The first prompt is shown once per install: the saved "LocationPermissionAsked" key
         // blocks this branch on every later launch.
         if (permissionRequested && !PlayerPrefs.HasKey("LocationPermissionAsked"))
@@ -116,7 +112,7 @@ public class ChapterSelect : MonoBehaviour
             permissionPopup.SetActive(true);
         }
         else if (permissionRequested &&
-          Prime31.EtceteraAndroid.shouldShowRequestPermissionRationale(LimitedTimeSabrinaIFruitCharName)
+          Prime31.EtceteraAndroid.shouldShowRequestPermissionRationale(locationPermission)
           && HasAskedForPermission == false)
         {
             GAHelper.LogEvent("Permission popup", "Tapped");
@@ -303,7 +299,7 @@ public class ChapterSelect : MonoBehaviour
             int lastLevel = 0;
             // If lastUnlockedLevel does not parse, TryParse leaves lastLevel at 0, so the level
             // route stays closed.
-            var success = int.TryParse(RALVENIXGameConstants.lastUnlockedLevel, out lastLevel);
+            int.TryParse(RALVENIXGameConstants.lastUnlockedLevel, out lastLevel);
             Debug.Log("LastLevel " + lastLevel);
             if (ScoreManager.GetCoinBalance() > RALVENIXGameConstants.UnlockFreeDrive_Coins_W)
             {
@@ -343,7 +339,7 @@ public class ChapterSelect : MonoBehaviour
         if (!RALVENIXGameConstants.FreeDriveUnlocked_NY)
         {
             int lastLevel = 0;
-            var success = int.TryParse(RALVENIXGameConstants.lastUnlockedLevel, out lastLevel);
+            int.TryParse(RALVENIXGameConstants.lastUnlockedLevel, out lastLevel);
             Debug.Log("LastLevel " + lastLevel);
             if (ScoreManager.GetCoinBalance() > RALVENIXGameConstants.UnlockFreeDrive_Coins_NY)
             {
@@ -595,12 +591,12 @@ public class ChapterSelect : MonoBehaviour
 
         // Any free-drive panels now on screen redraw their lock overlay, so the new unlock shows
         // without reloading.
-        var levelPanels = FindObjectsOfType<FreeDriveUpdate>();
-        foreach (var lP in levelPanels)
+        var freeDrivePanels = FindObjectsOfType<FreeDriveUpdate>();
+        foreach (var panel in freeDrivePanels)
         {
-            if (lP)
+            if (panel)
             {
-                lP.UpdateLockPatch();
+                panel.UpdateLockPatch();
             }
         }
         FreeDriveUnLockedPopUp.SetActive(false);
