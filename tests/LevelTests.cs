@@ -43,7 +43,7 @@ public class LevelTests : GameTest
 		Run("enter ParkCheck1", "enter ParkCheck2", "enter ParkCheck3", "enter ParkCheck4", "wait 0.5");
 	}
 
-	// J22
+	// Start
 	[Fact]
 	public void ALevelStartsWithTheChosenCarOnATouchAndPausesOnEscape()
 	{
@@ -135,7 +135,7 @@ public class LevelTests : GameTest
 		Assert.Equal(0.5f * RALVENIXGameConstants.sensitivity[RALVENIXGameConstants.tiltSensitivity], Gm.myCar.steer, 3);
 	}
 
-	// J22, J24: the challenge level's own minimum speed at the speed sign.
+	// The challenge level's own minimum speed at the speed sign.
 	[Fact]
 	public void TheSpeedSignTakesALifeOnlyBelowTheChallengeLevelsMinimumSpeed()
 	{
@@ -153,7 +153,7 @@ public class LevelTests : GameTest
 		Assert.False(Active("MinSpeedLimit"));
 	}
 
-	// J23
+	// Parking
 	[Fact]
 	public void TheSpotsAreParkedInTurnAndTheLastOneWins()
 	{
@@ -234,7 +234,7 @@ public class LevelTests : GameTest
 		Assert.Equal("GameOver", ActiveScene);
 	}
 
-	// J24
+	// Road rules
 	[Fact]
 	public void BreakingSignalsCostsLivesAndTheLastLifeLosesTheLevel()
 	{
@@ -277,7 +277,7 @@ public class LevelTests : GameTest
 		Assert.Equal(0, ScoreManager.GetCoinBalance());
 	}
 
-	// J25
+	// Losing and reviving
 	[Fact]
 	public void ALostLevelCanBeRevivedWithCoinsAtARisingCost()
 	{
@@ -332,7 +332,7 @@ public class LevelTests : GameTest
 		Assert.Equal(1, Profile.LoseCount);
 	}
 
-	// J26
+	// Winning
 	[Fact]
 	public void ASlowerWinEarnsFewerStarsAndABetterOneOnlyTheStarsNotYetPaid()
 	{
@@ -376,7 +376,7 @@ public class LevelTests : GameTest
 		Assert.False(RALVENIXGameConstants.FreeDriveUnlocked_NY);
 	}
 
-	// J27
+	// Multi-car levels, blinkers and ABS
 	[Fact]
 	public void AMultiCarLevelHandsTheWheelToTheNextCarAndUnlocksTheNextChallenge()
 	{
@@ -465,7 +465,7 @@ public class LevelTests : GameTest
 		Assert.Equal("0.50", GameObject.Find("DragValue").GetComponent<Text>().text);
 	}
 
-	// J28
+	// The world around the car
 	[Fact]
 	public void TheCityAroundTheCarOpensGatesStopsTrafficAndLoadsTheNextArea()
 	{
@@ -534,7 +534,7 @@ public class LevelTests : GameTest
 		Assert.False(cam.stopCameraUpdate);
 	}
 
-	// J29
+	// Free drive
 	[Fact]
 	public void FreeDriveOpensItsHudAndStarsAndRestartsFromPause()
 	{

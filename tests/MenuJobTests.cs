@@ -47,7 +47,7 @@ public class MenuJobTests : GameTest
 		return Object.FindObjectOfType<T>();
 	}
 
-	// ---- J13 Store
+	// ---- Store
 
 	[Fact]
 	public void TheStoreShowsTheBalanceAndPacksAndPaysOnlyAPaidPurchase()
@@ -171,7 +171,7 @@ public class MenuJobTests : GameTest
 		Assert.Null(Find<RateUsButton>());
 	}
 
-	// ---- J14 Cheat button
+	// ---- Cheat button
 
 	[Fact]
 	public void TheCheatButtonUnlocksAllAfterItsTapsGivesCoinsAndWins()
@@ -207,7 +207,7 @@ public class MenuJobTests : GameTest
 		Assert.Equal(1, Profile.WinCount);
 	}
 
-	// ---- J15 Earn free stars
+	// ---- Earn free stars
 
 	[Fact]
 	public void EarnFreeStarsCountsAdsThanksAndClosesOnBack()
@@ -234,7 +234,7 @@ public class MenuJobTests : GameTest
 		Assert.Equal("ChapterSelect", Active());
 	}
 
-	// ---- J16 Settings
+	// ---- Settings
 
 	[Fact]
 	public void SettingsSaveTheControlsSensitivityAndAudioAndBackClosesThem()
@@ -306,7 +306,7 @@ public class MenuJobTests : GameTest
 		Assert.All(CarDynamicData.carDynamicData.DynamicCars, c => Assert.True(c._IsCarUnlocked));
 	}
 
-	// ---- J17 Pause
+	// ---- Pause
 
 	[Fact]
 	public void EscapePausesTheLevelSavesItsChoicesAndEscapeResumes()
@@ -419,7 +419,7 @@ public class MenuJobTests : GameTest
 		Assert.False(RALVENIXGameConstants.SettingsOpen);
 	}
 
-	// ---- J18 Profile
+	// ---- Profile
 
 	[Fact]
 	public void TheProfileShowsTheStatisticsAndKeepsAnEditedName()
@@ -456,7 +456,7 @@ public class MenuJobTests : GameTest
 		Assert.Equal("Ann", Find<ProfileUI>().usernamePlaceholder.text);
 	}
 
-	// ---- J19 Instructor choice
+	// ---- Instructor choice
 
 	[Fact]
 	public void TheInstructorChoiceIsTickedSavedAndShownAgain()
@@ -477,7 +477,7 @@ public class MenuJobTests : GameTest
 		Assert.True(Printed("[GA] Select Instructor | Instrcutor Name | Beckie"));
 	}
 
-	// ---- J21 Back key
+	// ---- Back key
 
 	[Fact]
 	public void BackClosesTheChapterSelectOverlaysAndPopupsOneAtATimeThenLeaves()
