@@ -53,9 +53,9 @@ public class RALVENIXDynamic : MonoBehaviour
                 // MiniJSON yields Hashtables. The cast throws if the top level is not a JSON
                 // object.
                 var parsedData = (Hashtable)MiniJSON.jsonDecode(req.text);
-                Hashtable metDat = parsedData["result"] as Hashtable;
+                Hashtable result = parsedData["result"] as Hashtable;
 
-                if (metDat != null)
+                if (result != null)
                 {
                     // Each local starts as the current constant, but TryParse overwrites its out
                     // argument even on failure. A value is therefore only written back when the
@@ -95,64 +95,53 @@ public class RALVENIXDynamic : MonoBehaviour
 
                     // A key missing from extras gives a null string, whose parse fails, so that
                     // setting keeps its value.
-                    if (metDat["interstitial_timer"] != null)
+                    if (result["interstitial_timer"] != null)
                     {
-                        var tryParse = int.TryParse(metDat["interstitial_timer"].ToString().Trim(), out InterstitialAdTimer);
-                        if (tryParse)
+                        if (int.TryParse(result["interstitial_timer"].ToString().Trim(), out InterstitialAdTimer))
                         {
                             RALVENIXGameConstants.InterstitialTimer = InterstitialAdTimer;
                         }
                     }
 
-                    var extras = metDat["extras"] as Hashtable;
+                    var extras = result["extras"] as Hashtable;
 
                     if (extras != null)
                     {
-                        var tryParse2 = int.TryParse(extras["coin_pack_1"]?.ToString().Trim(), out CoinPack1);
-                        if (tryParse2)
+                        if (int.TryParse(extras["coin_pack_1"]?.ToString().Trim(), out CoinPack1))
                         {
                             RALVENIXGameConstants.CoinPack_1 = CoinPack1;
                         }
 
-                        var tryParse3 = int.TryParse(extras["coin_pack_2"]?.ToString().Trim(), out CoinPack2);
-                        if (tryParse3)
+                        if (int.TryParse(extras["coin_pack_2"]?.ToString().Trim(), out CoinPack2))
                         {
                             RALVENIXGameConstants.CoinPack_2 = CoinPack2;
                         }
 
-                        var tryParse4 = int.TryParse(extras["coin_pack_3"]?.ToString().Trim(), out CoinPack3);
-                        if (tryParse4)
+                        if (int.TryParse(extras["coin_pack_3"]?.ToString().Trim(), out CoinPack3))
                         {
                             RALVENIXGameConstants.CoinPack_3 = CoinPack3;
                         }
 
-                        var tryParse5 = int.TryParse(extras["coin_pack_4"]?.ToString().Trim(), out CoinPack4);
-                        if (tryParse5)
+                        if (int.TryParse(extras["coin_pack_4"]?.ToString().Trim(), out CoinPack4))
                         {
                             RALVENIXGameConstants.CoinPack_4 = CoinPack4;
                         }
 
                         // The server sends a dotted number, whatever the device locale.
-                        var tryParse6 = float.TryParse(extras["latest_version"]?.ToString().Trim(), NumberStyles.Float, CultureInfo.InvariantCulture, out LatestVersion);
-
-                        if (tryParse6)
+                        if (float.TryParse(extras["latest_version"]?.ToString().Trim(), NumberStyles.Float, CultureInfo.InvariantCulture, out LatestVersion))
                         {
                             RALVENIXGameConstants.LatestAppVersion = LatestVersion;
                         }
 
-                        var tryParse7 = int.TryParse(extras["colorsliderunlock_coins"]?.ToString().Trim(), out ColorUnlockBalance);
-
-                        if (tryParse7)
+                        if (int.TryParse(extras["colorsliderunlock_coins"]?.ToString().Trim(), out ColorUnlockBalance))
                         {
                             RALVENIXGameConstants.colorsliderunlock_coins = ColorUnlockBalance;
                         }
 
-                        var tryParse8 = int.TryParse(extras["DefaultCoins_balance"]?.ToString().Trim(), out AdditionalGiveAway);
-
                         // The giveaway only ever rises. Coins are credited just when the saved
                         // balance is zero or less. Example: balance 0, server value 500 above the
                         // current 100 gives a new balance of 500.
-                        if (tryParse8 && RALVENIXGameConstants.AdditionalGiveAwayCoins < AdditionalGiveAway)
+                        if (int.TryParse(extras["DefaultCoins_balance"]?.ToString().Trim(), out AdditionalGiveAway) && RALVENIXGameConstants.AdditionalGiveAwayCoins < AdditionalGiveAway)
                         {
                             RALVENIXGameConstants.AdditionalGiveAwayCoins = AdditionalGiveAway;
                             if (PlayerPrefs.GetInt(RALVENIXGameConstants.KEY_COINBALANCE) <= 0)
@@ -166,100 +155,72 @@ public class RALVENIXDynamic : MonoBehaviour
                             }
                         }
 
-                        var tryParse12 = int.TryParse(extras["RewardVideo_coins"]?.ToString().Trim(), out ReawrdVideoCoins);
-
-                        if (tryParse12)
+                        if (int.TryParse(extras["RewardVideo_coins"]?.ToString().Trim(), out ReawrdVideoCoins))
                         {
                             RALVENIXGameConstants.RewardVideo_Coins = ReawrdVideoCoins;
                         }
 
-                        var tryParse13 = int.TryParse(extras["unlock_free_drive_coins_w"]?.ToString().Trim(), out UnlockFreeDriveCoinsW);
-
-                        if (tryParse13)
+                        if (int.TryParse(extras["unlock_free_drive_coins_w"]?.ToString().Trim(), out UnlockFreeDriveCoinsW))
                         {
                             RALVENIXGameConstants.UnlockFreeDrive_Coins_W = UnlockFreeDriveCoinsW;
                         }
 
-                        var tryParse14 = int.TryParse(extras["unlock_free_drive_at_level_w"]?.ToString().Trim(), out UnlockFreeDriveLevelW);
-
-                        if (tryParse14)
+                        if (int.TryParse(extras["unlock_free_drive_at_level_w"]?.ToString().Trim(), out UnlockFreeDriveLevelW))
                         {
                             RALVENIXGameConstants.UnlockFreeDrive_Level_W = UnlockFreeDriveLevelW;
                         }
 
-                        var tryParse15 = int.TryParse(extras["unlock_free_drive_coins_ny"]?.ToString().Trim(), out UnlockFreeDriveCoinsNY);
-
-                        if (tryParse15)
+                        if (int.TryParse(extras["unlock_free_drive_coins_ny"]?.ToString().Trim(), out UnlockFreeDriveCoinsNY))
                         {
                             RALVENIXGameConstants.UnlockFreeDrive_Coins_NY = UnlockFreeDriveCoinsNY;
                         }
 
-                        var tryParse16 = int.TryParse(extras["unlock_free_drive_at_level_ny"]?.ToString().Trim(), out UnlockFreeDriveLeveNY);
-
-                        if (tryParse16)
+                        if (int.TryParse(extras["unlock_free_drive_at_level_ny"]?.ToString().Trim(), out UnlockFreeDriveLeveNY))
                         {
                             RALVENIXGameConstants.UnlockFreeDrive_Level_NY = UnlockFreeDriveLeveNY;
                         }
 
-                        var tryParse17 = int.TryParse(extras["InGameBanner"]?.ToString().Trim(), out IsInGameBannerOn);
-
-                        if (tryParse17)
+                        if (int.TryParse(extras["InGameBanner"]?.ToString().Trim(), out IsInGameBannerOn))
                         {
                             RALVENIXGameConstants.IsInGameBannerOn = IsInGameBannerOn;
                         }
 
-                        var tryParse18 = int.TryParse(extras["revive_coins_1"]?.ToString().Trim(), out RevivalCoins1);
-
-                        if (tryParse18)
+                        if (int.TryParse(extras["revive_coins_1"]?.ToString().Trim(), out RevivalCoins1))
                         {
                             RALVENIXGameConstants.Revive_Coins_1 = RevivalCoins1;
                         }
 
-                        var tryParse19 = int.TryParse(extras["revive_coins_2"]?.ToString().Trim(), out RevivalCoins2);
-
-                        if (tryParse19)
+                        if (int.TryParse(extras["revive_coins_2"]?.ToString().Trim(), out RevivalCoins2))
                         {
                             RALVENIXGameConstants.Revive_Coins_2 = RevivalCoins2;
                         }
 
-                        var tryParse20 = int.TryParse(extras["revive_coins_3"]?.ToString().Trim(), out RevivalCoins3);
-
-                        if (tryParse20)
+                        if (int.TryParse(extras["revive_coins_3"]?.ToString().Trim(), out RevivalCoins3))
                         {
                             RALVENIXGameConstants.Revive_Coins_3 = RevivalCoins3;
                         }
 
-                        var tryParse21 = int.TryParse(extras["revive_coins_4"]?.ToString().Trim(), out RevivalCoins4);
-
-                        if (tryParse21)
+                        if (int.TryParse(extras["revive_coins_4"]?.ToString().Trim(), out RevivalCoins4))
                         {
                             RALVENIXGameConstants.Revive_Coins_4 = RevivalCoins4;
                         }
 
-                        var tryParse22 = int.TryParse(extras["revive_coins_5"]?.ToString().Trim(), out RevivalCoins5);
-
-                        if (tryParse22)
+                        if (int.TryParse(extras["revive_coins_5"]?.ToString().Trim(), out RevivalCoins5))
                         {
                             RALVENIXGameConstants.Revive_Coins_5 = RevivalCoins5;
                         }
 
-                        var tryParse23 = int.TryParse(extras["freedrive_coin_collection"]?.ToString().Trim(), out FreeDriveCoinCollection);
-
-                        if (tryParse23)
+                        if (int.TryParse(extras["freedrive_coin_collection"]?.ToString().Trim(), out FreeDriveCoinCollection))
                         {
                             RALVENIXGameConstants.FreeDrive_Coin_Collection = FreeDriveCoinCollection;
                         }
 
-                        var tryParse24 = int.TryParse(extras["freedrive_destruct_time"]?.ToString().Trim(), out FreeDriveDestructTime);
-
-                        if (tryParse24)
+                        if (int.TryParse(extras["freedrive_destruct_time"]?.ToString().Trim(), out FreeDriveDestructTime))
                         {
                             RALVENIXGameConstants.FreeDrive_Destruct_Time = FreeDriveDestructTime;
                         }
 
-                        var tryParse25 = int.TryParse(extras["free_drive_coin_spawn"]?.ToString().Trim(), out FreeDriveCoinSpawn);
-
-                        if (tryParse25)
+                        if (int.TryParse(extras["free_drive_coin_spawn"]?.ToString().Trim(), out FreeDriveCoinSpawn))
                         {
                             RALVENIXGameConstants.FreeDrive_Coin_Spawn = FreeDriveCoinSpawn;
                         }
@@ -284,8 +245,7 @@ public class RALVENIXDynamic : MonoBehaviour
                         {
                             // int.Parse throws on a non-numeric value, unlike the TryParse calls
                             // around it.
-                            var gracePlays = int.Parse(extras["grace_plays"].ToString());
-                            RALVENIXGameConstants.Grace_plays = gracePlays;
+                            RALVENIXGameConstants.Grace_plays = int.Parse(extras["grace_plays"].ToString());
                         }
 
                         var store_order_obj = extras["store_order"] as Hashtable;
@@ -296,8 +256,7 @@ public class RALVENIXDynamic : MonoBehaviour
                             // skipped.
                             for (int i = 0; i < 6; i++)
                             {
-                                var tryParse26 = int.TryParse(store_order_obj[RALVENIXGameConstants.originalStoreOrder[i]]?.ToString().Trim(), out _store_order);
-                                if (tryParse26)
+                                if (int.TryParse(store_order_obj[RALVENIXGameConstants.originalStoreOrder[i]]?.ToString().Trim(), out _store_order))
                                 {
                                     PlayerPrefs.SetInt(RALVENIXGameConstants.originalStoreOrder[i], _store_order);
                                 }
@@ -338,22 +297,18 @@ public class RALVENIXDynamic : MonoBehaviour
                             RALVENIXGameConstants.InterimScreenCarPriceRange = priceRange;
                         }
                    
-                        var tryParse27 = int.TryParse(extras["AssetBundleDownloadCarCount"]?.ToString().Trim(), out AssetCarCount);
-
-                        if (tryParse27)
+                        if (int.TryParse(extras["AssetBundleDownloadCarCount"]?.ToString().Trim(), out AssetCarCount))
                         {
                             RALVENIXGameConstants.AssetBundleDownloadCarCount = AssetCarCount;
                         }
 
-                        var tryParse28 = int.TryParse(extras[ "unlock_on_retries"]?.ToString().Trim(), out GlobalReTryCount);
-
-                        if (tryParse28)
+                        if (int.TryParse(extras[ "unlock_on_retries"]?.ToString().Trim(), out GlobalReTryCount))
                         {
                             RALVENIXGameConstants.GlobalRetryCount = GlobalReTryCount;
                         }
                     }
 
-                    var prizes = metDat["prizes"] as Hashtable;
+                    var prizes = result["prizes"] as Hashtable;
 
                     if (prizes != null)
                     {
