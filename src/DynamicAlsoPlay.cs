@@ -51,16 +51,16 @@ public class DynamicAlsoPlay : MonoBehaviour
         {
             Hashtable rootHashtable = (Hashtable)MiniJSON.jsonDecode(jsonTextFile.text);
 
-            Hashtable list_1 = rootHashtable["result"] as Hashtable;
+            Hashtable result = rootHashtable["result"] as Hashtable;
             // When "more_games" is absent, the slot checks are skipped and no flag is set.
-            Hashtable list_2 = list_1["more_games"] as Hashtable;
+            Hashtable moreGames = result["more_games"] as Hashtable;
 
             // --------- Checking game_one ---------
-            if (list_2 != null)
+            if (moreGames != null)
             {
                 // Slots are handled in order one to four, and each download finishes before the
                 // next begins.
-                Hashtable promoGameSlot_1 = list_2[("one")] as Hashtable;
+                Hashtable promoGameSlot_1 = moreGames[("one")] as Hashtable;
                 // A URL equal to the stored one means the file from an earlier run is reused
                 // without downloading.
                 if (promoGameSlot_1 != null && PlayerPrefs.GetString("also_play_image_url_1") != promoGameSlot_1["image_url"].ToString())
@@ -91,7 +91,7 @@ public class DynamicAlsoPlay : MonoBehaviour
                 }
 
                 // --------- Checking game_two ---------
-                Hashtable promoGameSlot_2 = list_2[("two")] as Hashtable;
+                Hashtable promoGameSlot_2 = moreGames[("two")] as Hashtable;
 
                 if (promoGameSlot_2 != null && PlayerPrefs.GetString("also_play_image_url_2") != promoGameSlot_2["image_url"].ToString())
                 {
@@ -115,7 +115,7 @@ public class DynamicAlsoPlay : MonoBehaviour
                 }
 
                 // --------- Checking game_three ---------
-                Hashtable promoGameSlot_3 = list_2[("three")] as Hashtable;
+                Hashtable promoGameSlot_3 = moreGames[("three")] as Hashtable;
 
                 if (promoGameSlot_3 != null && PlayerPrefs.GetString("also_play_image_url_3") != promoGameSlot_3["image_url"].ToString())
                 {
@@ -139,7 +139,7 @@ public class DynamicAlsoPlay : MonoBehaviour
                 }
 
                 // --------- Checking game_four ---------
-                Hashtable promoGameSlot_4 = list_2[("four")] as Hashtable;
+                Hashtable promoGameSlot_4 = moreGames[("four")] as Hashtable;
 
                 if (promoGameSlot_4 != null && PlayerPrefs.GetString("also_play_image_url_4") != promoGameSlot_4["image_url"].ToString())
                 {
