@@ -61,8 +61,7 @@ public class LoadDynamicData : MonoBehaviour {
 	}
 	IEnumerator LoadValuesOnline()
 	{
-		string rooturl = RALVENIXGameConstants.dynamicDataLink;
-		WWW rootwww = new WWW(rooturl);
+		WWW rootwww = new WWW(RALVENIXGameConstants.dynamicDataLink);
 		yield return rootwww;
 		
 		if (rootwww.error == null)
@@ -76,8 +75,7 @@ public class LoadDynamicData : MonoBehaviour {
 			Debug.Log("ERROR: " + rootwww.error);
 		}
 		
-		string url_City_Driving = RALVENIXGameConstants.DrivingPresidentDynamicLevelDataURL;
-		WWW www_CD = new WWW(url_City_Driving);
+		WWW www_CD = new WWW(RALVENIXGameConstants.DrivingPresidentDynamicLevelDataURL);
 		yield return www_CD;
 		
 		if (www_CD.error == null) 
