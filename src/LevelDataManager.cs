@@ -39,8 +39,7 @@ public class LevelDataManager : MonoBehaviour {
 		RALVENIXGameConstants.freeDriveCity = city;
 
 		if (city =="newyork") {
-			int tempDay = Random.Range (0,2);
-			if (tempDay == 0) {
+			if (Random.Range (0,2) == 0) {
 				SceneManager.LoadScene ("roadsigns");
 			} else {
 				SceneManager.LoadScene ("roadsigns_dusk");
@@ -159,8 +158,7 @@ public class LevelDataManager : MonoBehaviour {
 		} else {
 			///load scenario first
 			
-						int tempRandomLevel =   Random.Range(0,2);
-				if (tempRandomLevel == 0) {
+				if (Random.Range(0,2) == 0) {
 					StartCoroutine (StartLevelDelayed (level, "roadsigns"));
 				} else {
 					StartCoroutine (StartLevelDelayed (level, "roadsigns_dusk"));
