@@ -68,9 +68,7 @@ public class LoadAllLevelsData : MonoBehaviour
 
     private void LoadLevelData()
     {
-        TextAsset file = Resources.Load<TextAsset>("AllLevels");
-
-        string fileJson = ((TextAsset)file).ToString();
+        string fileJson = Resources.Load<TextAsset>("AllLevels").ToString();
 
         if (fileJson != null)
         {
