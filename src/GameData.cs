@@ -1,5 +1,4 @@
 using UnityEngine;
-using Prime31;
 
 /// <summary>
 /// This holds static per-run level state. Only shouldAttemptLogin persists.

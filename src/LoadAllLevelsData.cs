@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.IO;
-using System.Collections.Generic;
-using System.Text;
 
 [System.Serializable]
 public class AllLevelData 

@@ -1,9 +1,7 @@
 using System.Collections;
 using UnityEngine;
 using SimpleJSON;
-using System.Collections.Generic;
 using Prime31;
-using System;
 using System.Globalization;
 
 /// <summary>
