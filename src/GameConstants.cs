@@ -86,8 +86,7 @@ public class GameConstants : MonoBehaviour {
         Application.targetFrameRate = 30;
 
         // The session count is incremented once per launch.
-        int newsessioncount = P31Prefs.GetInt("sessioncount",0) + 1;
-        P31Prefs.SetInt("sessioncount", newsessioncount);
+        P31Prefs.SetInt("sessioncount", P31Prefs.GetInt("sessioncount",0) + 1);
 
         // The array holds 34 entries, one per car by index, while carSpeeds holds 33 entries.
         speeds = new int[] {2,2,3,2,
