@@ -1,7 +1,6 @@
 using System.Collections;
 using UnityEngine;
 using SimpleJSON;
-using Prime31;
 using System.Globalization;
 
 /// <summary>
