@@ -1,4 +1,3 @@
-using System.Linq;
 using Prime31;
 using UnityEngine;
 using UnityEngine.SceneManagement;

@@ -1,5 +1,4 @@
 using Prime31;
-using UnityEngine;
 using Xunit;
 
 public class ProgressTests : GameTest
