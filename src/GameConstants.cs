@@ -433,7 +433,6 @@ public class GameConstants : MonoBehaviour {
     {
         if (Application.internetReachability == NetworkReachability.NotReachable)
         {
-            string[] buttons = { "OK" };
             EtceteraAndroid.showAlert("NO INTERNET CONNECTION.", "YOU ARE NOT CONNECTED TO INTERNET. TRY AGAIN LATER.", "OK");
             return false;
         }
