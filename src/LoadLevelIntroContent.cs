@@ -33,10 +33,9 @@ public class LoadLevelIntroContent : MonoBehaviour {
     {
         if (LoadAllLevelsData.instance.LD._levelsData[GameManager.gameManager.thisLevelNumber - 1].isImageLoaded)
         {
-            string directory = Application.persistentDataPath;
             // The file suffix is also zero-based: level 3 reads "TrumpLevelImg_2.img" from the
             // persistent data path.
-            byte[] bytes = System.IO.File.ReadAllBytes(directory + "/TrumpLevelImg_" + (GameManager.gameManager.thisLevelNumber - 1) + ".img");
+            byte[] bytes = System.IO.File.ReadAllBytes(Application.persistentDataPath + "/TrumpLevelImg_" + (GameManager.gameManager.thisLevelNumber - 1) + ".img");
             Texture2D tex = new Texture2D(250, 250, TextureFormat.RGBA32, false);
             // LoadImage resizes the texture to the stored image, so the 250x250 size only sets the
             // starting size.
