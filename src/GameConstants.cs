@@ -86,8 +86,7 @@ public class GameConstants : MonoBehaviour {
         Application.targetFrameRate = 30;
 
         // The session count is incremented once per launch.
-        int newsessioncount = P31Prefs.GetInt("sessioncount",0) + 1;
-        P31Prefs.SetInt("sessioncount", newsessioncount);
+        P31Prefs.SetInt("sessioncount", P31Prefs.GetInt("sessioncount",0) + 1);
 
         // The array holds 34 entries, one per car by index, while carSpeeds holds 33 entries.
         speeds = new int[] {2,2,3,2,
@@ -434,7 +433,6 @@ public class GameConstants : MonoBehaviour {
     {
         if (Application.internetReachability == NetworkReachability.NotReachable)
         {
-            string[] buttons = { "OK" };
             EtceteraAndroid.showAlert("NO INTERNET CONNECTION.", "YOU ARE NOT CONNECTED TO INTERNET. TRY AGAIN LATER.", "OK");
             return false;
         }

@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.IO;
-using System.Collections.Generic;
-using System.Text;
 
 [System.Serializable]
 public class AllLevelData 
@@ -68,9 +66,7 @@ public class LoadAllLevelsData : MonoBehaviour
 
     private void LoadLevelData()
     {
-        TextAsset file = Resources.Load<TextAsset>("AllLevels");
-
-        string fileJson = ((TextAsset)file).ToString();
+        string fileJson = Resources.Load<TextAsset>("AllLevels").ToString();
 
         if (fileJson != null)
         {
