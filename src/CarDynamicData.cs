@@ -68,7 +68,7 @@ public class CarDynamicData : MonoBehaviour
 	{
 		LoadGarageData ();
 		Invoke("RestorePurchase",1.5f);
-		RALVENIXGameConstants.isCarUnlockPopUpShown = new bool[45];
+		RALVENIXGameConstants.isCarUnlockPopUpShown = new bool[RALVENIXGameConstants.TotalCars];
 	}
 
 	public void LoadGarageData() {

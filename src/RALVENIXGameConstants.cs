@@ -125,7 +125,7 @@ public static class RALVENIXGameConstants
 		"300", "50", "50", "100", "100", "150", "150", "400", "200", "500"
 	};
 
-	const int TotalCars = 45;
+	public const int TotalCars = 45;
 
 	#endregion
 
